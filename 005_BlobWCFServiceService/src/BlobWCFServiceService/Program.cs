@@ -1,0 +1,33 @@
+using System;
+using System.ServiceModel;
+namespace BlobWCFServiceService {
+    /// <summary>
+    /// Console host; the service stays open until Enter is pressed on the console.
+    /// </summary>
+    class Program {
+        static void Main(string[] args) {
+
+            Console.WriteLine("Starting BlobWCFService service... Please wait...");
+
+            // The using block disposes the host even when Open or Close throws an exception not
+            // caught below.
+            using (ServiceHost host = new ServiceHost(typeof(BlobWCFServiceService))) {
+                try {
+                   host.Open();
+                   Console.WriteLine("The service BlobWCFService is now ready.");
+                   Console.WriteLine("Press <ENTER> to terminate service.");
+                   Console.ReadLine();
+                   host.Close();
+                }
+                catch(System.TimeoutException ex) {
+                   Console.WriteLine(ex.Message);
+                   Console.ReadLine();
+                }
+                catch (CommunicationException ex) {
+                   Console.WriteLine(ex.Message);
+                   Console.ReadLine();
+                }
+            }
+        }
+    }
+}

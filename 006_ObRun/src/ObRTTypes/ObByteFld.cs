@@ -1,0 +1,483 @@
+using System;
+using ObRun.ObMain;
+using System.Runtime.Serialization;
+
+namespace ObRun.ObRTTypes
+{
+	/// <summary>
+	/// Numeric field holding a signed byte. Arithmetic results are narrowed back to sbyte by the
+	/// int constructor, so out-of-range results wrap. For example, 100 + 100 gives -56.
+	/// </summary>
+	[Serializable()]
+	public sealed class ObByteFld : ObField, ISerializable
+	{
+		public sbyte Value
+		{
+			get
+			{
+				return (sbyte) Data;
+			}
+
+			set
+			{
+				Data = value;
+			}
+
+		}
+		public override sbyte[] AS400ContentDefault
+		{
+			get
+			{
+				//Now get the display length.
+				int toLen = DesignLength;
+        
+				sbyte[] content = getAS400ContentNumberDefault(toLen,FldState);
+				sbyte[] returnField = new sbyte[toLen];
+				for(int i=0;i<returnField.Length;i++)
+					returnField[i] = content[i];
+				return returnField;
+			}
+		}
+
+
+		public ObByteFld():base()
+		{
+			initFld();
+			setEmpty();
+		}
+
+		public ObByteFld(int iValue):base()
+		{
+			initFld();
+			// This is an unchecked cast, so values outside -128..127 wrap.
+			Value = (sbyte) iValue;
+		}
+
+		public ObByteFld(sbyte fldUsage, int length, int decimals, char as400Type, System.String implName, System.String correlName)
+            : this(fldUsage, length, decimals, as400Type, implName, correlName, null)
+		{
+		}
+
+        public ObByteFld(sbyte fldUsage, int length, int decimals, char as400Type, System.String implName, System.String correlName, ObApplication obapp)
+            : base()
+		{
+            M_ObApp = obapp;
+            initFld();
+			FldUsage = fldUsage;
+			DesignLength = length;
+			DesignDecimals = decimals;
+			AS400DataType = as400Type;
+			ImplName = implName;
+			CorrelatedName = correlName;
+			setEmpty();
+		}
+
+		public ObByteFld(int iValue, int state):base()
+		{
+			initFld();
+			Value = (sbyte) iValue;
+			FldState = state;
+		}
+
+		public ObByteFld(System.String strValue):base()
+		{
+			initFld();
+			fromString(strValue);
+		}
+
+        public ObByteFld(sbyte fldUsage, int length, int decimals, char as400Type, System.String implName, int existMask, System.String emptyVal, System.String nullVal, System.String loVal, System.String hiVal, int lpMask, System.String correlName)
+            : this(fldUsage, length, decimals, as400Type, implName, existMask, emptyVal, nullVal, loVal, hiVal, lpMask, correlName, (ObApplication)null)
+		{
+		}
+
+        public ObByteFld(sbyte fldUsage, int length, int decimals, char as400Type, System.String implName, int existMask, System.String emptyVal, System.String nullVal, System.String loVal, System.String hiVal, int lpMask, System.String correlName, ObApplication obapp)
+            : base()
+		{
+            M_ObApp = obapp;
+            initFld();
+			FldUsage = fldUsage;
+			DesignLength = length;
+			DesignDecimals = decimals;
+			AS400DataType = as400Type;
+			ImplName = implName;
+			CorrelatedName = correlName;
+			sbyte empVal = 0;
+			sbyte nulVal = 0;
+			sbyte highVal = 0;
+			sbyte lowVal = 0;
+			if ((lpMask & 4) > 0)
+			{
+				try
+				{
+					empVal = System.SByte.Parse(emptyVal);
+				}
+				catch (System.Exception e)
+				{
+                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "byte" });
+                    M_ObApp.WriteStackTracex(e);
+				}
+			}
+			if ((lpMask & 1) > 0)
+			{
+				try
+				{
+					nulVal = System.SByte.Parse(nullVal);
+				}
+				catch (System.Exception e)
+				{
+                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "byte" });
+                    M_ObApp.WriteStackTracex(e);
+				}
+			}
+			if ((lpMask & 8) > 0)
+			{
+				try
+				{
+					highVal = System.SByte.Parse(hiVal);
+				}
+				catch (System.Exception e)
+				{
+					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "byte" });
+					M_ObApp.WriteStackTracex(e);
+				}
+			}
+			if ((lpMask & 2) > 0)
+			{
+				try
+				{
+					lowVal = System.SByte.Parse(loVal);
+				}
+				catch (System.Exception e)
+				{
+					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "byte" });
+					M_ObApp.WriteStackTracex(e);
+				}
+			}
+			setSpecialVal((short) existMask, (short) lpMask, (System.Object) empVal, (System.Object) nulVal, (System.Object) highVal, (System.Object) lowVal);
+			setEmpty();
+		}
+
+		protected override void  initFld()
+		{
+			FldType = ObField.OB_BYTE;
+			FldGroup = ObField.OB_NUMERIC;
+			// The C length is 5, which fits a sign and 3 digits, as in "-128".
+			CLength = 5;
+			m_defaultemptyVal = (sbyte) 0;
+			DataType = m_defaultemptyVal.GetType();
+		}
+
+		public override void  fromString(System.String strValue)
+		{
+			FldState = 0;
+			try
+			{
+				// NumberStyles.Any accepts signs, separators and spaces. Failure or overflow gives
+				// 0.
+				Value = System.SByte.Parse(strValue, System.Globalization.NumberStyles.Any);
+			}
+			catch
+			{
+				Value = 0;
+			}
+			setReadState();
+		}
+
+		public override void  set_Renamed(ObField value_Renamed)
+		{
+			if (value_Renamed.hasState())
+			{
+				FldState = value_Renamed.FldState;
+			}
+			else
+			{
+				if (value_Renamed.FldType == ObField.OB_BYTE)
+					Value = ((ObByteFld) (value_Renamed)).Value;
+				else
+					Value = value_Renamed.toObByteFld().Value;
+				FldState = 0;
+			}
+		}
+
+		public override ObField modulus(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return new ObByteFld(Value % ((ObByteFld) value_Renamed).Value);
+			else 
+				return new ObByteFld(Value % value_Renamed.toObByteFld().Value);
+		}
+    
+		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return new ObByteFld(Value % ((ObByteFld) value_Renamed).Value);
+			else 
+				return new ObByteFld(Value % value_Renamed.toObByteFld().Value);
+		}
+    
+		public override ObField add(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return new ObByteFld(Value + ((ObByteFld) value_Renamed).Value);
+			else 
+				return new ObByteFld(Value + value_Renamed.toObByteFld().Value);
+		}
+    
+		public override ObField subtract(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return new ObByteFld(Value - ((ObByteFld) value_Renamed).Value);
+			else 
+				return new ObByteFld(Value - value_Renamed.toObByteFld().Value);
+		}
+    
+		public override ObField divide(ObField value_Renamed)
+		{
+			// The length and decimal arguments are ignored by the byte overload, which does
+			// integer division. A zero divisor throws DivideByZeroException.
+			return divide(value_Renamed, 28, 27);
+		}
+    
+		public override ObField divide(ObField value_Renamed, int length, int declength)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return new ObByteFld(Value / ((ObByteFld) value_Renamed).Value);
+			else 
+				return new ObByteFld(Value / value_Renamed.toObByteFld().Value);
+		}
+    
+		public override ObField multiply(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return new ObByteFld(Value * ((ObByteFld) value_Renamed).Value);
+			else 
+				return new ObByteFld(Value * value_Renamed.toObByteFld().Value);
+		}
+    
+		public override bool isEqual(ObField value_Renamed)
+		{
+			if ((hasState()) && (value_Renamed.hasState()))
+			{
+				if (FldState == value_Renamed.FldState)
+					return true;
+				else 
+					return false;
+			}
+			else if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return (((ObByteFld) value_Renamed).Value == Value);
+			else 
+				return (value_Renamed.toObByteFld().Value == Value);
+		}
+    
+		public override bool isNotEqual(ObField value_Renamed)
+		{
+			if ((hasState()) || (value_Renamed.hasState()))
+			{
+				if (FldState != value_Renamed.FldState)
+					return true;
+				else 
+					return false;
+			}
+			else if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return (((ObByteFld) value_Renamed).Value != Value);
+			else 
+				return (value_Renamed.toObByteFld().Value != Value);
+		}
+		
+		public override bool isGreaterThan(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return (Value > ((ObByteFld) value_Renamed).Value);
+			else 
+				return (Value > value_Renamed.toObByteFld().Value);
+		}
+    
+		public override bool isLessThan(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return (Value < ((ObByteFld) value_Renamed).Value);
+			else 
+				return (Value < value_Renamed.toObByteFld().Value);
+		}
+    
+		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return (Value >= ((ObByteFld) value_Renamed).Value);
+			else 
+				return (Value >= value_Renamed.toObByteFld().Value);
+		}
+    
+		public override bool isLessThanOrEqual(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == ObField.OB_BYTE) 
+				return (Value <= ((ObByteFld) value_Renamed).Value);
+			else 
+				return (Value <= value_Renamed.toObByteFld().Value);
+		}
+    
+		public override System.String ToString()
+		{
+			if (hasState() && hasSpecialValues())
+				convertStateToContent();
+			return Value.ToString();
+		}
+    
+        public override void assign(ObField field)
+        {
+            if (field.hasState() && (m_existMask & field.FldState) > 0)
+            {
+                if (field.FldState == ObField.Empty)
+                {
+                    setEmpty();
+                    FldState = ObField.Empty;
+                }
+                else
+                {
+                    FldState = field.FldState;
+                    Data = getSpecialFieldValue(FldState, null, null);
+                }
+            }
+            else
+            {
+                FldState = 0;
+                if (field.FldType == ObField.OB_BYTE)
+                    Value = (sbyte)((ObByteFld)field).Value;
+                else
+                    castFrom(field);
+            }
+        }
+        
+        public override void castFrom(ObField field)
+        {
+            try
+            {
+                if (field.FldGroup == OB_NUMERIC)
+                {
+                    // Decimals are truncated toward zero before narrowing, so 7.9 becomes 7.
+                    // Values out of range throw, and the text fallback is tried next.
+                    Value = System.Convert.ToSByte(Decimal.Truncate(Convert.ToDecimal(field.Data)));
+                }
+                else
+                    Value = field.toObByteFld().Value;
+            }
+            catch
+            {
+                try
+                {
+                    Value = SByte.Parse(field.toStringWithoutSeparators(), System.Globalization.NumberStyles.Any);
+                }
+                catch
+                {
+                    setEmpty();
+                }
+            }
+            FldState = 0;
+        }
+        
+		protected internal override void setReadState()
+		{
+			FldState = 0;
+			if (!hasSpecialValues())
+				return;
+			if (hasSpecialValues(EMPTY) && (sbyte) getSpecialVal(EMPTY) == Value)
+			{
+				setEmpty();
+				FldState = ObField.Empty;
+			}
+			else if (hasSpecialValues(HIGH) && (sbyte) getSpecialVal(HIGH) == Value)
+				setHiVal();
+			else if (hasSpecialValues(LOW) && (sbyte) getSpecialVal(LOW) == Value)
+				setLoVal();
+			else if (hasSpecialValues(OB_NULL) && (sbyte) getSpecialVal(OB_NULL) == Value)
+				setNull();
+		}
+    
+		public override bool isEmpty()
+		{
+			if (FldState == ObField.Empty)
+				return true;
+			else 
+			{
+				if (FldState != 0)
+					return false;
+				else if (hasSpecialValues() && hasSpecialValues(EMPTY)) return (Value == (sbyte) getSpecialVal(EMPTY));
+				else return Value == (sbyte) m_defaultemptyVal;
+			}
+		}
+    
+		public override void setEmpty()
+		{
+			FldState = 0;
+			if (hasSpecialValues() && hasSpecialValues(EMPTY))
+				Value = (sbyte) getSpecialVal(EMPTY);
+			else
+				Value = (sbyte) m_defaultemptyVal;
+		}
+    
+		public override System.Object getSpecialFieldValue( int state, ObApplication app, System.String env )
+		{
+			int indTerm_0;
+			switch (state)
+			{
+				case OB_NULL:  if (m_nullVal != null)
+						return m_nullVal;
+					else
+						return (sbyte) 0;
+                case EMPTY: if (m_emptyVal != null)
+						return m_emptyVal;
+					else
+						return (sbyte) 0;
+                case LOW: if (m_loVal != null)
+						return m_loVal;
+					else
+					{
+						// The default low value follows the design length: -9 for 1 digit, -99 for
+						// 2, and SByte.MinValue for 3 or more. HIGH mirrors this.
+						indTerm_0 = DesignLength;
+						if (indTerm_0 == 1)
+							return (sbyte) - 9;
+						else if (indTerm_0 == 2)
+							return (sbyte) - 99;
+						else
+							return SByte.MinValue;
+					}
+				case HIGH: if (m_hiVal != null)
+						return m_hiVal;
+					else
+					{
+						indTerm_0 = DesignLength;
+						if (indTerm_0 == 1)
+							return (sbyte) 9;
+						else if (indTerm_0 == 2)
+							return (sbyte) 99;
+						else
+							return SByte.MaxValue;
+					}
+				case NOVAL: 
+					break;
+			}
+			return null;
+		}
+
+
+		#region Serializable
+		
+		private ObByteFld(SerializationInfo info, StreamingContext context)
+			: base(info, context) { }
+
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+		}
+
+
+		public override object Clone()
+		{
+			// Clone returns null and makes no copy.
+			return null;
+		}
+		#endregion
+		
+    }
+}

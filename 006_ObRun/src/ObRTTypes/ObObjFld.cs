@@ -1,0 +1,222 @@
+using System;
+using ObRun.ObMain;
+using ObRun.ObEnvironment;
+namespace ObRun.ObRTTypes
+{
+    [Serializable()] public sealed class ObObjFld : ObField
+	{
+		public Object Value
+		{
+			get
+			{
+				return Data;
+			}
+			
+			set
+			{
+				Data = value;
+			}
+			
+		}
+		public override sbyte[] AS400ContentDefault
+		{
+			get
+			{
+				int length = DesignLength;
+				sbyte[] msgArray = getAS400ContentNumberDefault(length, FldState);
+				sbyte[] ret = new sbyte[length];
+				for (int i = 0; i < ret.Length; i++)
+					ret[i] = msgArray[i];
+				return ret;
+			}
+			
+		}
+		
+		public ObObjFld()
+		{
+			initFld();
+			setEmpty();
+		}
+		public ObObjFld(sbyte fldUsage, int length, int decimals, char as400Type, String implName, String correlName):this(fldUsage, length, decimals, as400Type, implName, correlName, null)
+		{
+		}
+		public ObObjFld(sbyte fldUsage, int length, int decimals, char as400Type, String implName, String correlName, ObApplication obapp)
+		{
+			M_ObApp = obapp;
+			initFld();
+			FldUsage = fldUsage;
+			DesignLength = length;
+			DesignDecimals = decimals;
+			AS400DataType = as400Type;
+			ImplName = implName;
+			CorrelatedName = correlName;
+			setEmpty();
+		}
+		public ObObjFld(String strValue)
+		{
+			initFld();
+			fromString(strValue);
+		}
+		public ObObjFld(sbyte fldUsage, int length, int decimals, char as400Type, String implName, int existMask, String emptyVal, String nullVal, String loVal, String hiVal, int lpMask, String correlName):this(fldUsage, length, decimals, as400Type, implName, existMask, emptyVal, nullVal, loVal, hiVal, lpMask, correlName, null)
+		{
+		}
+		public ObObjFld(sbyte fldUsage, int length, int decimals, char as400Type, String implName, int existMask, String emptyVal, String nullVal, String loVal, String hiVal, int lpMask, String correlName, ObApplication obapp)
+		{
+			M_ObApp = obapp;
+			initFld();
+			FldUsage = fldUsage;
+			DesignLength = length;
+			DesignDecimals = decimals;
+			AS400DataType = as400Type;
+			ImplName = implName;
+			CorrelatedName = correlName;
+			setSpecialVal((short) existMask, (short) lpMask, null, null, null, null);
+			setEmpty();
+		}
+		
+		protected override void  initFld()
+		{
+			FldType = 13;
+			FldGroup = 4;
+			CLength = 0;
+			m_defaultemptyVal = null;
+		}
+		
+		public  override void  fromString(String strValue)
+		{
+			FldState = 0;
+			Value = strValue;
+		}
+		
+		public override void  set_Renamed(ObField value_Renamed)
+		{
+			Value = value_Renamed.Data;
+			FldState = 0;
+		}
+		public override ObField modulus(ObField value_Renamed)
+		{
+			return value_Renamed;
+		}
+		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		{
+			return this;
+		}
+		
+		public override ObField add(ObField value_Renamed)
+		{
+			return this;
+		}
+		
+		public override ObField subtract(ObField value_Renamed)
+		{
+			return this;
+		}
+		
+		public override ObField divide(ObField value_Renamed)
+		{
+			return this;
+		}
+		public override ObField divide(ObField value_Renamed, int length, int declength)
+		{
+			return this;
+		}
+		public override ObField multiply(ObField value_Renamed)
+		{
+			return this;
+		}
+		public override bool isEqual(ObField value_Renamed)
+		{
+			return value_Renamed.Data == Value;
+		}
+		
+		public override bool isNotEqual(ObField value_Renamed)
+		{
+			return !(value_Renamed.Data == Value);
+		}
+		public override bool isGreaterThan(ObField value_Renamed)
+		{
+			return false;
+		}
+		public override bool isLessThan(ObField value_Renamed)
+		{
+			return false;
+		}
+		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		{
+			return false;
+		}
+		public override bool isLessThanOrEqual(ObField value_Renamed)
+		{
+			return false;
+		}
+		
+		public override System.String ToString()
+		{
+			return Value.ToString();
+		}
+		
+		public override void  assign(ObField field)
+		{
+			FldState = 0;
+			Value = field.Data;
+		}
+		
+		public override void  castFrom(ObField field)
+		{
+			Value = field.Data;
+			FldState = 0;
+		}
+		
+		protected internal override void  setReadState()
+		{
+		}
+		
+		public override bool isEmpty()
+		{
+			if (FldState == 4)
+				return true;
+			if (FldState != 0)
+				return false;
+			
+			return Value == null;
+		}
+		
+		public override void  setEmpty()
+		{
+			FldState = 0;
+			Value = null;
+		}
+		
+		public override bool isAS400StateDefault(String in_Renamed, int state)
+		{
+			return false;
+		}
+		
+		public override Object getSpecialFieldValue(int state, ObApplication app, System.String env)
+		{
+			
+			// no corresponding extended property yet
+			return null;
+		}
+
+        #region ISerializable Members
+
+        private ObObjFld(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
+        public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+        }
+
+        #endregion
+
+
+        public override object Clone()
+        {
+            return null;
+        }
+	} // class
+} // namespace

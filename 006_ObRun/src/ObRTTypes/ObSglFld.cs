@@ -1,0 +1,552 @@
+using System;
+using ObRun.ObEnvironment;
+using ObRun.ObMain;
+namespace ObRun.ObRTTypes
+{
+	[Serializable]
+	public sealed class ObSglFld:ObField
+	{
+        public float Value
+        {
+            get
+            {
+                return (float) this.Data;
+            }
+
+            set
+            {
+                this.Data = value;
+                return ;
+            }
+        }
+        override public sbyte[] AS400ContentDefault
+        {
+            get
+            {
+                int displayLen = DesignLength;
+                // Only the first DesignLength bytes of the default number content are copied.
+                sbyte[] temp = getAS400ContentNumberDefault(displayLen, FldState);
+                sbyte[] retstring = new sbyte[displayLen];
+                for (int i = 0; i < retstring.Length; i++)
+                    retstring[i] = (sbyte)temp[i];
+                return retstring;
+            }
+        }
+		
+		public ObSglFld():base()
+		{
+			initFld();
+			setEmpty();
+		}
+		
+		public ObSglFld(sbyte fldUsage, int length, int decimals, char as400Type, System.String implName, System.String correlName):this(fldUsage, length, decimals, as400Type, implName, correlName, (ObApplication)null)
+		{
+		}
+		
+		public ObSglFld(sbyte fldUsage, int length, int decimals, char as400Type, System.String implName, System.String correlName, ObApplication obapp):base()
+		{
+			M_ObApp = obapp;
+			initFld();
+			FldUsage = fldUsage;
+			DesignLength = length;
+			DesignDecimals = decimals;
+			AS400DataType = as400Type;
+			ImplName = implName;
+			CorrelatedName = correlName;
+			setEmpty();
+		}
+		
+		public ObSglFld(float fltValue):base()
+		{
+			initFld();
+			Value = fltValue;
+		}
+		
+		public ObSglFld(double fltValue):base()
+		{
+			initFld();
+			Value = (float) fltValue;
+		}
+		
+		public ObSglFld(float fltValue, int state):base()
+		{
+			initFld();
+			Value = fltValue;
+			FldState = state;
+		}
+		
+		public ObSglFld(double dblValue, int state):base()
+		{
+			initFld();
+			Value = (float) dblValue;
+			FldState = state;
+		}
+		
+		public ObSglFld(System.String strValue):base()
+		{
+			initFld();
+			Value = System.Single.Parse(strValue);
+		}
+		
+		public ObSglFld(sbyte fldUsage, int length, int decimals, char as400Type, System.String implName, int existMask, System.String emptyVal, System.String nullVal, System.String loVal, System.String hiVal, int lpMask, System.String correlName):this(fldUsage, length, decimals, as400Type, implName, existMask, emptyVal, nullVal, loVal, hiVal, lpMask, correlName, (ObApplication) null)
+		{
+		}
+		
+		public ObSglFld(sbyte fldUsage, int length, int decimals, char as400Type, System.String implName, int existMask, System.String emptyVal, System.String nullVal, System.String loVal, System.String hiVal, int lpMask, System.String correlName, ObApplication obapp):base()
+		{
+			M_ObApp = obapp;
+			initFld();
+			FldUsage = fldUsage;
+			DesignLength = length;
+			DesignDecimals = decimals;
+			AS400DataType = as400Type;
+			ImplName = implName;
+			CorrelatedName = correlName;
+			
+			float emptyValf = 0;
+			float nullValf = 0;
+			float hiValf = 0;
+			float loValf = 0;
+			
+			if ((lpMask & LP_EMPTY) > 0)
+			{
+				try
+				{
+					emptyValf = System.Single.Parse(emptyVal);
+				}
+				catch (System.Exception ex)
+				{
+					M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[]{"single"});
+					M_ObApp.WriteStackTracex(ex);
+				}
+			}
+			
+			if ((lpMask & LP_NULL) > 0)
+			{
+				try
+				{
+					nullValf = System.Single.Parse(nullVal);
+				}
+				catch (System.Exception ex)
+				{
+					M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[]{"single"});
+					M_ObApp.WriteStackTracex(ex);
+				}
+			}
+			
+			if ((lpMask & LP_HIGH) > 0)
+			{
+				try
+				{
+					hiValf = System.Single.Parse(hiVal);
+				}
+				catch (System.Exception ex)
+				{
+					M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[]{"single"});
+					M_ObApp.WriteStackTracex(ex);
+				}
+			}
+			
+			if ((lpMask & LP_LOW) > 0)
+			{
+				try
+				{
+					loValf = System.Single.Parse(loVal);
+				}
+				catch (System.Exception ex)
+				{
+					M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[]{"single"});
+					M_ObApp.WriteStackTracex(ex);
+				}
+			}
+			
+			// The special values are registered before setEmpty, so an empty field takes the
+			// configured empty value.
+			setSpecialVal((System.Int16) existMask, (System.Int16) lpMask, emptyValf, nullValf, hiValf, loValf);
+			setEmpty();
+		}
+		
+		override protected void  initFld()
+		{
+			FldType = FLD_SGL;
+			FldGroup = 1;
+			// CLength 8 limits ToString output to 7 characters.
+			CLength = 8;
+			m_defaultemptyVal = (System.Single) 0;
+			DataType = m_defaultemptyVal.GetType();
+		}
+		
+		public override void  fromString(System.String strValue)
+		{
+			FldState = 0;
+			try
+			{
+				Value = System.Single.Parse(strValue);
+			}
+			catch
+			{
+				// Unparsable text reads as 0 and is then checked against the special values in
+				// setReadState.
+				Value = 0;
+			}
+			setReadState();
+		}
+		
+		override public void  set_Renamed(ObField value_Renamed)
+		{
+			if (value_Renamed.hasState())
+			{
+				FldState = value_Renamed.FldState;
+			}
+			else
+			{
+				ObSglFld tempCast = null;
+				if (value_Renamed.FldType == FLD_SGL)
+					tempCast = (ObSglFld)value_Renamed;
+				else
+					tempCast = value_Renamed.toObSglFld();
+				Value = tempCast.Value;
+				FldState = 0;
+			}
+		}
+		
+		public override ObField modulus(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == FLD_SGL)
+				return new ObSglFld((float) (Value % ((ObSglFld) value_Renamed).Value));
+			else
+				return new ObSglFld((float) (Value % value_Renamed.toObSglFld().Value));
+		}
+		
+		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		{
+			// The float is routed through its text form into a fixed decimal so arithmetic follows
+			// decimal rules, not binary float rounding.
+			return (new ObFixedDecFld(ToString(), DesignLength, DesignDecimals)).modulusx(value_Renamed, length, declength);
+		}
+		
+		public override ObField add(ObField value_Renamed)
+		{
+			return (new ObFixedDecFld(ToString())).add(value_Renamed);
+		}
+		
+		public override ObField subtract(ObField value_Renamed)
+		{
+			return (new ObFixedDecFld(ToString())).subtract(value_Renamed);
+		}
+		
+		public override ObField divide(ObField value_Renamed)
+		{
+			// Division without a size uses 28 digits with 27 decimals.
+			return divide(value_Renamed, 28, 27);
+		}
+		
+		public override ObField divide(ObField value_Renamed, int length, int declength)
+		{
+			return (new ObFixedDecFld(ToString(), DesignLength, DesignDecimals)).dividex(value_Renamed, length, declength);
+		}
+		
+		public override ObField multiply(ObField value_Renamed)
+		{
+			return (new ObFixedDecFld(ToString())).multiply(value_Renamed);
+		}
+		
+		public override bool isEqual(ObField value_Renamed)
+		{
+			// Two fields with states compare by state only; one state and one plain value fall
+			// through to a numeric compare.
+			if (this.hasState() && value_Renamed.hasState())
+			{
+				if (FldState == value_Renamed.FldState)
+				{
+					return true;
+				}
+				else
+				{
+					return false;
+				}
+			}
+			else
+			{
+				if (value_Renamed.FldType == FLD_SGL)
+					return ((ObSglFld) value_Renamed).Value == Value;
+				else
+					return value_Renamed.toObSglFld().Value == Value;
+			}
+		}
+		
+		public override bool isNotEqual(ObField value_Renamed)
+		{
+			// Here a state on either side makes the result a state comparison.
+			if (this.hasState() || value_Renamed.hasState())
+			{
+				if (FldState != value_Renamed.FldState)
+				{
+					return true;
+				}
+				else
+				{
+					return false;
+				}
+			}
+			else
+			{
+				if (value_Renamed.FldType == FLD_SGL)
+					return !(((ObSglFld) value_Renamed).Value == Value);
+				else
+					return !(value_Renamed.toObSglFld().Value == Value);
+			}
+		}
+		
+		public override bool isGreaterThan(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == FLD_SGL)
+				return Value > ((ObSglFld) value_Renamed).Value;
+			else
+				return Value > value_Renamed.toObSglFld().Value;
+		}
+		
+		public override bool isLessThan(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == FLD_SGL)
+				return Value < ((ObSglFld) value_Renamed).Value;
+			else
+				return Value < value_Renamed.toObSglFld().Value;
+		}
+		
+		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == FLD_SGL)
+				return Value >= ((ObSglFld) value_Renamed).Value;
+			else
+				return Value >= value_Renamed.toObSglFld().Value;
+		}
+		
+		public override bool isLessThanOrEqual(ObField value_Renamed)
+		{
+			if (value_Renamed.FldType == FLD_SGL)
+				return Value <= ((ObSglFld) value_Renamed).Value;
+			else
+				return Value <= value_Renamed.toObSglFld().Value;
+		}
+		
+		public override System.String ToString()
+		{
+			
+			if (hasState() && hasSpecialValues())
+				convertStateToContent();
+			
+			// Scientific notation is expanded first so the truncation below works on plain digits;
+			// for example 1E+07 becomes 10000000.
+			System.String displayValue = ObRun.ObUtils.ObSupportClass.convertScientificNotationToString(((float) Data).ToString("G"));
+			
+			if (DesignDecimals == 0)
+			{
+				int index = displayValue.IndexOf(NumDecimalSeparator);
+				if (index != - 1)
+				{
+					displayValue = displayValue.Substring(0, (index) - (0));
+				}
+			}
+			
+			// Output longer than CLength - 1 is cut, not rounded: with CLength 8, 12345.678 shows
+			// as 12345.6.
+			if ((displayValue.Length > (System.Int32) (CLength - 1)) && CLength > 0)
+				displayValue = displayValue.Substring(0, (System.Int32) (CLength - 1));
+			
+			return displayValue;
+		}
+		
+		public override void  assign(ObField field_Renamed)
+		{
+			// A special state is copied only if this field's exist mask allows it; otherwise the
+			// value is assigned as a number.
+			if (field_Renamed.hasState() && (m_existMask & field_Renamed.FldState) > 0)
+			{
+				if (field_Renamed.FldState == FS_EMPTY)
+				{
+					setEmpty();
+					FldState = FS_EMPTY;
+				}
+				else
+				{
+					FldState = field_Renamed.FldState;
+					Data = getSpecialFieldValue(FldState, null, null);
+				}
+			}
+			else
+			{
+				FldState = 0;
+				if (field_Renamed.FldType == FLD_SGL)
+					Value = ((ObSglFld) field_Renamed).Value;
+				else
+					castFrom(field_Renamed);
+
+                // Truncation works in decimal to avoid float error: with 2 decimals, 3.14159
+                // becomes 314.159, then 314, then 3.14.
+                decimal dTemp = decimal.Parse(Value.ToString(),
+                                              System.Globalization.NumberStyles.Any);
+                int decimalPlaces = 1;
+                for (int i = 1; i <= DesignDecimals; i++)
+                    decimalPlaces = decimalPlaces * 10;
+                dTemp = dTemp * decimalPlaces;
+                dTemp = decimal.Truncate(dTemp);
+                dTemp = dTemp / decimalPlaces;
+                Value = (float)dTemp;
+			}
+			return ;
+		}
+		
+		public override void  round(ObField field_Renamed)
+		{
+			if (field_Renamed.hasState() && (m_existMask & field_Renamed.FldState) > 0)
+			{
+				if (field_Renamed.FldState == FS_EMPTY)
+				{
+					setEmpty();
+					FldState = FS_EMPTY;
+				}
+				else
+				{
+					FldState = field_Renamed.FldState;
+					Data = getSpecialFieldValue(FldState, null, null);
+				}
+			}
+			else
+			{
+				FldState = 0;
+				if (field_Renamed.FldType == FLD_SGL)
+					Value = ((ObSglFld) field_Renamed).Value;
+				else
+					castFrom(field_Renamed);
+
+                decimal dTemp = decimal.Parse(Value.ToString(),
+                                              System.Globalization.NumberStyles.Any);
+                // Midpoint values round away from zero, so 2.5 with 0 decimals gives 3, not
+                // banker's 2.
+                Value = (float)decimal.Round(dTemp, DesignDecimals, MidpointRounding.AwayFromZero);
+			}
+			return ;
+		}
+		
+		public override void  castFrom(ObField field_Renamed)
+		{
+			try
+			{
+				// Group 1 fields hold numeric data that converts directly; others go through
+				// toObSglFld, then text, then empty.
+				if (field_Renamed.FldGroup == 1)
+					Value = System.Convert.ToSingle(field_Renamed.Data);
+				else
+					Value = field_Renamed.toObSglFld().Value;
+			}
+			catch
+			{
+				try
+				{
+					Value = System.Single.Parse(field_Renamed.toStringWithoutSeparators());
+				}
+				catch
+				{
+					setEmpty();
+				}
+			}
+			FldState = 0;
+			return ;
+		}
+		
+		public override bool isEmpty()
+		{
+			if (FldState == FS_EMPTY)
+				return true;
+			else if (FldState != 0)
+				return false;
+			else if (hasSpecialValues() && hasSpecialValues(FLGV_EMPTY))
+				return Value == (float) getSpecialVal(FLGV_EMPTY);
+			else
+				return Value == (float) m_defaultemptyVal;
+		}
+		
+		override protected internal void  setReadState()
+		{
+			FldState = 0;
+			if (!hasSpecialValues())
+				return ;
+			
+			// Empty is checked first, so a value matching several special values takes the first
+			// match in this order.
+			if (hasSpecialValues(FLGV_EMPTY) && (float) getSpecialVal(FLGV_EMPTY) == Value)
+			{
+				setEmpty();
+				FldState = FS_EMPTY;
+			}
+			else if (hasSpecialValues(FLGV_HIGH) && (float) getSpecialVal(FLGV_HIGH) == Value)
+				setHiVal();
+			else if (hasSpecialValues(FLGV_LOW) && (float) getSpecialVal(FLGV_LOW) == Value)
+				setLoVal();
+			else if (hasSpecialValues(FLGV_NULL) && (float) getSpecialVal(FLGV_NULL) == Value)
+				setNull();
+		}
+		
+		public override void  setEmpty()
+		{
+			FldState = 0;
+			if (hasSpecialValues() && hasSpecialValues(FLGV_EMPTY))
+				Value = (float) getSpecialVal(FLGV_EMPTY);
+			else
+				Value = (float) m_defaultemptyVal;
+		}
+		
+		public override System.Object getSpecialFieldValue(int state, ObApplication app, System.String env)
+		{
+			switch (state)
+			{
+				
+				case FS_NULL: 
+					if (m_nullVal != null)
+						return m_nullVal;
+					else
+						return (float) 0;
+				
+				case FS_EMPTY: 
+					if (m_emptyVal != null)
+						return m_emptyVal;
+					else
+						return (float) 0;
+				
+				case FS_LOW: 
+					if (m_loVal != null)
+						return m_loVal;
+					else
+						return System.Single.Parse(createNumericString(DesignLength - DesignDecimals, DesignDecimals, true));
+				
+				case FS_HIGH: 
+					if (m_hiVal != null)
+						return m_hiVal;
+					else
+						return System.Single.Parse(createNumericString(DesignLength - DesignDecimals, DesignDecimals, false));
+				
+				case FS_DFT: 
+				default: 
+					break;
+				
+			}
+			return null;
+		}
+
+        private ObSglFld(System.Runtime.Serialization.SerializationInfo info,
+                            System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
+        public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info,
+                                        System.Runtime.Serialization.StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+        }
+
+		public override System.Object Clone()
+		{
+			return null;
+		}
+	}
+}
