@@ -3,10 +3,8 @@ namespace TUTORIALWIN
     using System.Collections;
     using ObRun;
     using ObRun.ObDatabase;
-    using ObRun.ObDatabase.ObDML;
     using ObRun.ObMain;
     using ObRun.ObRTTypes;
-    using ObRun.ObTransaction;
     using Plex;
 
     /// <summary>

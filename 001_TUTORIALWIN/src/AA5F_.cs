@@ -1,6 +1,5 @@
 using System;
 using ObRun.ObMain;
-using ObRun.ObUtility;
 using ObRun.ObRTTypes;
 using ObRun.ObDatabase;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using ObRun.ObMain;
-using ObRun.ObUtility;
 using ObRun.ObRTTypes;
 using ObRun.ObDatabase;
 

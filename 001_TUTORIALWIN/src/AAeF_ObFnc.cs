@@ -1,9 +1,6 @@
 using ObRun.ObMain;
-using ObRun.ObReports;
 using ObRun.ObRTTypes;
 using ObRun.ObUtils;
-using ObRun.VarStruct;
-using ObReport.ObRds;
 
 namespace TUTORIALWIN
 {

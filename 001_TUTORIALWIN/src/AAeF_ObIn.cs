@@ -1,11 +1,8 @@
 using System;
 using System.Runtime.Serialization;
 using ObRun.ObMain;
-using ObRun.ObReports;
 using ObRun.ObRTTypes;
 using ObRun.ObUtils;
-using ObRun.VarStruct;
-using ObReport.ObRds;
 
 namespace TUTORIALWIN
 {

@@ -5,6 +5,8 @@ using System.IO;
 using System.Reflection;
 
 namespace Plex.Common.Configuration {
+    using Configuration = System.Configuration.Configuration;
+
     /// <summary>
     /// Works out candidate configuration file paths and opens the first one that loads.
     /// </summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Net.Sockets;
 using ObRun.ObEnvironment;
-using Valralio.Common.Configuration;
+using Plex.Common.Configuration;
 namespace ObRun.ObComms
 {
 	public abstract class ObSocketService : ObSocketListen
@@ -232,19 +232,19 @@ namespace ObRun.ObComms
             // Any unrecognised logging level falls back to VERBOSE rather than OFF.
             switch (ds.LoggingLevel)
             {
-                case Valralio.Common.Configuration.LoggingLevel.Off:
+                case Plex.Common.Configuration.LoggingLevel.Off:
                     m_loggingLevel = ObLog.OFF;
                     break;
-                case Valralio.Common.Configuration.LoggingLevel.Error:
+                case Plex.Common.Configuration.LoggingLevel.Error:
                     m_loggingLevel = ObLog.ERROR;
                     break;
-                case Valralio.Common.Configuration.LoggingLevel.Normal:
+                case Plex.Common.Configuration.LoggingLevel.Normal:
                     m_loggingLevel = ObLog.NORMAL;
                     break;
-                case Valralio.Common.Configuration.LoggingLevel.Verbose:
+                case Plex.Common.Configuration.LoggingLevel.Verbose:
                     m_loggingLevel = ObLog.VERBOSE;
                     break;
-                case Valralio.Common.Configuration.LoggingLevel.VeryVerbose:
+                case Plex.Common.Configuration.LoggingLevel.VeryVerbose:
                     m_loggingLevel = ObLog.VERYVERBOSE;
                     break;
                 default:

@@ -6,17 +6,9 @@ using System.IO;
 using ObRun.ObMain;
 using ObRun.ObUtils;
 using ObRun.ObEnvironment;
-using Plex.RunObjects.ObengineRuntime;
-using ObRun.ObUtils.ObError;
 
 namespace ObRun.ObComms
 {
-	using ObApplication = ObApplication;
-	using ObCallInfo = ObCallInfo;
-	using ObCommandLine = ObCommandLine;
-	using ObSocketStreamBuffered = ObSocketStreamBuffered;
-	using ObSupportClass = ObSupportClass;
-	using ObEBCDICEncoding = ObEBCDICEncoding;
 	public sealed class ObSocketStreamAS400:ObSocketStreamBuffered
 	{
 		

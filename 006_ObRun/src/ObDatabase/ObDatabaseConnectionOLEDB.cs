@@ -2,13 +2,10 @@ using System;
 using System.Data.Common;
 using System.Data.OleDb;
 using System.Collections;
-using ObRun.ObIReturns;
 using ObRun.ObDatabase;
 using ObRun.ObUtils;
 using ObRun.ObMain;
-using ObRun.ObMessage;
-using ObRun.ObDbClients.Constants;
-using Valralio.Common.Configuration;
+using Plex.Common.Configuration;
 
 namespace ObRun.ObDatabase
 {

@@ -4,7 +4,7 @@ using System.Data;
 using System.Xml;
 using System.Reflection;
 
-using Valralio.Common.Configuration;
+using Plex.Common.Configuration;
 namespace ObRun.ObEnvironment 
 {
 	/// <summary> 
@@ -21,7 +21,7 @@ namespace ObRun.ObEnvironment
 		#region Properties and Constants
 		// each section name as interned strings (known values; internal use, not public facing) 
 		private static readonly string ObRunOptions_ValralioRuntime = 
-			string.Intern("ValralioRuntime");
+			string.Intern("PlexRuntime");
 
 		/// <summary>
 		/// Section group names are looked up under the runtime group, in the nesting dispatcher,
@@ -56,7 +56,7 @@ namespace ObRun.ObEnvironment
 		#region Constructor & Destructor 
 		public ObRunOptions()
 		{
-			_configuration = Valralio.Common.Configuration.ConfigurationHelper.LoadValralioRuntimeConfigurationFile();
+			_configuration = Plex.Common.Configuration.ConfigurationHelper.LoadPlexRuntimeConfigurationFile();
 			if (_configuration != null)
 			{
 				_csgDispatchers = _configuration.SectionGroups[ObRunOptions_ValralioRuntime];

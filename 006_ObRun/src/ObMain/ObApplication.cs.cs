@@ -6,7 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Globalization;
 using ObRun.ObComms;
-using Valralio.Common.Configuration;
+using Plex.Common.Configuration;
 using ObRun.ObEnvironment;
 using ObRun.ObDatabase;
 using ObRun.ObUtils;
@@ -193,7 +193,7 @@ namespace ObRun.ObMain {
                             s = assemblyNames.NextToken().Trim();
                             // Any entry whose path contains this name is skipped, so the runtime's
                             // own assembly is never searched for classes.
-                            if (s.Contains("Valralio.ObRun.dll"))
+                            if (s.Contains("Plex.ObRun.dll"))
                                 continue; //We don't want that assembly
 
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using ObRun.ObComms;
 using ObRun.ObEnvironment;
-using Plex.ObjectRuntimeLibrary;
 
 namespace ObRun.ObMain
 {

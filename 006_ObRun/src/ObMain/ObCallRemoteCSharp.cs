@@ -1,7 +1,5 @@
 using System;
-using ObRun.ObCodeToPerform;
 using ObRun.ObComms;
-using ObRun.ObLog;
 
 
 

@@ -632,7 +632,7 @@ namespace ObRun.ObMain
                 if (m_calloutput == null)
                 {
                     m_calloutput = new DataSet();
-                    DataTable dt = new DataTable("ValralioSystem");
+                    DataTable dt = new DataTable("PlexSystem");
                     DataColumn myDataColumn = new DataColumn();
                     myDataColumn.DataType = System.Type.GetType("System.String");
                     myDataColumn.ColumnName = STR_Returned;

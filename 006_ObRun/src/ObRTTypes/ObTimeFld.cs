@@ -1,6 +1,6 @@
 using System;
 using System.Data.SqlTypes;
-using Valralio.Common.Configuration;
+using Plex.Common.Configuration;
 using ObRun.ObMain;
 
 namespace ObRun.ObRTTypes

@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using ObRun.ObMain;
-using ObRun.ObMain.Debug;
-using Plex.Common.Session;
 using Plex.Common.Configuration;
 using ObRun.ObComms;
 

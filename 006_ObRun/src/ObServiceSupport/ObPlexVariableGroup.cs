@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 namespace ObRun.ObServiceSupport
 {
     [DataContract]
-    public class ObValralioVariableGroup
+    public class ObPlexVariableGroup
     {
         /// <summary>
         /// The table names follow the pattern In{proc}_{field}. For class "Ord_Input" and field
