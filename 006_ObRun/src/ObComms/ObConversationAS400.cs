@@ -3,6 +3,7 @@ namespace ObRun.ObComms
 	using System;
 	using System.Net;
 	using ObRun.ObMain;
+	using ObRun.ObEnvironment;
 	using ObRun.ObRTTypes;
 	using ObRun.ObUtils;
 	using Plex.Common.Configuration;
@@ -91,7 +92,7 @@ namespace ObRun.ObComms
 				
 				case Plex.Common.Configuration.SystemiEncryptionLevel.User: m_extraEncryption = USER; break;
 				
-				case Plex.Common.Configuration.SystemiEncryptionLevel.Both: m_extraEncryption = USER_AND_COMPUTER; break;
+				case Plex.Common.Configuration.SystemiEncryptionLevel.UserAndComputer: m_extraEncryption = USER_AND_COMPUTER; break;
 				
 				default: m_extraEncryption = NONE; break ;
 				
@@ -159,7 +160,7 @@ namespace ObRun.ObComms
 					// Otherwise, force a connection not allowed message.
 					if (validateExtraEncrytpion() == false)
 					{
-						M_ObApp.logx(ObLEDMsgId.LOG_OBR_ERROR, M_ObApp.getResourceString2("MSG_SavedPasswordNotForYou")); //NOT LOCALIZABLE
+						M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_SavedPasswordNotForYou")); //NOT LOCALIZABLE
 						m_forceLoginDialog = true;
 						m_password = ""; // the password isn't (technically) correct anymore so we blow it away
 						return false;
@@ -173,7 +174,7 @@ namespace ObRun.ObComms
 				
 				if (!Allocated)
 				{
-					M_ObApp.logx(ObLEDMsgId.LOG_OBR_ERROR, M_ObApp.getResourceString2("MSG_NotStartRemote")); //NOT LOCALIZABLE
+					M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_NotStartRemote")); //NOT LOCALIZABLE
 					return false;
 				}
 
@@ -214,7 +215,7 @@ namespace ObRun.ObComms
 					if (m_socket.m_errString != null)
 					{
 						// Something happened here (presumably exception), write it to the logfile
-						M_ObApp.logx(ObLEDMsgId.LOG_OBR_ERROR, m_socket.m_errString);
+						M_ObApp.logx(ObLog.ERROR, m_socket.m_errString);
 						if (m_socket.m_errString.Length > 7 && (System.String.CompareOrdinal(m_socket.m_errString.Substring(0, (7) - (0)), CPF22E4) == 0 || System.String.CompareOrdinal(m_socket.m_errString.Substring(0, (7) - (0)), CPD2356) == 0))
 						{
 							// CPF22E4 password has expired   CPD2356 password is changing

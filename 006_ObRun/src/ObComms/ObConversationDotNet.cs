@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Data;
 using ObRun.ObMain;
 using ObRun.ObUtils;
+using ObRun.ObRTTypes;
 
 namespace ObRun.ObComms
 {

@@ -2,6 +2,7 @@ namespace ObRun.ObComms
 {
 	using System;
 	using ObRun.ObMain;
+	using ObRun.ObEnvironment;
 	using ObRun.ObRTTypes;
 	using ObRun.ObUtils;
 	using Plex.Common.Configuration;
@@ -67,7 +68,7 @@ namespace ObRun.ObComms
 			
 			if (!Allocated)
 			{
-				M_ObApp.logx(ObLEDMsgId.LOG_OBR_ERROR, M_ObApp.getResourceString2("MSG_NotStartRemote")); //NOT LOCALIZABLE
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_NotStartRemote")); //NOT LOCALIZABLE
 				return false;
 			}
 			else

@@ -179,7 +179,7 @@ namespace ObRun.ObComms
 		public void  logServiceStart()
 		{
 			if (m_logFile != null)
-				log(ObLog.NORMAL, System.String.Format(getResourceString("MSG_StartPort"), new object[]{Port.ToString()}));
+				log(ObLog.WARNING, System.String.Format(getResourceString("MSG_StartPort"), new object[]{Port.ToString()}));
 		}
 		
 		private void  initService(int port)
@@ -232,23 +232,23 @@ namespace ObRun.ObComms
             // Any unrecognised logging level falls back to VERBOSE rather than OFF.
             switch (ds.LoggingLevel)
             {
-                case Plex.Common.Configuration.LoggingLevel.Off:
-                    m_loggingLevel = ObLog.OFF;
-                    break;
-                case Plex.Common.Configuration.LoggingLevel.Error:
+                case Plex.Common.Configuration.LoggingLevel.None:
                     m_loggingLevel = ObLog.ERROR;
                     break;
-                case Plex.Common.Configuration.LoggingLevel.Normal:
-                    m_loggingLevel = ObLog.NORMAL;
+                case Plex.Common.Configuration.LoggingLevel.Errors:
+                    m_loggingLevel = ObLog.ERROR;
                     break;
-                case Plex.Common.Configuration.LoggingLevel.Verbose:
-                    m_loggingLevel = ObLog.VERBOSE;
+                case Plex.Common.Configuration.LoggingLevel.ErrorsWarnings:
+                    m_loggingLevel = ObLog.WARNING;
                     break;
-                case Plex.Common.Configuration.LoggingLevel.VeryVerbose:
-                    m_loggingLevel = ObLog.VERYVERBOSE;
+                case Plex.Common.Configuration.LoggingLevel.ErrorsWarningsInfo:
+                    m_loggingLevel = ObLog.INFO;
+                    break;
+                case Plex.Common.Configuration.LoggingLevel.Full:
+                    m_loggingLevel = ObLog.TRACE;
                     break;
                 default:
-                    m_loggingLevel = ObLog.VERBOSE;
+                    m_loggingLevel = ObLog.INFO;
                     break;
             }
 
@@ -317,8 +317,8 @@ namespace ObRun.ObComms
 		{
 			if (m_logFile != null)
 			{
-				m_logFile.log(ObLog.NORMAL, System.String.Format(getResourceString("MSG_ServiceStart"), new object[]{m_startTime.ToString("G")}));
-				m_logFile.log(ObLog.NORMAL, System.String.Format(getResourceString("MSG_ClientsSvr"), new object[]{ClientsServiced}));
+				m_logFile.log(ObLog.WARNING, System.String.Format(getResourceString("MSG_ServiceStart"), new object[]{m_startTime.ToString("G")}));
+				m_logFile.log(ObLog.WARNING, System.String.Format(getResourceString("MSG_ClientsSvr"), new object[]{ClientsServiced}));
 			}
 		}
 		

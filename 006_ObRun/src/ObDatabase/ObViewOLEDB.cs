@@ -5,6 +5,7 @@ using System.Data.Common;
 using System.Data.OleDb;
 using ObRun.ObRTTypes;
 using ObRun.ObMain;
+using ObRun.ObEnvironment;
 using System.Text;
 
 namespace ObRun.ObDatabase
@@ -191,7 +192,7 @@ namespace ObRun.ObDatabase
                 handleSQLException(e);
                 // A failure here also logs a hint about empty property values before the stack
                 // trace.
-                M_ObApp.logx(ObLog.ObLog.LogType.NORMAL, M_ObApp.getResourceString2("MSG_CheckEmptyValueInPropertiesFiles"));
+                M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_CheckEmptyValueInPropertiesFiles"));
                 M_ObApp.WriteStackTracex(e);
                 m_status = ObDatabaseMgr.VIO_ERR;
             }
@@ -387,7 +388,7 @@ namespace ObRun.ObDatabase
                     catch (Exception e)
                     {
                         handleSQLException(e);
-                        M_ObApp.logx(ObLog.ObLog.LogType.NORMAL, M_ObApp.getResourceString2("MSG_CheckEmptyValueInPropertiesFiles"));
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_CheckEmptyValueInPropertiesFiles"));
                         M_ObApp.WriteStackTracex(e);
                         m_status = ObDatabaseMgr.VIO_ERR;
                     }
@@ -427,7 +428,7 @@ namespace ObRun.ObDatabase
                         catch (Exception e)
                         {
                             handleSQLException(e);
-                            M_ObApp.logx(ObLog.ObLog.LogType.NORMAL, M_ObApp.getResourceString2("MSG_CheckEmptyValueInPropertiesFiles"));
+                            M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_CheckEmptyValueInPropertiesFiles"));
                             M_ObApp.WriteStackTracex(e);
                             m_status = ObDatabaseMgr.VIO_ERR;
                         }
@@ -475,7 +476,7 @@ namespace ObRun.ObDatabase
                 catch (Exception e)
                 {
                     handleSQLException(e);
-                    M_ObApp.logx(ObLog.ObLog.LogType.NORMAL, M_ObApp.getResourceString2("MSG_CheckEmptyValueInPropertiesFiles"));
+                    M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_CheckEmptyValueInPropertiesFiles"));
                     M_ObApp.WriteStackTracex(e);
                     m_status = ObDatabaseMgr.VIO_ERR;
                     return;

@@ -47,9 +47,9 @@ namespace ObRun.ObMain
                     // only when settings ask for stack traces.
                     if (error == null || String.CompareOrdinal(error, "") == 0) {
                         RuntimeSettings rts = getDispatcherSettings();
-                        if (rts.RuntimeExceptions == RuntimeException.Write_StackTrace)
+                        if (rts.RuntimeExceptions == RuntimeException.Log)
                             m_ObClientConnect.M_ObService.log(severity, error);
-                        else if (rts.RuntimeExceptions == RuntimeException.Write_Message) {
+                        else if (rts.RuntimeExceptions == RuntimeException.Throw) {
                             return;
                         }
                     }
@@ -68,9 +68,9 @@ namespace ObRun.ObMain
                     // settings ask for messages only, and drops it otherwise.
                     if (error == null || String.CompareOrdinal(error, "") == 0) {
                         RuntimeSettings rts = getDispatcherSettings();
-                        if (rts.RuntimeExceptions == RuntimeException.Write_StackTrace)
+                        if (rts.RuntimeExceptions == RuntimeException.Log)
                             m_ObClientConnect.M_ObService.log(severity, error, client);
-                        else if (rts.RuntimeExceptions == RuntimeException.Write_Message) {
+                        else if (rts.RuntimeExceptions == RuntimeException.Throw) {
                             Exception e = new Exception();
                             WriteStackTracex(e);
                         }

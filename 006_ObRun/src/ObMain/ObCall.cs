@@ -148,15 +148,15 @@ namespace ObRun.ObMain
             {
                 switch (locationSettings.Protocol)
                 {
-                    case Plex.Common.Configuration.Protocol.InProcess:
+                    case Plex.Common.Configuration.Protocol.CSHARPTCPIP:
                         return new ObCallRemoteCSharp(fncParam, strFunction, strType, strLocal,
                                 locationSettings.System, callMgr);
 
-                    case Plex.Common.Configuration.Protocol.AS400:
+                    case Plex.Common.Configuration.Protocol.AS400TCPIP:
                         return new ObCallRemoteAS400(fncParam, strFunction, strType, strLocal,
                             locationSettings.System, callMgr);
 
-                    case Plex.Common.Configuration.Protocol.Java:
+                    case Plex.Common.Configuration.Protocol.JAVATCPIP:
                         return new ObCallRemoteJava(fncParam, strFunction, strType, strLocal,
                             locationSettings.System, callMgr);
                 }

@@ -1,5 +1,6 @@
 using System;
 using ObRun.ObComms;
+using ObRun.ObEnvironment;
 
 
 
@@ -55,7 +56,7 @@ namespace ObRun.ObMain
                     // call to this location creates a new one.
                     M_ObCallMgr.removeRemoteConversation(m_logicalLocation);
                     m_fncParam.CallStatus = false;
-                    M_ObApp.logx(ObLog.ObLog.LogType.NORMAL, M_ObApp.getResourceString2("MSG_ConnectFailed"));
+                    M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_ConnectFailed"));
                     return;
                 }
             }
