@@ -64,7 +64,7 @@ namespace ObRun.ObEnvironment
 				{
 					// The first child group is taken as the dispatcher, so its order in the file
 					// decides which one is used.
-					_dispatcherName = _csgDispatchers.SectionGroups[0].Name;
+					_dispatcherName = _csgDispatchers.SectionGroups.Keys[0];
 					_loaded = true;
 				}
 				else
