@@ -321,65 +321,65 @@ namespace ObRun.ObMain
 						switch (fld.FldType)
 						{
 							
-							case ObField.F_CHAR: 
+							case ObField.ObChar: 
 								int strlen = reader.ReadInt32();
 								if (strlen > 0)
 									((ObCharFld) fld).Value = Encoding.UTF8.GetString(readBytesInChunks(reader, strlen));
 								break;
 							
-							case ObField.F_INT: 
+							case ObField.ObInt: 
 								((ObIntFld) fld).Value = reader.ReadInt32();
 								break;
 							
-							case ObField.F_FIXED_DEC: 
+							case ObField.ObFixedDec: 
 								System.String decStr = System.Text.Encoding.UTF8.GetString(readBytesInChunks(reader, reader.ReadInt32()));
 								System.Decimal dec = System.Decimal.Parse(decStr, System.Globalization.NumberStyles.Any);
 								((ObFixedDecFld) fld).Value = dec;
 								break;
 							
-							case ObField.F_LONG: 
+							case ObField.ObLong: 
 								((ObLongFld) fld).Value = reader.ReadInt64();
 								break;
 							
-							case ObField.F_DBL: 
+							case ObField.ObDbl: 
 								((ObDblFld) fld).Value = reader.ReadDouble();
 								break;
 							
-							case ObField.F_LLONG: 
+							case ObField.ObLLong: 
 								((ObLLongFld) fld).Value = reader.ReadInt64();
 								break;
 							
-							case ObField.F_LONG_DBL: 
+							case ObField.ObLongDbl: 
 								((ObLongDblFld) fld).Value = reader.ReadDouble();
 								break;
 							
-							case ObField.F_DATE: 
+							case ObField.ObDate: 
 								System.String dateStr = System.Text.Encoding.UTF8.GetString(readBytesInChunks(reader, reader.ReadInt32()));
 								System.DateTime date = System.DateTime.Parse(dateStr);
 								((ObDateFld) fld).Value = date;
 								break;
 							
-							case ObField.F_TIME: 
+							case ObField.ObTime: 
 								System.String timeStr = System.Text.Encoding.UTF8.GetString(readBytesInChunks(reader, reader.ReadInt32()));
 								System.TimeSpan time = System.TimeSpan.Parse(timeStr);
 								((ObTimeFld) fld).Value = time;
 								break;
 							
-							case ObField.F_TIMESTAMP: 
+							case ObField.ObTimeStamp: 
 								System.String timestampStr = System.Text.Encoding.UTF8.GetString(readBytesInChunks(reader, reader.ReadInt32()));
 								System.DateTime timestamp = System.DateTime.Parse(timestampStr);
 								((ObTimeStampFld) fld).Value = timestamp;
 								break;
 							
-							case ObField.F_SGL: 
+							case ObField.ObSgl: 
 								((ObSglFld) fld).Value = reader.ReadSingle();
 								break;
 							
-							case ObField.F_BYTE: 
+							case ObField.ObByte: 
 								((ObByteFld) fld).Value = reader.ReadSByte();
 								break;
 							
-							case ObField.F_BLOB: 
+							case ObField.ObBlob: 
 								int blobLen = reader.ReadInt32();
 								((ObBlobFld) fld).Value = readBytesInChunks(reader, blobLen);
 								break;
@@ -437,9 +437,9 @@ namespace ObRun.ObMain
 					fld = flds[j];
 					// WinC compatibility: parameters of date, time
 					//and timestamp types are initialized as "period".
-					if (((fld.FldType == ObField.F_DATE) ||
-						(fld.FldType == ObField.F_TIME) ||
-						(fld.FldType == ObField.F_TIMESTAMP))
+					if (((fld.FldType == ObField.ObDate) ||
+						(fld.FldType == ObField.ObTime) ||
+						(fld.FldType == ObField.ObTimeStamp))
 						&& fld.isEmpty())
 						buffer.WriteByte((byte) 4);
 					else
@@ -448,11 +448,11 @@ namespace ObRun.ObMain
 					String str = fld.ToString();
 					if (!fld.hasSpecialValuesWithLP(4) && (fld.isEmpty()))
 					{
-						if (fld.FldType == ObField.F_DATE)
+						if (fld.FldType == ObField.ObDate)
 							str = ObDateFld.ObDateFld_0000_00_00_hyphen;
-						if (fld.FldType == ObField.F_TIME)
+						if (fld.FldType == ObField.ObTime)
 							str = ObTimeFld.ObTimeFld_00_00_00;
-						if (fld.FldType == ObField.F_TIMESTAMP)
+						if (fld.FldType == ObField.ObTimeStamp)
 							str = ObTimeStampFld.ObTimeStampFld_0000_00_00_00_00_00;
 					}
 					byte[] stream = encoding.GetBytes(str);
@@ -493,68 +493,68 @@ namespace ObRun.ObMain
 						switch (fld.FldType)
 						{
 							
-							case ObField.F_CHAR:
+							case ObField.ObChar:
 								// For strings we need some extra space for writing the length
 								buffer.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCharFld) fld).Value));
 								buffer.Write(System.Text.Encoding.UTF8.GetBytes(((ObCharFld) fld).Value));
 								break;
 							
-							case ObField.F_INT:
+							case ObField.ObInt:
 								buffer.Write(((ObIntFld) fld).Value);
 								break;
 							
-							case ObField.F_FIXED_DEC:
+							case ObField.ObFixedDec:
 								System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("en-US");
 								System.String decStr = ((ObFixedDecFld) fld).Value.ToString(culture);
 								buffer.Write(System.Text.Encoding.UTF8.GetByteCount(decStr));
 								buffer.Write(System.Text.Encoding.UTF8.GetBytes(decStr));
 								break;
 							
-							case ObField.F_LONG:
+							case ObField.ObLong:
 								buffer.Write(((ObLongFld) fld).Value);
 								break;
 							
-							case ObField.F_DBL:
+							case ObField.ObDbl:
 								buffer.Write(((ObDblFld) fld).Value);
 								break;
 							
-							case ObField.F_LLONG:
+							case ObField.ObLLong:
 								buffer.Write(((ObLLongFld) fld).Value);
 								break;
 							
-							case ObField.F_LONG_DBL:
+							case ObField.ObLongDbl:
 								buffer.Write(((ObLongDblFld) fld).Value);
 								break;
 							
-							case ObField.F_DATE:
+							case ObField.ObDate:
 								System.String date = ((ObDateFld) fld).Value.ToString("u");
 								date = date.Remove(10, date.Length - 10); // remove time part from u format
 								buffer.Write(System.Text.Encoding.UTF8.GetByteCount(date));
 								buffer.Write(System.Text.Encoding.UTF8.GetBytes(date));
 								break;
 							
-							case ObField.F_TIME:
+							case ObField.ObTime:
 								System.String time = ((ObTimeFld) fld).Value.ToString();
 								buffer.Write(System.Text.Encoding.UTF8.GetByteCount(time));
 								buffer.Write(System.Text.Encoding.UTF8.GetBytes(time));
 								break;
 							
-							case ObField.F_TIMESTAMP:
+							case ObField.ObTimeStamp:
 								System.String timestamp = ((ObTimeStampFld) fld).Value.ToString("u");
 								timestamp = timestamp.Remove(19, timestamp.Length - 19); // remove fraction of second from u format
 								buffer.Write(System.Text.Encoding.UTF8.GetByteCount(timestamp));
 								buffer.Write(System.Text.Encoding.UTF8.GetBytes(timestamp));
 								break;
 							
-							case ObField.F_SGL:
+							case ObField.ObSgl:
 								buffer.Write(((ObSglFld) fld).Value);
 								break;
 							
-							case ObField.F_BYTE:
+							case ObField.ObByte:
 								buffer.Write(((ObByteFld) fld).Value);
 								break;
 							
-							case ObField.F_BLOB:
+							case ObField.ObBlob:
 								buffer.Write(((ObBlobFld) fld).Value.Length);
 								buffer.Write(((ObBlobFld) fld).Value);
 								break;
@@ -1193,41 +1193,44 @@ namespace ObRun.ObMain
 							{
 								switch (fld.FldType)
 								{
-									case ObField.F_CHAR: 
+									case ObField.ObChar: 
 										((ObCharFld) fld).Value = (System.String) r[c];
 										break;
-									case ObField.F_INT: 
+									case ObField.ObInt: 
 										((ObIntFld) fld).Value = (int) r[c];
 										break;
-									case ObField.F_FIXED_DEC: 
+									case ObField.ObFixedDec: 
 										((ObFixedDecFld) fld).Value = (decimal) r[c];
 										break;
-									case ObField.F_LONG: 
+									case ObField.ObLong: 
 										((ObLongFld) fld).Value = (long) r[c];
 										break;
-									case ObField.F_DBL: 
+									case ObField.ObDbl: 
 										((ObDblFld) fld).Value = (double) r[c];
 										break;
-									case ObField.F_LLONG: 
+									case ObField.ObLLong: 
 										((ObLLongFld) fld).Value = (long) r[c];
 										break;
-									case ObField.F_LONG_DBL: 
+									case ObField.ObLongDbl: 
 										((ObLongDblFld) fld).Value = (double) r[c];
 										break;
-									case ObField.F_DATE: 
+									case ObField.ObDate: 
 										((ObDateFld) fld).Value = (System.DateTime) r[c];
 										break;
-									case ObField.F_TIME: 
+									case ObField.ObTime: 
 										((ObTimeFld) fld).Value = (System.TimeSpan) r[c];
 										break;
-									case ObField.F_TIMESTAMP: 
+									case ObField.ObTimeStamp: 
 										((ObTimeStampFld) fld).Value = (System.DateTime) r[c];
 										break;
-									case ObField.F_SGL: 
+									case ObField.ObSgl: 
 										((ObSglFld) fld).Value = (float) r[c];
 										break;
-									case ObField.F_BYTE: 
+									case ObField.ObByte: 
 										((ObByteFld) fld).Value = (sbyte) r[c];
+										break;
+									case ObField.ObBlob: 
+										((ObBlobFld) fld).Value = (byte[]) r[c];
 										break;
 								}
 							}
@@ -1270,7 +1273,7 @@ namespace ObRun.ObMain
 				{
 					fld = flds[j];
 					fld.M_ObApp = obapp;
-					if (fld.hasSpecialValues() && (fld.FldType == ObField.F_CHAR || fld.FldType == ObField.F_DATE || fld.FldType == ObField.F_TIMESTAMP || fld.FldType == ObField.F_TIME))
+					if (fld.hasSpecialValues() && (fld.FldType == ObField.ObChar || fld.FldType == ObField.ObDate || fld.FldType == ObField.ObTimeStamp || fld.FldType == ObField.ObTime))
 					{
 						fld.setDefaults();
 						fld.FldState = fld.m_fldState;

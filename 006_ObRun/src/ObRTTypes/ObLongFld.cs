@@ -224,7 +224,7 @@ namespace ObRun.ObRTTypes
             long loV = 0;
             // Each special value is parsed only when its bit is set in lpMask, so unflagged
             // strings may be null.
-            if ((lpMask & ObField.EMPTY_OFFSET) > 0)
+            if ((lpMask & ObField.EMPTY) > 0)
             {
                 try
                 {
@@ -238,7 +238,7 @@ namespace ObRun.ObRTTypes
                     M_ObApp.WriteStackTracex(e);
                 }
             }
-            if ((lpMask & ObField.NULL_OFFSET) > 0)
+            if ((lpMask & ObField.NULL) > 0)
             {
                 try
                 {
@@ -250,7 +250,7 @@ namespace ObRun.ObRTTypes
                     M_ObApp.WriteStackTracex(e);
                 }
             }
-            if ((lpMask & ObField.HIVAL_OFFSET) > 0)
+            if ((lpMask & ObField.HIVAL) > 0)
             {
                 try
                 {
@@ -262,7 +262,7 @@ namespace ObRun.ObRTTypes
                     M_ObApp.WriteStackTracex(e);
                 }
             }
-            if ((lpMask & ObField.LOVAL_OFFSET) > 0)
+            if ((lpMask & ObField.LOVAL) > 0)
             {
                 try
                 {
@@ -287,10 +287,10 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		protected override void  initFld()
 		{
-			// The design-time type code of this class is TYPE_PRIMITIVE_INT even though it stores
-			// a long; ObLLongFld overrides this with TYPE_PRIMITIVE_LONG.
-			FldType = TYPE_PRIMITIVE_INT;
-			FldGroup = GROUP_NUMERIC;
+			// The design-time type code of this class is ObLong even though it stores
+			// a long; ObLLongFld overrides this with ObLLong.
+			FldType = ObLong;
+			FldGroup = NumericGroup;
 			// CLength is the character width used for this type; the long subclass uses 21.
 			CLength = 12;
 			m_defaultemptyVal = 0L;
@@ -306,7 +306,7 @@ namespace ObRun.ObRTTypes
 		{
 			// Clearing the state first lets setReadState work out the state from the freshly
 			// parsed value.
-			FldState = STATE_NOT_SET;
+			FldState = NORMAL;
 			try
             {
                 // NumberStyles.Any accepts signs, thousands separators, currency symbols and so
@@ -337,12 +337,12 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                // The direct cast relies on every TYPE_PRIMITIVE_INT field being an ObLongFld.
-                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+                // The direct cast relies on every ObLong field being an ObLongFld.
+                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
                     Value = ((ObLongFld)value_Renamed).Value;
                 else
                     Value = value_Renamed.toObLongFld().Value;
-                FldState = ObRun.ObRTTypes.ObField.STATE_NOT_SET;
+                FldState = ObRun.ObRTTypes.ObField.NORMAL;
             }
         }
 
@@ -353,7 +353,7 @@ namespace ObRun.ObRTTypes
         /// <returns>An ObField containing the value.</returns>
         public override ObField modulus(ObField value_Renamed)
         {
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
                 return new ObLongFld(Value % ((ObLongFld)value_Renamed).Value);
             else
                 return new ObLongFld(Value % value_Renamed.toObLongFld().Value);
@@ -441,7 +441,7 @@ namespace ObRun.ObRTTypes
                     return false;
             }
             else
-                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
                     return (((ObLongFld)value_Renamed).Value == this.Value);
                 else
                     return (value_Renamed.toObLongFld().Value == this.Value);
@@ -464,7 +464,7 @@ namespace ObRun.ObRTTypes
                     return false;
             }
             else
-                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
                     return !(((ObLongFld)value_Renamed).Value == Value);
                 else
                     return !(value_Renamed.toObLongFld().Value == Value);
@@ -478,7 +478,7 @@ namespace ObRun.ObRTTypes
         public override bool isGreaterThan(ObField value_Renamed)
         {
             // Special states are ignored here; only the stored long values are compared.
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
                 return Value > ((ObLongFld)value_Renamed).Value;
             else
                 return Value > value_Renamed.toObLongFld().Value;
@@ -491,7 +491,7 @@ namespace ObRun.ObRTTypes
         /// <returns>A boolean representing the result of the comparison.</returns>
         public override bool isLessThan(ObField value_Renamed)
         {
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
                 return Value < ((ObLongFld)value_Renamed).Value;
             else
                 return Value < value_Renamed.toObLongFld().Value;
@@ -504,7 +504,7 @@ namespace ObRun.ObRTTypes
         /// <returns>A boolean representing the result of the comparison.</returns>
         public override bool isGreaterThanOrEqual(ObField value_Renamed)
         {
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
                 return Value >= ((ObLongFld)value_Renamed).Value;
             else
                 return Value >= value_Renamed.toObLongFld().Value;
@@ -517,7 +517,7 @@ namespace ObRun.ObRTTypes
         /// <returns>A boolean representing the result of the comparison.</returns>
         public override bool isLessThanOrEqual(ObField value_Renamed)
         {
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
                 return Value <= ((ObLongFld)value_Renamed).Value;
             else
                 return Value <= value_Renamed.toObLongFld().Value;
@@ -548,12 +548,12 @@ namespace ObRun.ObRTTypes
 			// otherwise the plain value is copied.
 			if (field.hasState() && (m_existMask & field.FldState) > 0)
 			{
-				if (field.FldState == STATE_EMPTY)
+				if (field.FldState == EMPTY)
                 {
-					// setEmpty clears the state to STATE_NOT_SET, so STATE_EMPTY has to be set
+					// setEmpty clears the state to NORMAL, so EMPTY has to be set
 					// again afterwards.
 					setEmpty();
-                    FldState = STATE_EMPTY;
+                    FldState = EMPTY;
                 }
 				else
 				{
@@ -565,8 +565,8 @@ namespace ObRun.ObRTTypes
 			}
             else
             {
-                FldState = STATE_NOT_SET;
-                if (field.FldType == ObRun.ObRTTypes.ObField.TYPE_PRIMITIVE_INT)
+                FldState = NORMAL;
+                if (field.FldType == ObRun.ObRTTypes.ObField.ObLong)
                     Value = ((ObLongFld)field).Value;
                 else
 				    castFrom(field);
@@ -577,7 +577,7 @@ namespace ObRun.ObRTTypes
         {
 			try
 			{
-                if (field.FldGroup == ObRun.ObRTTypes.ObField.GROUP_NUMERIC)
+                if (field.FldGroup == ObRun.ObRTTypes.ObField.NumericGroup)
                     Value = System.Convert.ToInt64(decimal.Truncate(System.Convert.ToDecimal((System.ValueType)field.Data)));
 				else if(field is ObDateFld || field is ObTimeFld || field is ObTimeStampFld)
 				{
@@ -602,7 +602,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
             // The state is always cleared at the end, including after the setEmpty fallback.
-            FldState = STATE_NOT_SET;
+            FldState = NORMAL;
 		}
 		
 		/// <summary>
@@ -612,12 +612,12 @@ namespace ObRun.ObRTTypes
 		public override bool isEmpty()
 		{
 			// An explicit special state takes priority over the stored value.
-			if (FldState == STATE_EMPTY)
+			if (FldState == EMPTY)
 				return true;
-			else if (FldState != STATE_NOT_SET)
+			else if (FldState != NORMAL)
 				return false;
-			else if (hasSpecialValues() && hasSpecialValues(ObField.EMPTY_OFFSET))
-				return Value == (long)getSpecialVal(ObField.EMPTY_OFFSET);
+			else if (hasSpecialValues() && hasSpecialValues(ObField.EMPTY))
+				return Value == (long)getSpecialVal(ObField.EMPTY);
 			return Value == (long)m_defaultemptyVal;
 		}
 		
@@ -626,22 +626,22 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		protected internal override void  setReadState()
 		{
-			FldState = STATE_NOT_SET;
+			FldState = NORMAL;
 			if (!hasSpecialValues())
 				return ;
 			// Checks run in the order empty, high, low, null, so if two special values are equal
 			// the earlier one wins.
-			if (hasSpecialValues(EMPTY_OFFSET) && (long)getSpecialVal(EMPTY_OFFSET) == Value)
+			if (hasSpecialValues(EMPTY) && (long)getSpecialVal(EMPTY) == Value)
 			{
-				// setEmpty clears the state, so STATE_EMPTY is set again afterwards.
+				// setEmpty clears the state, so EMPTY is set again afterwards.
 				setEmpty();
-				FldState = STATE_EMPTY;
+				FldState = EMPTY;
 			}
-			else if (hasSpecialValues(HIVAL_OFFSET) && (long)getSpecialVal(HIVAL_OFFSET) == Value)
+			else if (hasSpecialValues(HIVAL) && (long)getSpecialVal(HIVAL) == Value)
 				setHiVal();
-			else if (hasSpecialValues(LOVAL_OFFSET) && (long)getSpecialVal(LOVAL_OFFSET) == Value)
+			else if (hasSpecialValues(LOVAL) && (long)getSpecialVal(LOVAL) == Value)
 				setLoVal();
-			else if (hasSpecialValues(NULL_OFFSET) && (long)getSpecialVal(NULL_OFFSET) == Value)
+			else if (hasSpecialValues(NULL) && (long)getSpecialVal(NULL) == Value)
 				setNull();
 			return ;
 		}
@@ -653,9 +653,9 @@ namespace ObRun.ObRTTypes
 		{
 			// The state is cleared so that emptiness shows in the value; isEmpty then finds it by
 			// comparing values.
-			FldState = STATE_NOT_SET;
-			if (hasSpecialValues() && hasSpecialValues(EMPTY_OFFSET))
-				Value = (long)getSpecialVal(EMPTY_OFFSET);
+			FldState = NORMAL;
+			if (hasSpecialValues() && hasSpecialValues(EMPTY))
+				Value = (long)getSpecialVal(EMPTY);
 			else
 				Value = (long)m_defaultemptyVal;
 		}
@@ -671,18 +671,18 @@ namespace ObRun.ObRTTypes
 		{
 			switch (state)
 			{
-				case STATE_NULL: 
+				case NULL: 
                     // With nothing configured, NULL and EMPTY both map to 0.
                     if (m_nullVal != null)
                         return m_nullVal;
                     else
                         return (long)0;
-				case STATE_EMPTY: 
+				case EMPTY: 
                     if (m_emptyVal != null)
                         return m_emptyVal;
                     else
 					    return (long)0;
-				case STATE_LOWVAL: 
+				case LOVAL: 
                     if (m_loVal != null)
                         return m_loVal;
                     else
@@ -690,7 +690,7 @@ namespace ObRun.ObRTTypes
                             return long.Parse(createNumericString(DesignLength - DesignDecimals, DesignDecimals, true));
                         else
                             return long.MinValue;
-                case STATE_HIVAL: 
+                case HIVAL: 
                     if (m_hiVal != null) 
                         return m_hiVal;
                     else
@@ -759,8 +759,8 @@ namespace ObRun.ObRTTypes
         }
         protected override void initFld()
         {
-            FldType = TYPE_PRIMITIVE_LONG;
-            FldGroup = GROUP_NUMERIC;
+            FldType = ObLLong;
+            FldGroup = NumericGroup;
             // A width of 21 leaves room for a sign and all 19 digits of long.MinValue.
             CLength = 21;
             m_defaultemptyVal = 0L;

@@ -108,7 +108,7 @@ namespace ObRun.ObRTTypes
 			float hiValf = 0;
 			float loValf = 0;
 			
-			if ((lpMask & LP_EMPTY) > 0)
+			if ((lpMask & EMPTY) > 0)
 			{
 				try
 				{
@@ -121,7 +121,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			
-			if ((lpMask & LP_NULL) > 0)
+			if ((lpMask & NULL) > 0)
 			{
 				try
 				{
@@ -134,7 +134,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			
-			if ((lpMask & LP_HIGH) > 0)
+			if ((lpMask & HIVAL) > 0)
 			{
 				try
 				{
@@ -147,7 +147,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			
-			if ((lpMask & LP_LOW) > 0)
+			if ((lpMask & LOVAL) > 0)
 			{
 				try
 				{
@@ -168,7 +168,7 @@ namespace ObRun.ObRTTypes
 		
 		override protected void  initFld()
 		{
-			FldType = FLD_SGL;
+			FldType = ObSgl;
 			FldGroup = 1;
 			// CLength 8 limits ToString output to 7 characters.
 			CLength = 8;
@@ -201,7 +201,7 @@ namespace ObRun.ObRTTypes
 			else
 			{
 				ObSglFld tempCast = null;
-				if (value_Renamed.FldType == FLD_SGL)
+				if (value_Renamed.FldType == ObSgl)
 					tempCast = (ObSglFld)value_Renamed;
 				else
 					tempCast = value_Renamed.toObSglFld();
@@ -212,7 +212,7 @@ namespace ObRun.ObRTTypes
 		
 		public override ObField modulus(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == FLD_SGL)
+			if (value_Renamed.FldType == ObSgl)
 				return new ObSglFld((float) (Value % ((ObSglFld) value_Renamed).Value));
 			else
 				return new ObSglFld((float) (Value % value_Renamed.toObSglFld().Value));
@@ -268,7 +268,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				if (value_Renamed.FldType == FLD_SGL)
+				if (value_Renamed.FldType == ObSgl)
 					return ((ObSglFld) value_Renamed).Value == Value;
 				else
 					return value_Renamed.toObSglFld().Value == Value;
@@ -291,7 +291,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				if (value_Renamed.FldType == FLD_SGL)
+				if (value_Renamed.FldType == ObSgl)
 					return !(((ObSglFld) value_Renamed).Value == Value);
 				else
 					return !(value_Renamed.toObSglFld().Value == Value);
@@ -300,7 +300,7 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isGreaterThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == FLD_SGL)
+			if (value_Renamed.FldType == ObSgl)
 				return Value > ((ObSglFld) value_Renamed).Value;
 			else
 				return Value > value_Renamed.toObSglFld().Value;
@@ -308,7 +308,7 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isLessThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == FLD_SGL)
+			if (value_Renamed.FldType == ObSgl)
 				return Value < ((ObSglFld) value_Renamed).Value;
 			else
 				return Value < value_Renamed.toObSglFld().Value;
@@ -316,7 +316,7 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isGreaterThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == FLD_SGL)
+			if (value_Renamed.FldType == ObSgl)
 				return Value >= ((ObSglFld) value_Renamed).Value;
 			else
 				return Value >= value_Renamed.toObSglFld().Value;
@@ -324,7 +324,7 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isLessThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == FLD_SGL)
+			if (value_Renamed.FldType == ObSgl)
 				return Value <= ((ObSglFld) value_Renamed).Value;
 			else
 				return Value <= value_Renamed.toObSglFld().Value;
@@ -363,10 +363,10 @@ namespace ObRun.ObRTTypes
 			// value is assigned as a number.
 			if (field_Renamed.hasState() && (m_existMask & field_Renamed.FldState) > 0)
 			{
-				if (field_Renamed.FldState == FS_EMPTY)
+				if (field_Renamed.FldState == EMPTY)
 				{
 					setEmpty();
-					FldState = FS_EMPTY;
+					FldState = EMPTY;
 				}
 				else
 				{
@@ -377,7 +377,7 @@ namespace ObRun.ObRTTypes
 			else
 			{
 				FldState = 0;
-				if (field_Renamed.FldType == FLD_SGL)
+				if (field_Renamed.FldType == ObSgl)
 					Value = ((ObSglFld) field_Renamed).Value;
 				else
 					castFrom(field_Renamed);
@@ -401,10 +401,10 @@ namespace ObRun.ObRTTypes
 		{
 			if (field_Renamed.hasState() && (m_existMask & field_Renamed.FldState) > 0)
 			{
-				if (field_Renamed.FldState == FS_EMPTY)
+				if (field_Renamed.FldState == EMPTY)
 				{
 					setEmpty();
-					FldState = FS_EMPTY;
+					FldState = EMPTY;
 				}
 				else
 				{
@@ -415,7 +415,7 @@ namespace ObRun.ObRTTypes
 			else
 			{
 				FldState = 0;
-				if (field_Renamed.FldType == FLD_SGL)
+				if (field_Renamed.FldType == ObSgl)
 					Value = ((ObSglFld) field_Renamed).Value;
 				else
 					castFrom(field_Renamed);
@@ -457,12 +457,12 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isEmpty()
 		{
-			if (FldState == FS_EMPTY)
+			if (FldState == EMPTY)
 				return true;
 			else if (FldState != 0)
 				return false;
-			else if (hasSpecialValues() && hasSpecialValues(FLGV_EMPTY))
-				return Value == (float) getSpecialVal(FLGV_EMPTY);
+			else if (hasSpecialValues() && hasSpecialValues(EMPTY))
+				return Value == (float) getSpecialVal(EMPTY);
 			else
 				return Value == (float) m_defaultemptyVal;
 		}
@@ -475,24 +475,24 @@ namespace ObRun.ObRTTypes
 			
 			// Empty is checked first, so a value matching several special values takes the first
 			// match in this order.
-			if (hasSpecialValues(FLGV_EMPTY) && (float) getSpecialVal(FLGV_EMPTY) == Value)
+			if (hasSpecialValues(EMPTY) && (float) getSpecialVal(EMPTY) == Value)
 			{
 				setEmpty();
-				FldState = FS_EMPTY;
+				FldState = EMPTY;
 			}
-			else if (hasSpecialValues(FLGV_HIGH) && (float) getSpecialVal(FLGV_HIGH) == Value)
+			else if (hasSpecialValues(HIVAL) && (float) getSpecialVal(HIVAL) == Value)
 				setHiVal();
-			else if (hasSpecialValues(FLGV_LOW) && (float) getSpecialVal(FLGV_LOW) == Value)
+			else if (hasSpecialValues(LOVAL) && (float) getSpecialVal(LOVAL) == Value)
 				setLoVal();
-			else if (hasSpecialValues(FLGV_NULL) && (float) getSpecialVal(FLGV_NULL) == Value)
+			else if (hasSpecialValues(NULL) && (float) getSpecialVal(NULL) == Value)
 				setNull();
 		}
 		
 		public override void  setEmpty()
 		{
 			FldState = 0;
-			if (hasSpecialValues() && hasSpecialValues(FLGV_EMPTY))
-				Value = (float) getSpecialVal(FLGV_EMPTY);
+			if (hasSpecialValues() && hasSpecialValues(EMPTY))
+				Value = (float) getSpecialVal(EMPTY);
 			else
 				Value = (float) m_defaultemptyVal;
 		}
@@ -502,31 +502,31 @@ namespace ObRun.ObRTTypes
 			switch (state)
 			{
 				
-				case FS_NULL: 
+				case NULL: 
 					if (m_nullVal != null)
 						return m_nullVal;
 					else
 						return (float) 0;
 				
-				case FS_EMPTY: 
+				case EMPTY: 
 					if (m_emptyVal != null)
 						return m_emptyVal;
 					else
 						return (float) 0;
 				
-				case FS_LOW: 
+				case LOVAL: 
 					if (m_loVal != null)
 						return m_loVal;
 					else
 						return System.Single.Parse(createNumericString(DesignLength - DesignDecimals, DesignDecimals, true));
 				
-				case FS_HIGH: 
+				case HIVAL: 
 					if (m_hiVal != null)
 						return m_hiVal;
 					else
 						return System.Single.Parse(createNumericString(DesignLength - DesignDecimals, DesignDecimals, false));
 				
-				case FS_DFT: 
+				case NORMAL: 
 				default: 
 					break;
 				

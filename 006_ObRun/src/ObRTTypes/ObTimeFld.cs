@@ -218,7 +218,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & ObField.HIGH) > 0)
+			if ((lpMask & ObField.HIVAL) > 0)
 			{
 				if (StringtoIntArray(hiVal, ref val_Renamed_Array))
 				{
@@ -232,7 +232,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & ObField.LOW) > 0)
+			if ((lpMask & ObField.LOVAL) > 0)
 			{
 				if (StringtoIntArray(loVal, ref val_Renamed_Array))
 				{
@@ -266,7 +266,7 @@ namespace ObRun.ObRTTypes
 
 		protected override void  initFld()
 		{
-			FldType = ObField.TIME_FIELD;
+			FldType = ObField.ObTime;
 			FldGroup = 3;
 			// CLength 9 is one more than the eight characters of HH:MM:SS.
 			CLength = 9;
@@ -351,7 +351,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				if (value_Renamed.FldType == ObField.TIME_FIELD)
+				if (value_Renamed.FldType == ObField.ObTime)
 				{
 					Value = ((ObTimeFld) value_Renamed).Value;
 				}
@@ -403,13 +403,13 @@ namespace ObRun.ObRTTypes
 				if (FldState == value_Renamed.FldState)
 					return true;
 				// When both sides have states, the only differing pair that goes on to a value
-				// comparison is this field EMPTY and the other LOW. Every other differing pair is
+				// comparison is this field EMPTY and the other LOVAL. Every other differing pair is
 				// unequal.
-				if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOW)
+				if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOVAL)
 					return false;
 			}
 
-			if (value_Renamed.FldType == ObField.TIME_FIELD)
+			if (value_Renamed.FldType == ObField.ObTime)
 				return getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
 			else
 				return getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
@@ -418,7 +418,7 @@ namespace ObRun.ObRTTypes
 		public override bool isNotEqual(ObField value_Renamed)
 		{
 			// Unlike isEqual, this checks states when either side has one, and it never compares
-			// values in that case. As a result EMPTY and LOW count as not equal here.
+			// values in that case. As a result EMPTY and LOVAL count as not equal here.
 			if (hasState() || value_Renamed.hasState())
 			{
 				if (FldState != value_Renamed.FldState)
@@ -426,7 +426,7 @@ namespace ObRun.ObRTTypes
 				else
 					return false;
 			}
-			if (value_Renamed.FldType == ObField.TIME_FIELD)
+			if (value_Renamed.FldType == ObField.ObTime)
 				return !(getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value));
 			else
 				return !(getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value));
@@ -435,7 +435,7 @@ namespace ObRun.ObRTTypes
 		public override bool isGreaterThan(ObField value_Renamed)
 		{
 			// The ordering comparisons ignore states and compare only the time-of-day values.
-			if (value_Renamed.FldType == ObField.TIME_FIELD)
+			if (value_Renamed.FldType == ObField.ObTime)
 				return getTimeTicksfromTimeSpan(Value) > getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
 			else
 				return getTimeTicksfromTimeSpan(Value) > getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
@@ -443,7 +443,7 @@ namespace ObRun.ObRTTypes
 
 		public override bool isLessThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.TIME_FIELD)
+			if (value_Renamed.FldType == ObField.ObTime)
 				return getTimeTicksfromTimeSpan(Value) < getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
 			else
 				return getTimeTicksfromTimeSpan(Value) < getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
@@ -451,7 +451,7 @@ namespace ObRun.ObRTTypes
 
 		public override bool isGreaterThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.TIME_FIELD)
+			if (value_Renamed.FldType == ObField.ObTime)
 				return getTimeTicksfromTimeSpan(Value) >= getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
 			else
 				return getTimeTicksfromTimeSpan(Value) >= getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
@@ -459,7 +459,7 @@ namespace ObRun.ObRTTypes
 
 		public override bool isLessThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.TIME_FIELD)
+			if (value_Renamed.FldType == ObField.ObTime)
 				return getTimeTicksfromTimeSpan(Value) <= getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
 			else
 				return getTimeTicksfromTimeSpan(Value) <= getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
@@ -509,7 +509,7 @@ namespace ObRun.ObRTTypes
 			else
 			{
 				FldState = 0;
-				if (field.FldType == TIME_FIELD)
+				if (field.FldType == ObTime)
 				{
 					Value = ((ObTimeFld) field).Value;
 				}
@@ -526,7 +526,7 @@ namespace ObRun.ObRTTypes
 			switch (field.FldType)
 			{
 				
-				case ObField.TIMESTAMP_FIELD: 
+				case ObField.ObTimeStamp: 
 				{
 					cal = new int[3];
 					cal[0] = ((ObTimeStampFld) field).Value.Hour;
@@ -536,16 +536,16 @@ namespace ObRun.ObRTTypes
 					break;
 				}
 				
-				case ObField.NUM_FIELD: 
+				case ObField.ObDate: 
 				{
 					cal = new int[3];
-					// A numeric source always gives all zeros, and therefore the empty value. The
-					// number itself is never read.
+					// A date source has no time of day, so it gives all zeros, and therefore the
+					// empty value.
 					fromInt(cal);
 					break;
 				}
 				
-				case ObField.TIME_FIELD: 
+				case ObField.ObTime: 
 				{
 					assign(field);
 					break;
@@ -579,15 +579,15 @@ namespace ObRun.ObRTTypes
             FldState = 0;
             if (!hasSpecialValues())
                 return;
-            // The order decides which state wins when special values coincide: EMPTY, then HIGH,
-            // LOW and NULL.
+            // The order decides which state wins when special values coincide: EMPTY, then HIVAL,
+            // LOVAL and NULL.
             if (hasSpecialValues(EMPTY) && (TimeSpan) getSpecialVal(EMPTY) == Value) {
                 setEmpty();
                 // setEmpty resets FldState to 0, so EMPTY is set after it.
                 FldState = ObField.EMPTY;
-            } else if (hasSpecialValues(HIGH) && (TimeSpan) getSpecialVal(HIGH) == Value)
+            } else if (hasSpecialValues(HIVAL) && (TimeSpan) getSpecialVal(HIVAL) == Value)
                 setHiVal();
-            else if (hasSpecialValues(LOW) && (TimeSpan) getSpecialVal(LOW) == Value)
+            else if (hasSpecialValues(LOVAL) && (TimeSpan) getSpecialVal(LOVAL) == Value)
                 setLoVal();
             else if (hasSpecialValues(NULL) && (TimeSpan) getSpecialVal(NULL) == Value)
                 setNull();
@@ -610,11 +610,11 @@ namespace ObRun.ObRTTypes
 			{
 				
 				case ObField.NULL: 
-				case ObField.LOW: 
+				case ObField.LOVAL: 
 				case ObField.EMPTY: 
 					//initialize the value with the contents for empty.
                     sbyte[] val = new sbyte[DesignLength];
-                    // For NULL, LOW and EMPTY, the AS400 default is DesignLength copies of
+                    // For NULL, LOVAL and EMPTY, the AS400 default is DesignLength copies of
                     // Identity(0).
                     for (int i = 0; i < val.Length; i++) {
 						val[i] = (sbyte) ObField.Identity(0);
@@ -623,12 +623,12 @@ namespace ObRun.ObRTTypes
 					break;
 				
 				
-				case ObField.HIGH: 
+				case ObField.HIVAL: 
 					chk = AS400StateDefaultHigh;
 					break;
 				
-				// IDENTICAL leaves chk empty, so only an empty input string matches it.
-				case ObField.IDENTICAL: 
+				// State 3 leaves chk empty, so only an empty input string matches it.
+				case 3: 
 					//Normal AS400 character as field content. Treated as normal time format
 					break;
 				}
@@ -642,7 +642,7 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		/// <param name="state">
 		/// this state is ONE of the Field_States(Not the default field state)
-		/// ObField.NULL,ObField.LOW,ObField.HIGH...
+		/// ObField.NULL,ObField.LOVAL,ObField.HIVAL...
 		/// </param>
 		/// <param name="app">ObApplication
 		/// </param>
@@ -681,7 +681,7 @@ namespace ObRun.ObRTTypes
 							return TimeSpan.MinValue;
 					}
 				
-				case ObField.LOW: 
+				case ObField.LOVAL: 
 					if (m_loVal != null)
 						return m_loVal;
 					else
@@ -693,7 +693,7 @@ namespace ObRun.ObRTTypes
 							return TimeSpan.MinValue;
 					}
 				
-				case ObField.HIGH: 
+				case ObField.HIVAL: 
 					if (m_hiVal != null)
 						return m_hiVal;
 					else
@@ -705,7 +705,7 @@ namespace ObRun.ObRTTypes
 							return new TimeSpan(23,59,59);
 					}
 				
-				case ObField.IDENTICAL: 
+				case 3: 
 					break;
 				}
 			return null;
@@ -818,11 +818,11 @@ namespace ObRun.ObRTTypes
 					return new DateTime(1970, 1, 1, ((TimeSpan) m_nullVal).Hours, ((TimeSpan) m_nullVal).Minutes, ((TimeSpan) m_nullVal).Seconds, 0);
 				case ObField.EMPTY:
 					return new DateTime(1970, 1, 1, ((TimeSpan) m_emptyVal).Hours, ((TimeSpan) m_emptyVal).Minutes, ((TimeSpan) m_emptyVal).Seconds, 0);
-				case ObField.HIGH:
+				case ObField.HIVAL:
 					return new DateTime(1970, 1, 1, ((TimeSpan) m_hiVal).Hours, ((TimeSpan) m_hiVal).Minutes, ((TimeSpan) m_hiVal).Seconds, 0);
-				case ObField.LOW:
+				case ObField.LOVAL:
 					return new DateTime(1970, 1, 1, ((TimeSpan) m_loVal).Hours, ((TimeSpan) m_loVal).Minutes, ((TimeSpan) m_loVal).Seconds, 0);
-				case ObField.IDENTICAL: 
+				case 3: 
 					break;
 			}
 			return null;

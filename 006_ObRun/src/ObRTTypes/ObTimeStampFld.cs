@@ -51,9 +51,9 @@ namespace ObRun.ObRTTypes
                 // array all zero.
                 switch (FldState)
                 {
-                    case ObEmpty:
-                    case ObNull:
-                    case ObLowVal:
+                    case EMPTY:
+                    case NULL:
+                    case LOVAL:
                         for (int i=0; i<aux.Length; i++)
                         {
                             // Each byte passes through ObField.Identity before the sbyte cast.
@@ -61,7 +61,7 @@ namespace ObRun.ObRTTypes
                         }
                         break;
 
-                    case ObHighVal:
+                    case HIVAL:
                         // Only the first 20 positions are written; any bytes past index 19 stay
                         // zero.
                         aux[0] = (sbyte) ObField.Identity(249);
@@ -86,7 +86,7 @@ namespace ObRun.ObRTTypes
                         aux[19] = (sbyte) ObField.Identity(249);
                         break;
 
-                    case ObSpecial:
+                    case 3:
                         break;
                 }
                 return aux;
@@ -278,7 +278,7 @@ namespace ObRun.ObRTTypes
 			int[] calendar = new int[7];
 
 			// constructor is for assigning special values as specified by the XDF value block 
-			if (((int)lpMask & (int)maskEmpty) > 0)
+			if (((int)lpMask & (int)EMPTY) > 0)
 			{
 				// if function returns true (with re-assigned calendar obj) attempt to
 				// create it, otherwise continue with no special value
@@ -295,7 +295,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 
-			if (((int)lpMask & (int)maskNull) > 0)
+			if (((int)lpMask & (int)NULL) > 0)
 			{
 				if (ObTimeStampFld.StringtoIntArray(nullVal, ref calendar))
 				{
@@ -310,7 +310,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			
-			if (((int)lpMask & (int)maskHighVal) > 0)
+			if (((int)lpMask & (int)HIVAL) > 0)
 			{
 				// if function returns true (with re-assigned calendar obj) attempt to
 				// create it, otherwise continue with no special value
@@ -327,7 +327,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 
-			if (((int)lpMask & (int)maskLowVal) > 0)
+			if (((int)lpMask & (int)LOVAL) > 0)
 			{
 				// if function returns true (with re-assigned calendar obj) attempt to
 				// create it, otherwise continue with no special value
@@ -374,10 +374,10 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		protected override void initFld()
 		{			
-			// Called by every constructor; the class relies on FldType being FLD_TIMESTAMP for its
+			// Called by every constructor; the class relies on FldType being ObTimeStamp for its
 			// comparisons and casts.
-			FldType = FLD_TIMESTAMP;
-			FldGroup = GRP_DATETIME;
+			FldType = ObTimeStamp;
+			FldGroup = DateGroup;
 			// Character length of the field.
 			CLength = 22;			
 			
@@ -546,7 +546,7 @@ namespace ObRun.ObRTTypes
 				// unchanged.
 				FldState = value_Renamed.FldState;
 			}
-			else if (value_Renamed.FldType == FLD_TIMESTAMP)
+			else if (value_Renamed.FldType == ObTimeStamp)
 			{
                 Value = ((ObTimeStampFld)value_Renamed).Value;
 			}
@@ -631,12 +631,12 @@ namespace ObRun.ObRTTypes
 				{
 					return true;
 				}
-				else if (FldState != ObEmpty || value_Renamed.FldState != ObLowVal)
+				else if (FldState != EMPTY || value_Renamed.FldState != LOVAL)
 				{
 					return false;
 				}
 			}
-			if (value_Renamed.FldType == FLD_TIMESTAMP)
+			if (value_Renamed.FldType == ObTimeStamp)
 			{
                 // Compared to the whole second, so values that differ only in milliseconds are
                 // equal.
@@ -666,7 +666,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				if (value_Renamed.FldType == FLD_TIMESTAMP)
+				if (value_Renamed.FldType == ObTimeStamp)
 				{
                     return !(getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value));
 				}
@@ -687,7 +687,7 @@ namespace ObRun.ObRTTypes
 		{
 			// Ordering comparisons ignore special states and compare the stored values to the
 			// whole second.
-			if (value_Renamed.FldType == FLD_TIMESTAMP)
+			if (value_Renamed.FldType == ObTimeStamp)
 			{
                 return getDateTimeTicksfromDateTime(Value) > getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
 			}
@@ -704,7 +704,7 @@ namespace ObRun.ObRTTypes
 		/// <returns>true if this object is less than value_Renamed.</returns>
 		public override bool isLessThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == FLD_TIMESTAMP)
+			if (value_Renamed.FldType == ObTimeStamp)
 			{
                 return getDateTimeTicksfromDateTime(Value) < getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
 			}
@@ -721,7 +721,7 @@ namespace ObRun.ObRTTypes
 		/// <returns>true if this object is greater than or equl to value_Renamed.</returns>
 		public override bool isGreaterThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == FLD_TIMESTAMP)
+			if (value_Renamed.FldType == ObTimeStamp)
 			{
                 return getDateTimeTicksfromDateTime(Value) >= getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
 			}
@@ -738,7 +738,7 @@ namespace ObRun.ObRTTypes
 		/// <returns>true if this object is less than or equal to than value_Renamed.</returns>
 		public override bool isLessThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == FLD_TIMESTAMP)
+			if (value_Renamed.FldType == ObTimeStamp)
 			{
                 return getDateTimeTicksfromDateTime(Value) <= getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
 			}
@@ -795,11 +795,11 @@ namespace ObRun.ObRTTypes
 			// only the value is copied and the state is cleared.
 			if (field.hasState() && (m_existMask & field.FldState) > 0)
 			{
-				if (field.FldState == ObEmpty)
+				if (field.FldState == EMPTY)
 				{
-					// setEmpty clears FldState, so ObEmpty is set again afterwards.
+					// setEmpty clears FldState, so EMPTY is set again afterwards.
 					setEmpty();
-					FldState = ObEmpty;
+					FldState = EMPTY;
 				}
 				else
 				{
@@ -816,7 +816,7 @@ namespace ObRun.ObRTTypes
 			{
 				FldState = 0;
 				
-				if (field.FldType == FLD_TIMESTAMP)
+				if (field.FldType == ObTimeStamp)
 				{
                     Value = ((ObTimeStampFld) field).Value;				
 				}
@@ -837,19 +837,19 @@ namespace ObRun.ObRTTypes
 		{
 			switch (field.FldType)
 			{
-				case ObTimeStampFld.FLD_TIMESTAMP:
+				case ObField.ObTimeStamp:
 				{
 						// A timestamp source goes through assign, which honours its special state;
 						// the line after the switch then clears FldState.
 						assign(field);
 						break;
 				}
-				case ObTimeStampFld.FLD_DATE:
+				case ObField.ObDate:
 				{
                     Value = ((ObDateFld) field).Value;
 					break;
 				}
-				case ObTimeStampFld.FLD_TIME:
+				case ObField.ObTime:
 				{
                     // Keeps the time field's full ticks, including its date part.
                     Value = new System.DateTime(((ObTimeFld) field).Value.Ticks);
@@ -879,12 +879,12 @@ namespace ObRun.ObRTTypes
 			// An explicit empty state wins; any other explicit state means not empty. With no
 			// state, the value is compared with the empty special value if one is defined,
 			// otherwise with the default empty value.
-			if (FldState == ObEmpty)
+			if (FldState == EMPTY)
 				return true;
 			else if (FldState != 0)
 				return false;
-            else if (hasSpecialValues() && hasSpecialValues(ObEmpty))
-                return (System.DateTime)getSpecialVal(ObEmpty) == Value;
+            else if (hasSpecialValues() && hasSpecialValues(EMPTY))
+                return (System.DateTime)getSpecialVal(EMPTY) == Value;
             else
                 return (System.DateTime)m_defaultemptyVal == Value;
 		}		
@@ -901,17 +901,17 @@ namespace ObRun.ObRTTypes
             if (!hasSpecialValues())
                 return;
 
-            if (hasSpecialValues(ObEmpty) && (System.DateTime)getSpecialVal(ObEmpty) == Value)
+            if (hasSpecialValues(EMPTY) && (System.DateTime)getSpecialVal(EMPTY) == Value)
             {
-                // setEmpty resets FldState to 0, so ObEmpty has to be set after it.
+                // setEmpty resets FldState to 0, so EMPTY has to be set after it.
                 setEmpty();
-                FldState = ObEmpty;
+                FldState = EMPTY;
             }
-            else if (hasSpecialValues(ObHighVal) && (System.DateTime)getSpecialVal(ObHighVal) == Value)
+            else if (hasSpecialValues(HIVAL) && (System.DateTime)getSpecialVal(HIVAL) == Value)
                 setHiVal();
-            else if (hasSpecialValues(ObLowVal) && (System.DateTime)getSpecialVal(ObLowVal) == Value)
+            else if (hasSpecialValues(LOVAL) && (System.DateTime)getSpecialVal(LOVAL) == Value)
                 setLoVal();
-            else if (hasSpecialValues(ObNull) && (System.DateTime)getSpecialVal(ObNull) == Value)
+            else if (hasSpecialValues(NULL) && (System.DateTime)getSpecialVal(NULL) == Value)
                 setNull();
         }
 
@@ -921,10 +921,10 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		public override void setEmpty()
 		{
-            // Leaves FldState at 0; callers that need the ObEmpty state set it after this call.
+            // Leaves FldState at 0; callers that need the EMPTY state set it after this call.
             FldState = 0;
-            if (hasSpecialValues() && hasSpecialValues(ObEmpty))
-                Value = (System.DateTime)getSpecialVal(ObEmpty);
+            if (hasSpecialValues() && hasSpecialValues(EMPTY))
+                Value = (System.DateTime)getSpecialVal(EMPTY);
             else
                 Value = (System.DateTime)m_defaultemptyVal;
 		}
@@ -935,9 +935,9 @@ namespace ObRun.ObRTTypes
             string aux = string.Empty;
             switch (state)
             {
-                case ObEmpty:
-                case ObNull:
-                case ObLowVal:
+                case EMPTY:
+                case NULL:
+                case LOVAL:
                     // Empty, null and low are matched against DesignLength bytes of Identity(0),
                     // turned into a string.
                     sbyte[] temp = new sbyte[DesignLength];
@@ -946,11 +946,11 @@ namespace ObRun.ObRTTypes
                     aux = ObSupportClass.ToString(temp);
                     break;
 
-                case ObHighVal:
+                case HIVAL:
                     aux = AS400StateDefaultHigh;
                     break;
 
-                case ObSpecial:
+                case 3:
                     break;
             }
 
@@ -971,7 +971,7 @@ namespace ObRun.ObRTTypes
             int[] calendar;
             switch (state)
             {
-                case ObNull:
+                case NULL:
                     // Null falls back to the empty special value, and then to the environment's
                     // empty value.
                     if (m_nullVal != null)
@@ -992,7 +992,7 @@ namespace ObRun.ObRTTypes
                             return System.DateTime.MinValue;
                     }
 
-                case ObEmpty:
+                case EMPTY:
                     if (m_emptyVal != null)
                         return m_emptyVal;
                     else
@@ -1007,7 +1007,7 @@ namespace ObRun.ObRTTypes
                             return System.DateTime.MinValue;
                     }
 
-                case ObLowVal:
+                case LOVAL:
                     if (m_loVal != null)
                         return m_loVal;
                     else
@@ -1022,7 +1022,7 @@ namespace ObRun.ObRTTypes
                             return System.DateTime.MinValue;
                     }
 
-                case ObHighVal:
+                case HIVAL:
                     if (m_hiVal != null)
                         return m_hiVal;
                     else
@@ -1039,7 +1039,7 @@ namespace ObRun.ObRTTypes
                             return System.DateTime.MaxValue;
                     }
 
-                case ObSpecial:
+                case 3:
 
                     // return null if the state is Special.
                     break;
