@@ -159,8 +159,8 @@ namespace ObRun.ObRTTypes
 
 		protected override void  initFld()
 		{
-			FldType = ObField.OB_BYTE;
-			FldGroup = ObField.OB_NUMERIC;
+			FldType = ObField.ObByte;
+			FldGroup = ObField.NumericGroup;
 			// The C length is 5, which fits a sign and 3 digits, as in "-128".
 			CLength = 5;
 			m_defaultemptyVal = (sbyte) 0;
@@ -191,7 +191,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				if (value_Renamed.FldType == ObField.OB_BYTE)
+				if (value_Renamed.FldType == ObField.ObByte)
 					Value = ((ObByteFld) (value_Renamed)).Value;
 				else
 					Value = value_Renamed.toObByteFld().Value;
@@ -201,7 +201,7 @@ namespace ObRun.ObRTTypes
 
 		public override ObField modulus(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return new ObByteFld(Value % ((ObByteFld) value_Renamed).Value);
 			else 
 				return new ObByteFld(Value % value_Renamed.toObByteFld().Value);
@@ -209,7 +209,7 @@ namespace ObRun.ObRTTypes
     
 		public override ObField modulus(ObField value_Renamed, int length, int declength)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return new ObByteFld(Value % ((ObByteFld) value_Renamed).Value);
 			else 
 				return new ObByteFld(Value % value_Renamed.toObByteFld().Value);
@@ -217,7 +217,7 @@ namespace ObRun.ObRTTypes
     
 		public override ObField add(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return new ObByteFld(Value + ((ObByteFld) value_Renamed).Value);
 			else 
 				return new ObByteFld(Value + value_Renamed.toObByteFld().Value);
@@ -225,7 +225,7 @@ namespace ObRun.ObRTTypes
     
 		public override ObField subtract(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return new ObByteFld(Value - ((ObByteFld) value_Renamed).Value);
 			else 
 				return new ObByteFld(Value - value_Renamed.toObByteFld().Value);
@@ -240,7 +240,7 @@ namespace ObRun.ObRTTypes
     
 		public override ObField divide(ObField value_Renamed, int length, int declength)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return new ObByteFld(Value / ((ObByteFld) value_Renamed).Value);
 			else 
 				return new ObByteFld(Value / value_Renamed.toObByteFld().Value);
@@ -248,7 +248,7 @@ namespace ObRun.ObRTTypes
     
 		public override ObField multiply(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return new ObByteFld(Value * ((ObByteFld) value_Renamed).Value);
 			else 
 				return new ObByteFld(Value * value_Renamed.toObByteFld().Value);
@@ -263,7 +263,7 @@ namespace ObRun.ObRTTypes
 				else 
 					return false;
 			}
-			else if (value_Renamed.FldType == ObField.OB_BYTE) 
+			else if (value_Renamed.FldType == ObField.ObByte) 
 				return (((ObByteFld) value_Renamed).Value == Value);
 			else 
 				return (value_Renamed.toObByteFld().Value == Value);
@@ -278,7 +278,7 @@ namespace ObRun.ObRTTypes
 				else 
 					return false;
 			}
-			else if (value_Renamed.FldType == ObField.OB_BYTE) 
+			else if (value_Renamed.FldType == ObField.ObByte) 
 				return (((ObByteFld) value_Renamed).Value != Value);
 			else 
 				return (value_Renamed.toObByteFld().Value != Value);
@@ -286,7 +286,7 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isGreaterThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return (Value > ((ObByteFld) value_Renamed).Value);
 			else 
 				return (Value > value_Renamed.toObByteFld().Value);
@@ -294,7 +294,7 @@ namespace ObRun.ObRTTypes
     
 		public override bool isLessThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return (Value < ((ObByteFld) value_Renamed).Value);
 			else 
 				return (Value < value_Renamed.toObByteFld().Value);
@@ -302,7 +302,7 @@ namespace ObRun.ObRTTypes
     
 		public override bool isGreaterThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return (Value >= ((ObByteFld) value_Renamed).Value);
 			else 
 				return (Value >= value_Renamed.toObByteFld().Value);
@@ -310,7 +310,7 @@ namespace ObRun.ObRTTypes
     
 		public override bool isLessThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_BYTE) 
+			if (value_Renamed.FldType == ObField.ObByte) 
 				return (Value <= ((ObByteFld) value_Renamed).Value);
 			else 
 				return (Value <= value_Renamed.toObByteFld().Value);
@@ -327,10 +327,10 @@ namespace ObRun.ObRTTypes
         {
             if (field.hasState() && (m_existMask & field.FldState) > 0)
             {
-                if (field.FldState == ObField.Empty)
+                if (field.FldState == ObField.EMPTY)
                 {
                     setEmpty();
-                    FldState = ObField.Empty;
+                    FldState = ObField.EMPTY;
                 }
                 else
                 {
@@ -341,7 +341,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 FldState = 0;
-                if (field.FldType == ObField.OB_BYTE)
+                if (field.FldType == ObField.ObByte)
                     Value = (sbyte)((ObByteFld)field).Value;
                 else
                     castFrom(field);
@@ -352,7 +352,7 @@ namespace ObRun.ObRTTypes
         {
             try
             {
-                if (field.FldGroup == OB_NUMERIC)
+                if (field.FldGroup == NumericGroup)
                 {
                     // Decimals are truncated toward zero before narrowing, so 7.9 becomes 7.
                     // Values out of range throw, and the text fallback is tried next.
@@ -383,19 +383,19 @@ namespace ObRun.ObRTTypes
 			if (hasSpecialValues(EMPTY) && (sbyte) getSpecialVal(EMPTY) == Value)
 			{
 				setEmpty();
-				FldState = ObField.Empty;
+				FldState = ObField.EMPTY;
 			}
-			else if (hasSpecialValues(HIGH) && (sbyte) getSpecialVal(HIGH) == Value)
+			else if (hasSpecialValues(HIVAL) && (sbyte) getSpecialVal(HIVAL) == Value)
 				setHiVal();
-			else if (hasSpecialValues(LOW) && (sbyte) getSpecialVal(LOW) == Value)
+			else if (hasSpecialValues(LOVAL) && (sbyte) getSpecialVal(LOVAL) == Value)
 				setLoVal();
-			else if (hasSpecialValues(OB_NULL) && (sbyte) getSpecialVal(OB_NULL) == Value)
+			else if (hasSpecialValues(NULL) && (sbyte) getSpecialVal(NULL) == Value)
 				setNull();
 		}
     
 		public override bool isEmpty()
 		{
-			if (FldState == ObField.Empty)
+			if (FldState == ObField.EMPTY)
 				return true;
 			else 
 			{
@@ -420,7 +420,7 @@ namespace ObRun.ObRTTypes
 			int indTerm_0;
 			switch (state)
 			{
-				case OB_NULL:  if (m_nullVal != null)
+				case NULL:  if (m_nullVal != null)
 						return m_nullVal;
 					else
 						return (sbyte) 0;
@@ -428,7 +428,7 @@ namespace ObRun.ObRTTypes
 						return m_emptyVal;
 					else
 						return (sbyte) 0;
-                case LOW: if (m_loVal != null)
+                case LOVAL: if (m_loVal != null)
 						return m_loVal;
 					else
 					{
@@ -442,7 +442,7 @@ namespace ObRun.ObRTTypes
 						else
 							return SByte.MinValue;
 					}
-				case HIGH: if (m_hiVal != null)
+				case HIVAL: if (m_hiVal != null)
 						return m_hiVal;
 					else
 					{
@@ -454,7 +454,7 @@ namespace ObRun.ObRTTypes
 						else
 							return SByte.MaxValue;
 					}
-				case NOVAL: 
+				case NORMAL: 
 					break;
 			}
 			return null;

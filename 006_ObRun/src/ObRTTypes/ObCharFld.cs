@@ -46,7 +46,7 @@ namespace ObRun.ObRTTypes
 			
 		}
 		/// <summary>
-		/// This byte form is DesignLength bytes long. Bytes stay zero when the state is UNDEFINED
+		/// This byte form is DesignLength bytes long. Bytes stay zero when the state is NORMAL
 		/// or any state not listed here.
 		/// </summary>
 		override public sbyte[] AS400ContentDefault
@@ -64,17 +64,17 @@ namespace ObRun.ObRTTypes
 							array[index] = 64;
 						break;
 					
-					case HI_VAL: 
+					case HIVAL: 
 						for (int index = 0; index < array.Length; index++)
 							array[index] = (sbyte) ObField.Identity(255);
 						break;
 					
-					case LO_VAL: 
+					case LOVAL: 
 						for (int index = 0; index < array.Length; index++)
 							array[index] = 0;
 						break;
 					
-					case UNDEFINED: 
+					case NORMAL: 
 						break;
 					}
 
@@ -109,7 +109,7 @@ namespace ObRun.ObRTTypes
 		public ObCharFld():base()
 		{
 			initFld();
-			// setEmpty leaves FldState UNDEFINED and stores the empty value as content.
+			// setEmpty leaves FldState NORMAL and stores the empty value as content.
 			setEmpty();
 		}
 		
@@ -219,7 +219,7 @@ namespace ObRun.ObRTTypes
 		
 		override protected void  initFld()
 		{
-			FldType = ObField.typeObCharFld;
+			FldType = ObField.ObChar;
 			FldGroup = 2;
 			m_defaultemptyVal = (System.String) "";
 			DataType = m_defaultemptyVal.GetType();
@@ -231,7 +231,7 @@ namespace ObRun.ObRTTypes
 				strValue = "";
 			// The state is cleared before assigning so that setReadState can re-derive it from the
 			// new content.
-			FldState = UNDEFINED;
+			FldState = NORMAL;
 			Value = strValue;
 			// Fixed-length runtime fields are truncated to the design length before the content is
 			// matched against the special values.
@@ -244,7 +244,7 @@ namespace ObRun.ObRTTypes
         {
             if (strValue == null)
                 strValue = "";
-            FldState = UNDEFINED;
+            FldState = NORMAL;
             Value = strValue;
             if (!VarCharInRuntime)
                 trim();
@@ -263,17 +263,17 @@ namespace ObRun.ObRTTypes
 			else
 			{
 				ObCharFld tmpCharFld = null;
-				if (value_Renamed.FldType == ObField.typeObCharFld)
+				if (value_Renamed.FldType == ObField.ObChar)
 				{
 					tmpCharFld = (ObCharFld) value_Renamed;
 				}
 				else
 					tmpCharFld = value_Renamed.toObCharFld();
 				Value = (System.String) tmpCharFld.Data;
-				FldState = UNDEFINED;
+				FldState = NORMAL;
 				// Parameter fields are always truncated, even when the runtime representation is
 				// variable-length.
-				if (!VarCharInRuntime || FldUsage == ObField.fldUsageParm)
+				if (!VarCharInRuntime || FldUsage == ObField.INPUT)
 					trim();
 			}
 		}
@@ -281,7 +281,7 @@ namespace ObRun.ObRTTypes
 		public override ObField add(ObField value_Renamed)
 		{
 			ObCharFld tmpCharFld;
-			if (value_Renamed.FldType == ObField.typeObCharFld)
+			if (value_Renamed.FldType == ObField.ObChar)
 				tmpCharFld = (ObCharFld) value_Renamed;
 			else
 				tmpCharFld = value_Renamed.toObCharFld();
@@ -304,7 +304,7 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		public bool startsWith(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.typeObCharFld)
+			if (value_Renamed.FldType == ObField.ObChar)
 				return ((ObCharFld) value_Renamed).Value.StartsWith(Value);
 			else
 				return value_Renamed.toObCharFld().Value.StartsWith(Value);
@@ -317,7 +317,7 @@ namespace ObRun.ObRTTypes
 		public bool contains(ObField value_Renamed)
 		{
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.typeObCharFld)
+			if (value_Renamed.FldType == ObField.ObChar)
 				tmpCharFld = (ObCharFld) value_Renamed;
 			else
 				tmpCharFld = value_Renamed.toObCharFld();
@@ -329,18 +329,18 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isEqual(ObField value_Renamed)
 		{
-			// Equal states match. EMPTY compared with LO_VAL falls through to a content
+			// Equal states match. EMPTY compared with LOVAL falls through to a content
 			// comparison. Every other pair of differing states is unequal.
 			if (hasState() && value_Renamed.hasState())
 			{
 				if (FldState.Equals(value_Renamed.FldState))
 					return true;
-				if (!FldState.Equals(EMPTY) || !value_Renamed.FldState.Equals(LO_VAL))
+				if (!FldState.Equals(EMPTY) || !value_Renamed.FldState.Equals(LOVAL))
 					return false;
 			}
 
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.typeObCharFld)
+			if (value_Renamed.FldType == ObField.ObChar)
 			{
 				tmpCharFld = (ObCharFld) value_Renamed;
 			}
@@ -371,7 +371,7 @@ namespace ObRun.ObRTTypes
             }
 
             ObCharFld tmpCharFld = null;
-            if (value_Renamed.FldType == ObField.typeObCharFld)
+            if (value_Renamed.FldType == ObField.ObChar)
             {
                 tmpCharFld = (ObCharFld)value_Renamed;
             }
@@ -395,7 +395,7 @@ namespace ObRun.ObRTTypes
 			// The ordering comparisons ignore states and compare ordinally by character code, not
 			// by culture.
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.typeObCharFld)
+			if (value_Renamed.FldType == ObField.ObChar)
 			{
 				tmpCharFld = (ObCharFld) value_Renamed;
 			}
@@ -411,7 +411,7 @@ namespace ObRun.ObRTTypes
 		public override bool isLessThan(ObField value_Renamed)
 		{
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.typeObCharFld)
+			if (value_Renamed.FldType == ObField.ObChar)
 			{
 				tmpCharFld = (ObCharFld) value_Renamed;
 			}
@@ -427,7 +427,7 @@ namespace ObRun.ObRTTypes
 		public override bool isGreaterThanOrEqual(ObField value_Renamed)
 		{
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.typeObCharFld)
+			if (value_Renamed.FldType == ObField.ObChar)
 			{
 				tmpCharFld = (ObCharFld) value_Renamed;
 			}
@@ -443,7 +443,7 @@ namespace ObRun.ObRTTypes
 		public override bool isLessThanOrEqual(ObField value_Renamed)
 		{
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.typeObCharFld)
+			if (value_Renamed.FldType == ObField.ObChar)
 			{
 				tmpCharFld = (ObCharFld) value_Renamed;
 			}
@@ -493,13 +493,13 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				FldState = UNDEFINED;
-				if (field.FldType == ObField.typeObCharFld)
+				FldState = NORMAL;
+				if (field.FldType == ObField.ObChar)
 					Value = ((ObCharFld) field).Value;
 				else
 					castFrom(field);
 				
-				if (!VarCharInRuntime || FldUsage == ObField.fldUsageParm)
+				if (!VarCharInRuntime || FldUsage == ObField.INPUT)
 					trim();
 			}
 		}
@@ -519,14 +519,14 @@ namespace ObRun.ObRTTypes
 				if (tmpVal != null)
 				{
 					// if this is integer
-					if (field.FldType == ObField.typeObInteger)
+					if (field.FldType == ObField.ObInt)
 					{
 						tmpVal = System.Int32.Parse(tmpVal).ToString();
 						
 						// convert tmpVals in scientific notation
 						tmpVal = ObRun.ObUtils.ObSupportClass.convertScientificNotationToString(tmpVal);
 					}
-					else if (field.FldType == ObField.typeObPacked)
+					else if (field.FldType == ObField.ObFixedDec)
 					{
 						// assign tmpVal with correct no of chars after the separator.
 						tmpVal = ObRun.ObUtils.ObSupportClass.adjustDesignDecimals(System.Decimal.Parse(tmpVal.Replace(NumDecimalSeparator, "."), System.Globalization.NumberStyles.Any).ToString(), field.DesignDecimals);
@@ -542,10 +542,10 @@ namespace ObRun.ObRTTypes
 			}
 			
 			Value = tmpVal;
-			if ((FldUsage == ObField.fldUsageParm) || (!VarCharInRuntime))
+			if ((FldUsage == ObField.INPUT) || (!VarCharInRuntime))
 				trim();
 			
-			FldState = UNDEFINED;
+			FldState = NORMAL;
 		}
 		
 		public void  trim()
@@ -572,7 +572,7 @@ namespace ObRun.ObRTTypes
 		{
 			if (FldState.Equals(EMPTY))
 				return true;
-			if (!FldState.Equals(UNDEFINED))
+			if (!FldState.Equals(NORMAL))
 				return false;
 			
 			System.String tEmpty = (System.String) m_defaultemptyVal;
@@ -587,7 +587,7 @@ namespace ObRun.ObRTTypes
 		
 		protected internal override void  setReadState()
 		{
-			FldState = UNDEFINED;
+			FldState = NORMAL;
 			
 			if (!hasSpecialValues())
 				return ;
@@ -602,32 +602,32 @@ namespace ObRun.ObRTTypes
 				}
 				else if (hasSpecialValues(NULL) && string.CompareOrdinal((System.String) getSpecialVal(NULL), getTrimSpacesValue()) == 0)
 					setNull();
-				else if (hasSpecialValues(HI_VAL) && string.CompareOrdinal(getTrimSpacesValue((System.String) getSpecialVal(HI_VAL)), getTrimSpacesValue()) == 0)
+				else if (hasSpecialValues(HIVAL) && string.CompareOrdinal(getTrimSpacesValue((System.String) getSpecialVal(HIVAL)), getTrimSpacesValue()) == 0)
 					setHiVal();
-				else if (hasSpecialValues(LO_VAL) && string.CompareOrdinal(getTrimSpacesValue((System.String) getSpecialVal(LO_VAL)), getTrimSpacesValue()) == 0)
+				else if (hasSpecialValues(LOVAL) && string.CompareOrdinal(getTrimSpacesValue((System.String) getSpecialVal(LOVAL)), getTrimSpacesValue()) == 0)
 					setLoVal();
 			}
 			else
 			{
 				if (hasSpecialValues(EMPTY) && string.CompareOrdinal((System.String) getSpecialVal(EMPTY), Value) == 0)
 				{
-					// setEmpty resets FldState to UNDEFINED, so EMPTY has to be set again
+					// setEmpty resets FldState to NORMAL, so EMPTY has to be set again
 					// afterwards.
 					setEmpty();
 					FldState = EMPTY;
 				}
 				else if (hasSpecialValues(NULL) && string.CompareOrdinal((System.String) getSpecialVal(NULL), Value) == 0)
 					setNull();
-				else if (hasSpecialValues(HI_VAL) && string.CompareOrdinal((System.String) getSpecialVal(HI_VAL), Value) == 0)
+				else if (hasSpecialValues(HIVAL) && string.CompareOrdinal((System.String) getSpecialVal(HIVAL), Value) == 0)
 					setHiVal();
-				else if (hasSpecialValues(LO_VAL) && string.CompareOrdinal((System.String) getSpecialVal(LO_VAL), Value) == 0)
+				else if (hasSpecialValues(LOVAL) && string.CompareOrdinal((System.String) getSpecialVal(LOVAL), Value) == 0)
 					setLoVal();
 			}
 		}
 		
 		public override void  setEmpty()
 		{
-			FldState = UNDEFINED;
+			FldState = NORMAL;
 			if (hasSpecialValues() && hasSpecialValues(EMPTY))
 				Value = (System.String) getSpecialVal(EMPTY);
 			else
@@ -647,24 +647,24 @@ namespace ObRun.ObRTTypes
 					break;
 				
 				
-				case (int) HI_VAL: 
+				case (int) HIVAL: 
 					for (int i = 0; i < b.Length; i++)
 						b[i] = (sbyte) ObField.Identity(255);
 					break;
 				
 				
-				case (int) LO_VAL: 
+				case (int) LOVAL: 
 					for (int i = 0; i < b.Length; i++)
 						b[i] = 0;
 					break;
 				
 				
-				case (int) UNDEFINED: 
+				case (int) NORMAL: 
 					break;
 				}
 				
 				// The state's default byte pattern is turned into text and compared with the
-				// input. An UNDEFINED state gives DesignLength zero bytes.
+				// input. A NORMAL state gives DesignLength zero bytes.
 				if (ObRun.ObUtils.ObSupportClass.ToString(b).Equals(in_Renamed))
 					return true;
 				else
@@ -697,12 +697,12 @@ namespace ObRun.ObRTTypes
 							return m_emptyVal;
 						return es.CharacterEmptyValue;
 					
-					case LO_VAL: 
+					case LOVAL: 
 						if (m_loVal != null)
 							return m_loVal;
 						return es.CharacterLowValue;
 					
-					case HI_VAL: 
+					case HIVAL: 
 						if (m_hiVal != null)
 							return m_hiVal;
 						
@@ -717,7 +717,7 @@ namespace ObRun.ObRTTypes
 							ret.Append((System.String) hv);
 						return ret.ToString();
 					
-					case UNDEFINED: 
+					case NORMAL: 
 						break;
 					}
 
@@ -740,19 +740,19 @@ namespace ObRun.ObRTTypes
 							else
 								return m_emptyVal;
 						
-						case HI_VAL: 
+						case HIVAL: 
 							if (!VarCharInDB)
 								return ObRun.ObUtils.ObSupportClass.createFixLengthString((System.String) m_hiVal, DesignLength);
 							else
 								return m_hiVal;
 						
-						case LO_VAL: 
+						case LOVAL: 
 							if (!VarCharInDB)
 								return ObRun.ObUtils.ObSupportClass.createFixLengthString((System.String) m_loVal, DesignLength);
 							else
 								return m_loVal;
 						
-						case UNDEFINED: 
+						case NORMAL: 
 							break;
 						}
 

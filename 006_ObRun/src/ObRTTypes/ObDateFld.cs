@@ -30,14 +30,14 @@ namespace ObRun.ObRTTypes
 				{
 					// Empty, low and null all share the same all-0xF0 content, so they cannot be
 					// told apart from this buffer.
-					case ObField.ST_EMPTY:
-					case ObField.ST_LOVAL:
-					case ObField.ST_NULL:
+					case ObField.EMPTY:
+					case ObField.LOVAL:
+					case ObField.NULL:
 						for (int i = 0; i < buffer.Length; i++) {
 							buffer[i] = (sbyte) ObField.Identity(0xF0);
 						}
 						break;
-					case ObField.ST_HIVAL:
+					case ObField.HIVAL:
 						buffer[0] = (sbyte)ObField.Identity(0xF9);
 						buffer[1] = (sbyte)ObField.Identity(0xF9);
 						buffer[2] = (sbyte)ObField.Identity(0xF9);
@@ -154,7 +154,7 @@ namespace ObRun.ObRTTypes
 			
 			int [] cal = new int[3] ;
 			ArgumentOutOfRangeException excep;
-			if ((lpMask & ObField.NVFLAGEmpty) > 0) {
+			if ((lpMask & ObField.EMPTY) > 0) {
 				if ( StringtoIntArray(emptyVal,ref cal)) {
 					try {
 						suspectEmptyVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -163,7 +163,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & ObField.NVFLAGNull) > 0) {
+			if ((lpMask & ObField.NULL) > 0) {
 				if (StringtoIntArray(nullVal,ref cal)){
 					try {
 						suspectNullVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -172,7 +172,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & ObField.NVFLAGHiVal) >0) {
+			if ((lpMask & ObField.HIVAL) >0) {
 				if (StringtoIntArray(hiVal,ref cal)){
 					try {
 						suspectHiVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -181,7 +181,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & ObField.NVFLAGLoVal) >0) {
+			if ((lpMask & ObField.LOVAL) >0) {
 				if (StringtoIntArray(loVal,ref cal)){
 					try {
 						suspectLoVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -313,7 +313,7 @@ namespace ObRun.ObRTTypes
 			if (hasState() && value_Renamed.hasState()){
 				if (FldState == value_Renamed.FldState)
 					return true;
-				else if (FldState != ObField.ST_EMPTY || value_Renamed.FldState != ObField.ST_LOVAL)
+				else if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOVAL)
 					return false;
 			}
             if (value_Renamed.FldType == 8)
@@ -388,10 +388,10 @@ namespace ObRun.ObRTTypes
             // otherwise the value is copied as data.
             if (field.hasState() && (m_existMask & field.FldState) > 0)
             {
-                if (field.FldState == ObField.ST_EMPTY)
+                if (field.FldState == ObField.EMPTY)
                 {
                     setEmpty();
-                    FldState = ObField.ST_EMPTY;
+                    FldState = ObField.EMPTY;
                 }
                 else
                 {
@@ -442,34 +442,34 @@ namespace ObRun.ObRTTypes
 			if (!hasSpecialValues()) return;
             // Checks run in the order empty, high, low, null; when two special values are equal,
             // the earlier one wins.
-            if (hasSpecialValues(ObField.NVFLAGEmpty) && (DateTime)getSpecialVal(ObField.NVFLAGEmpty) == Value)
+            if (hasSpecialValues(ObField.EMPTY) && (DateTime)getSpecialVal(ObField.EMPTY) == Value)
             {
                     setEmpty();
-					FldState = ObField.ST_EMPTY;
+					FldState = ObField.EMPTY;
             }
-            else if (hasSpecialValues(ObField.NVFLAGHiVal) && (DateTime)getSpecialVal(ObField.NVFLAGHiVal) == Value) 
+            else if (hasSpecialValues(ObField.HIVAL) && (DateTime)getSpecialVal(ObField.HIVAL) == Value) 
 						setHiVal();
-            else if (hasSpecialValues(ObField.NVFLAGLoVal) && (DateTime)getSpecialVal(ObField.NVFLAGLoVal) == Value)
+            else if (hasSpecialValues(ObField.LOVAL) && (DateTime)getSpecialVal(ObField.LOVAL) == Value)
             {
                 setLoVal();
             }
-            else if (hasSpecialValues(ObField.NVFLAGNull) && (DateTime)getSpecialVal(ObField.NVFLAGNull) == Value)
+            else if (hasSpecialValues(ObField.NULL) && (DateTime)getSpecialVal(ObField.NULL) == Value)
                 setNull();
 		}
 		public override bool isEmpty() {
-            if (FldState == ObField.ST_EMPTY)
+            if (FldState == ObField.EMPTY)
 				return true;
 			else if (FldState != 0) return false;
-            else if (hasSpecialValues() && hasSpecialValues(ObField.NVFLAGEmpty))
-                return ((DateTime)getSpecialVal(ObField.NVFLAGEmpty)) == Value;
+            else if (hasSpecialValues() && hasSpecialValues(ObField.EMPTY))
+                return ((DateTime)getSpecialVal(ObField.EMPTY)) == Value;
             else
                 return ((DateTime)m_defaultemptyVal) == Value;
 		}
         public override void setEmpty()
         {
             FldState = 0;
-            if (hasSpecialValues() && hasSpecialValues(ObField.NVFLAGEmpty))
-                Value = (DateTime)getSpecialVal(ObField.NVFLAGEmpty);
+            if (hasSpecialValues() && hasSpecialValues(ObField.EMPTY))
+                Value = (DateTime)getSpecialVal(ObField.EMPTY);
             else
                 Value = (DateTime)m_defaultemptyVal;
         }
@@ -513,7 +513,7 @@ namespace ObRun.ObRTTypes
             int [] val;
             switch (state)
             {
-                case NVFLAGNull:
+                case NULL:
                     // Null falls back to the field's empty value, then the environment's empty
                     // value, then DateTime.MinValue.
                     if (m_nullVal != null)
@@ -525,7 +525,7 @@ namespace ObRun.ObRTTypes
                         return new DateTime(val[0], val[1], val[2]);
                     else
                         return DateTime.MinValue;
-                case NVFLAGEmpty:
+                case EMPTY:
                     if (m_emptyVal != null)
                         return m_emptyVal;
                     val = new int[3];
@@ -533,7 +533,7 @@ namespace ObRun.ObRTTypes
                         return new DateTime(val[0], val[1], val[2]);
                     else
                         return DateTime.MinValue;
-                case NVFLAGLoVal:
+                case LOVAL:
                     if (m_loVal != null)
                         return m_loVal;
                     val = new int[3];
@@ -541,7 +541,7 @@ namespace ObRun.ObRTTypes
                         return new DateTime(val[0], val[1], val[2]);
                     else
                         return DateTime.MinValue;
-                case NVFLAGHiVal:
+                case HIVAL:
                     if (m_hiVal != null)
                         return m_hiVal;
                     val = new int[3];

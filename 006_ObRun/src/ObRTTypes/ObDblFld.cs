@@ -168,8 +168,8 @@ namespace ObRun.ObRTTypes
 
 		protected override void  initFld()
 		{
-			FldType = ObField.OB_DOUBLE;
-			FldGroup = ObField.OB_NUMERIC;
+			FldType = ObField.ObDbl;
+			FldGroup = ObField.NumericGroup;
 			// The C length is 18. ToString cuts its output to 17 characters.
 			CLength = 18;
 			m_defaultemptyVal = (double) 0;
@@ -200,7 +200,7 @@ namespace ObRun.ObRTTypes
 			}
 			else 
 			{
-				if (value_Renamed.FldType == ObField.OB_DOUBLE) 
+				if (value_Renamed.FldType == ObField.ObDbl) 
 					Value = ((ObDblFld) (value_Renamed)).Value;
 				else 
 					Value = value_Renamed.toObDblFld().Value;
@@ -210,7 +210,7 @@ namespace ObRun.ObRTTypes
 
 		public override ObField modulus(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_DOUBLE) 
+			if (value_Renamed.FldType == ObField.ObDbl) 
 				return new ObDblFld((double) (Value % ((ObDblFld) value_Renamed).Value));
 			else 
 				return new ObDblFld((double) (Value % value_Renamed.toObDblFld().Value));
@@ -256,7 +256,7 @@ namespace ObRun.ObRTTypes
 				else 
 					return false;
 			}
-			else if (value_Renamed.FldType == ObField.OB_DOUBLE) 
+			else if (value_Renamed.FldType == ObField.ObDbl) 
 				return (((ObDblFld) value_Renamed).Value == Value);
 			else 
 				return (value_Renamed.toObDblFld().Value == Value);
@@ -273,7 +273,7 @@ namespace ObRun.ObRTTypes
 				else 
 					return false;
 			}
-			else if (value_Renamed.FldType == ObField.OB_DOUBLE) 
+			else if (value_Renamed.FldType == ObField.ObDbl) 
 				return (((ObDblFld) value_Renamed).Value != Value);
 			else 
 				return (value_Renamed.toObDblFld().Value != Value);
@@ -281,7 +281,7 @@ namespace ObRun.ObRTTypes
     
 		public override bool isGreaterThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_DOUBLE) 
+			if (value_Renamed.FldType == ObField.ObDbl) 
 				return (Value > ((ObDblFld) value_Renamed).Value);
 			else 
 				return (Value > value_Renamed.toObDblFld().Value);
@@ -289,7 +289,7 @@ namespace ObRun.ObRTTypes
     
 		public override bool isLessThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_DOUBLE) 
+			if (value_Renamed.FldType == ObField.ObDbl) 
 				return (Value < ((ObDblFld) value_Renamed).Value);
 			else 
 				return (Value < value_Renamed.toObDblFld().Value);
@@ -297,7 +297,7 @@ namespace ObRun.ObRTTypes
     
 		public override bool isGreaterThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_DOUBLE) 
+			if (value_Renamed.FldType == ObField.ObDbl) 
 				return (Value >= ((ObDblFld) value_Renamed).Value);
 			else 
 				return (Value >= value_Renamed.toObDblFld().Value);
@@ -305,7 +305,7 @@ namespace ObRun.ObRTTypes
     
 		public override bool isLessThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == ObField.OB_DOUBLE) 
+			if (value_Renamed.FldType == ObField.ObDbl) 
 				return (Value <= ((ObDblFld) value_Renamed).Value);
 			else 
 				return (Value <= value_Renamed.toObDblFld().Value);
@@ -341,10 +341,10 @@ namespace ObRun.ObRTTypes
             // value is converted as a number.
             if (field.hasState() && (m_existMask & field.FldState) > 0)
             {
-                if (field.FldState == ObField.Empty)
+                if (field.FldState == ObField.EMPTY)
                 {
                     setEmpty();
-                    FldState = ObField.Empty;
+                    FldState = ObField.EMPTY;
                 }
                 else
                 {
@@ -355,7 +355,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 FldState = 0;
-                if (field.FldType == ObField.OB_DOUBLE)
+                if (field.FldType == ObField.ObDbl)
                     Value = ((ObDblFld)field).Value;
                 else
                     castFrom(field);
@@ -377,10 +377,10 @@ namespace ObRun.ObRTTypes
         {
             if (field.hasState() && (m_existMask & field.FldState) > 0)
             {
-                if (field.FldState == ObField.Empty)
+                if (field.FldState == ObField.EMPTY)
                 {
                     setEmpty();
-                    FldState = ObField.Empty;
+                    FldState = ObField.EMPTY;
                 }
                 else
                 {
@@ -391,7 +391,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 FldState = 0;
-                if (field.FldType == ObField.OB_DOUBLE)
+                if (field.FldType == ObField.ObDbl)
                     Value = ((ObDblFld)field).Value;
                 else
                     castFrom(field);
@@ -405,7 +405,7 @@ namespace ObRun.ObRTTypes
         {
             try
             {
-                if (field.FldGroup == OB_NUMERIC)
+                if (field.FldGroup == NumericGroup)
                     Value = System.Convert.ToDouble(field.Data);
                 else
                     Value = field.toObDblFld().Value;
@@ -428,7 +428,7 @@ namespace ObRun.ObRTTypes
         
 		public override bool isEmpty()
 		{
-			if (FldState == ObField.Empty)
+			if (FldState == ObField.EMPTY)
 				return true;
 			else 
 			{
@@ -449,13 +449,13 @@ namespace ObRun.ObRTTypes
 			if (hasSpecialValues(EMPTY) && (double) getSpecialVal(EMPTY) == Value)
 			{
 				setEmpty();
-				FldState = ObField.Empty;
+				FldState = ObField.EMPTY;
 			}
-			else if (hasSpecialValues(HIGH) && (double) getSpecialVal(HIGH) == Value)
+			else if (hasSpecialValues(HIVAL) && (double) getSpecialVal(HIVAL) == Value)
 				setHiVal();
-			else if (hasSpecialValues(LOW) && (double) getSpecialVal(LOW) == Value)
+			else if (hasSpecialValues(LOVAL) && (double) getSpecialVal(LOVAL) == Value)
 				setLoVal();
-			else if (hasSpecialValues(OB_NULL) && (double) getSpecialVal(OB_NULL) == Value)
+			else if (hasSpecialValues(NULL) && (double) getSpecialVal(NULL) == Value)
 				setNull();
 		}
     
@@ -472,7 +472,7 @@ namespace ObRun.ObRTTypes
 		{
 			switch (state)
 			{
-				case OB_NULL:  if (m_nullVal != null)
+				case NULL:  if (m_nullVal != null)
 						return m_nullVal;
 					else
 						return (double) 0;
@@ -480,15 +480,15 @@ namespace ObRun.ObRTTypes
 						return m_emptyVal;
 					else
 						return (double) 0;
-                case LOW: if (m_loVal != null)
+                case LOVAL: if (m_loVal != null)
 						return m_loVal;
 					else
 						return Double.Parse(createNumericString(DesignLength - DesignDecimals, DesignDecimals, true));
-                case HIGH: if (m_hiVal != null)
+                case HIVAL: if (m_hiVal != null)
 						return m_hiVal;
 					else
 						return Double.Parse(createNumericString(DesignLength - DesignDecimals, DesignDecimals, false));
-                case NOVAL: 
+                case NORMAL: 
                     break;
 			}
 			return null;

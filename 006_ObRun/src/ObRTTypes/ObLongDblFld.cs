@@ -234,8 +234,8 @@ namespace ObRun.ObRTTypes
 		/// before any other setup.</summary>
 		protected override void  initFld()
 		{
-			this.FldType = ObField.M_LONGDBL;
-			this.FldGroup = ObApplication.M_NUMERIC;
+			this.FldType = ObField.ObLongDbl;
+			this.FldGroup = ObField.NumericGroup;
 			// Twenty characters is the limit ToString uses to truncate text, keeping at most
 			// CLength - 1 characters.
 			this.CLength = 20;
@@ -248,7 +248,7 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		public override void  fromString(string strValue)
 		{
-			this.FldState = ObApplication.M_NOSTATE;
+			this.FldState = ObField.NORMAL;
 			try
 			{
 				this.Value = System.Double.Parse(strValue);
@@ -270,17 +270,17 @@ namespace ObRun.ObRTTypes
 				this.FldState = value_Renamed.FldState;
 			else
 			{
-				if (value_Renamed.FldType == M_LONGDBL)
+				if (value_Renamed.FldType == ObLongDbl)
 					this.Value = ((ObLongDblFld) value_Renamed).Value;
 				else
 					this.Value = value_Renamed.toObLongDblFld().Value;
-				this.FldState = ObApplication.M_NOSTATE;
+				this.FldState = ObField.NORMAL;
 			}
 		}
 		
 		public override ObField modulus(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == M_LONGDBL)
+			if (value_Renamed.FldType == ObLongDbl)
 				return new ObLongDblFld(this.Value % ((ObLongDblFld) value_Renamed).Value);
 			else
 				return new ObLongDblFld(this.Value % value_Renamed.toObLongDblFld().Value);
@@ -338,7 +338,7 @@ namespace ObRun.ObRTTypes
 				else
 					return false;
 			}
-			else if (value_Renamed.FldType == M_LONGDBL)
+			else if (value_Renamed.FldType == ObLongDbl)
 				return ((ObLongDblFld) value_Renamed).Value == this.Value;
 			else
 				return value_Renamed.toObLongDblFld().Value == this.Value;
@@ -355,7 +355,7 @@ namespace ObRun.ObRTTypes
 				else
 					return false;
 			}
-			else if (value_Renamed.FldType == M_LONGDBL)
+			else if (value_Renamed.FldType == ObLongDbl)
 				return !(((ObLongDblFld) value_Renamed).Value == this.Value);
 			else
 				return !(value_Renamed.toObLongDblFld().Value == this.Value);
@@ -366,7 +366,7 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		public override bool isGreaterThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == M_LONGDBL)
+			if (value_Renamed.FldType == ObLongDbl)
 				return this.Value > ((ObLongDblFld) value_Renamed).Value;
 			else
 				return this.Value > value_Renamed.toObLongDblFld().Value;
@@ -374,7 +374,7 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isLessThan(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == M_LONGDBL)
+			if (value_Renamed.FldType == ObLongDbl)
 				return this.Value < ((ObLongDblFld) value_Renamed).Value;
 			else
 				return this.Value < value_Renamed.toObLongDblFld().Value;
@@ -382,7 +382,7 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isGreaterThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == M_LONGDBL)
+			if (value_Renamed.FldType == ObLongDbl)
 				return this.Value >= ((ObLongDblFld) value_Renamed).Value;
 			else
 				return this.Value >= value_Renamed.toObLongDblFld().Value;
@@ -390,7 +390,7 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isLessThanOrEqual(ObField value_Renamed)
 		{
-			if (value_Renamed.FldType == M_LONGDBL)
+			if (value_Renamed.FldType == ObLongDbl)
 				return this.Value <= ((ObLongDblFld) value_Renamed).Value;
 			else
 				return this.Value <= value_Renamed.toObLongDblFld().Value;
@@ -433,10 +433,10 @@ namespace ObRun.ObRTTypes
 			// fall through to a numeric copy.
 			if ((field.hasState()) && ((m_existMask & field.FldState) > 0))
 			{
-				if (field.FldState == M_EMPTY)
+				if (field.FldState == EMPTY)
 				{
 					setEmpty();
-					this.FldState = M_EMPTY;
+					this.FldState = EMPTY;
 				}
 				else
 				{
@@ -446,8 +446,8 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				this.FldState = ObApplication.M_NOSTATE;
-				if (field.FldType == M_LONGDBL)
+				this.FldState = ObField.NORMAL;
+				if (field.FldType == ObLongDbl)
 					this.Value = ((ObLongDblFld) field).Value;
 				else
 					castFrom(field);
@@ -475,10 +475,10 @@ namespace ObRun.ObRTTypes
         {
             if ((field.hasState()) && ((m_existMask & field.FldState) > 0))
             {
-                if (field.FldState == M_EMPTY)
+                if (field.FldState == EMPTY)
                 {
                     setEmpty();
-                    this.FldState = M_EMPTY;
+                    this.FldState = EMPTY;
                 }
                 else
                 {
@@ -488,8 +488,8 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                this.FldState = ObApplication.M_NOSTATE;
-                if (field.FldType == M_LONGDBL)
+                this.FldState = ObField.NORMAL;
+                if (field.FldType == ObLongDbl)
                     this.Value = ((ObLongDblFld)field).Value;
                 else
                     castFrom(field);
@@ -507,7 +507,7 @@ namespace ObRun.ObRTTypes
 		public override void castFrom(ObField field)
 		{
 			try{
-				if(field.FldGroup == M_NUMERIC)
+				if(field.FldGroup == NumericGroup)
 					this.Value = System.Convert.ToDouble(field.Data);
 				else
 					this.Value = field.toObLongDblFld().Value;
@@ -518,19 +518,19 @@ namespace ObRun.ObRTTypes
 					setEmpty();
 				}
 			}
-			this.FldState = ObApplication.M_NOSTATE;
+			this.FldState = ObField.NORMAL;
 		}
 
 		public override bool isEmpty()
 		{
 			// An explicit state takes precedence; with no state, emptiness means equal to the
 			// special or default empty value.
-			if (this.FldState == M_EMPTY)
+			if (this.FldState == EMPTY)
 				return true;
-			else if (this.FldState != M_NOSTATE)
+			else if (this.FldState != NORMAL)
 				return false;
-			else if (hasSpecialValues() && hasSpecialValues(ObApplication.M_EMPTY))
-				return this.Value == (double) getSpecialVal(M_EMPTY);
+			else if (hasSpecialValues() && hasSpecialValues(ObField.EMPTY))
+				return this.Value == (double) getSpecialVal(EMPTY);
 			else
 				return this.Value == (double) m_defaultemptyVal;
 		}
@@ -541,19 +541,19 @@ namespace ObRun.ObRTTypes
         /// </summary>
         protected internal override void setReadState()
 		{
-			this.FldState = ObApplication.M_NOSTATE;
+			this.FldState = ObField.NORMAL;
 			if (!hasSpecialValues())
 				return ;
-			if (hasSpecialValues(ObApplication.M_EMPTY) && (double) getSpecialVal(M_EMPTY) == this.Value)
+			if (hasSpecialValues(ObField.EMPTY) && (double) getSpecialVal(EMPTY) == this.Value)
 			{
                 setEmpty();
-				this.FldState = M_EMPTY;
+				this.FldState = EMPTY;
 			}
-			else if (hasSpecialValues(ObApplication.M_HIGH) && (double) getSpecialVal(M_HIGH) == this.Value)
+			else if (hasSpecialValues(ObField.HIVAL) && (double) getSpecialVal(HIVAL) == this.Value)
 				setHiVal();
-			else if (hasSpecialValues(ObApplication.M_LOW) && (double) getSpecialVal(M_LOW) == this.Value)
+			else if (hasSpecialValues(ObField.LOVAL) && (double) getSpecialVal(LOVAL) == this.Value)
 				setLoVal();
-			else if (hasSpecialValues(ObApplication.M_NULL) && (double) getSpecialVal(M_NULL) == this.Value)
+			else if (hasSpecialValues(ObField.NULL) && (double) getSpecialVal(NULL) == this.Value)
 				setNull();
 		}
 
@@ -563,9 +563,9 @@ namespace ObRun.ObRTTypes
         /// </summary>
         public override void setEmpty()
 		{
-			this.FldState = ObApplication.M_NOSTATE;
-			if (hasSpecialValues() && hasSpecialValues(M_EMPTY))
-				this.Value = (double)getSpecialVal(M_EMPTY);
+			this.FldState = ObField.NORMAL;
+			if (hasSpecialValues() && hasSpecialValues(EMPTY))
+				this.Value = (double)getSpecialVal(EMPTY);
 			else
 				this.Value = (double)m_defaultemptyVal;
 		}
@@ -579,25 +579,25 @@ namespace ObRun.ObRTTypes
 		{
 			switch (state)
 			{
-				case ObApplication.M_NULL: 
+				case ObField.NULL: 
 					if (m_nullVal != null)
 						return m_nullVal;
 					else
 						return 0.0d;
 				
-				case ObApplication.M_EMPTY: 
+				case ObField.EMPTY: 
 					if (m_emptyVal != null)
 						return m_emptyVal;
 					else
 						return 0.0d;
 				
-				case ObApplication.M_LOW: 
+				case ObField.LOVAL: 
 					if (m_loVal != null)
 						return m_loVal;
 					else
 						return (System.Double.Parse(createNumericString((DesignLength - DesignDecimals), DesignDecimals, true)));
 				
-				case ObApplication.M_HIGH: 
+				case ObField.HIVAL: 
 					if (m_hiVal != null)
 						return m_hiVal;
 					else
