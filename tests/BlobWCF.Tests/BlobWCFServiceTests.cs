@@ -10,7 +10,7 @@ namespace BlobWCF.Tests
     /// Every operation over netTcpBinding against the running service program: SingleFetch,
     /// InsertRow and UpdateRow through 004's client types, the others through 005's contract.
     /// </summary>
-    public class BlobWCFServiceTests : IClassFixture<ServiceHostFixture>
+    public class BlobWCFServiceTests : IClassFixture<ServiceHostFixture>, IDisposable
     {
         // Keys are 10 characters; a random run prefix keeps rows of earlier runs out of the way.
         static readonly string Run = Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -21,6 +21,13 @@ namespace BlobWCF.Tests
         {
             client = host.Open<Client.IBlobWCFService>();
             service = host.Open<BlobWCFServiceService.IBlobWCFService>();
+        }
+
+        // Each channel is a session with its own runtime application; close them after each test.
+        public void Dispose()
+        {
+            ((ICommunicationObject)client).Abort();
+            ((ICommunicationObject)service).Abort();
         }
 
         static string Key(string tag) { return "W" + Run + tag; }
