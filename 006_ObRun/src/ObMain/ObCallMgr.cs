@@ -179,7 +179,7 @@ namespace ObRun.ObMain
 			ObFncParameter fncParam = ObFncParameter.createFromStringArray(strArray, strFunction, strEnv, app);
 			// The suffix is appended here so the name matches the one stripped in the DataSet
 			// overload, e.g. "Order" becomes "Order_ObFnc".
-			obCallFunction(fncParam, strFunction + _ObFnc, "", "", "");
+			obCallFunction(fncParam, strFunction + _ObFnc, "", ObCall.ObCall_CSHARP, "");
 
 			return fncParam.writeToStringArray();
 		}

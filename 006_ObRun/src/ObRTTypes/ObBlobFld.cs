@@ -177,16 +177,16 @@ namespace ObRun.ObRTTypes
 		}
 		
 		/// <summary>
-		/// Uses == on object and byte[], so this compares references, not contents.
+		/// Compares the contents of the two byte arrays.
 		/// </summary>
 		public override bool isEqual(ObField value_Renamed)
 		{
-			return value_Renamed.Data == Value;
+			return System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(value_Renamed.Data, Value);
 		}
 		
 		public override bool isNotEqual(ObField value_Renamed)
 		{
-			return !(value_Renamed.Data == Value);
+			return !isEqual(value_Renamed);
 		}
 		
 		/// <summary>
