@@ -1049,8 +1049,6 @@ namespace ObRun.ObDatabase
                     return;
                 }
 
-                // Type 14 has no case here, so a binary output value is not copied into the field,
-                // although it still gets the read state.
                 switch (fld.FldType)
                 {
                     case 1:
@@ -1089,6 +1087,9 @@ namespace ObRun.ObDatabase
                         break;
                     case 12:
                         ((ObByteFld)fld).Value = Convert.ToSByte(((OleDbCommand)cs).Parameters[param - 1].Value);
+                        break;
+                    case 14:
+                        ((ObBlobFld)fld).Value = (byte[])((OleDbCommand)cs).Parameters[param - 1].Value;
                         break;
                 }
                 fld.setReadState();
