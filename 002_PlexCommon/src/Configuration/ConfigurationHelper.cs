@@ -115,7 +115,7 @@ namespace Plex.Common.Configuration {
             // Returns {special folder}\ExampleVendor\Plex\6.1\ob.Net\Debug, for example under the
             // local application data folder.
             string folderPath = Environment.GetFolderPath(specialFolder);
-            string plexSubdir = Path.Combine(folderPath, "ExampleVendor\\Plex\\6.1\\ob.Net");
+            string plexSubdir = Path.Combine(folderPath, "ExampleVendor", "Plex", "6.1", "ob.Net");
             return Path.Combine(plexSubdir, "Debug");
         }
 

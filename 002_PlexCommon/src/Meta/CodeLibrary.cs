@@ -82,6 +82,9 @@ namespace Plex.Common.Meta
             // A new Guid is generated on every construction, so it is not stable across loads.
             this._guid = Guid.NewGuid();
 
+            // Cleared before loading, so packages with components found by the load can set it.
+            this._containsService = false;
+
             // A shallow load skips all scoped objects; LoadScopedObjects must be called later to
             // fill them.
             if (!shallowLoad)
@@ -92,10 +95,6 @@ namespace Plex.Common.Meta
             {
                 this._fullyLoaded = false;
             }
-
-            // Reset after loading, so a service flag set by packages during the loading just above
-            // is cleared again here.
-            this._containsService = false;
         }
  
         /// <summary>

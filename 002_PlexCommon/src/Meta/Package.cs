@@ -26,7 +26,7 @@ namespace Plex.Common.Meta
         {
             // Uses the stored identifier when present; otherwise a fresh one is made, so a package
             // without one gets a different value on every load.
-            string tUUID = PlexAPI.getNextTargetName(this, "PkgUUIDNme");
+            string tUUID = PlexAPI.getTargetName(this, "PkgUUIDNme");
             if (tUUID == null)
             {
                 this._uuid = Guid.NewGuid();

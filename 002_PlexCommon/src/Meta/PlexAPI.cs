@@ -646,9 +646,9 @@ namespace Plex.Common.Meta
 
             // retrieve the language verb
             languageVerb = getShortObjectTypeName(calroRia.ObjectType)+"LanguageSys";
-            // This goes through the shared queue, so repeated calls for the same object walk
-            // through its language targets in turn.
-            languageName = getNextTargetName(calroRia, languageVerb);
+            // The first language target; read without the shared queue, so each load of the
+            // same object reads the same language.
+            languageName = getTargetName(calroRia, languageVerb);
             if (languageName == null)
             {
                 return LanguageSys.Unknown;
