@@ -1,0 +1,40 @@
+using System;
+using System.Data;
+using System.IO;
+using Plex.Common;
+using Plex.Common.Support;
+using Xunit;
+
+namespace PlexCommon.Tests
+{
+    public class SupportTests
+    {
+        [Fact]
+        public void BuildFileBesideTheModelIsRead()
+        {
+            ModelTests.UseShopModel();
+            BuildFileReader build = new BuildFileReader();
+
+            Assert.EndsWith(Path.Combine("Model", "Shop.bld"), build.FileName);
+            Assert.Equal("Release", build.getSetting("Build", "Configuration"));
+            Assert.Equal("", build.getSetting("Build", "Missing"));
+            Assert.Equal("", build.getSetting("Missing", "Target"));
+            Assert.True(new FilePathValidator().CanValidate(typeof(string)));
+            new FilePathValidator().Validate(Path.Combine(build.FileName, "no such file"));
+        }
+
+        [Fact]
+        public void RepeatedKeyInASectionIsRefused()
+        {
+            string ini = Path.GetTempFileName();
+            File.WriteAllText(ini, "[Build]\nTarget=a=b\nTarget=c\n");
+            try
+            {
+                Assert.Throws<ConstraintException>(() => new IniFileReader(ini));
+                File.WriteAllText(ini, "[Build]\nTarget=a=b\n");
+                Assert.Equal("a=b", new IniFileReader(ini).getSetting("Build", "Target"));
+            }
+            finally { File.Delete(ini); }
+        }
+    }
+}
