@@ -1,0 +1,12 @@
+#!/bin/sh
+# Makes the local PostgreSQL database that TUTORIALWIN.udl names: starts cluster 15/main if it is
+# down, creates role plex (password plex) and database tutorialwin when missing, then loads
+# schema.sql. Safe to run again. Run as root: sh 001_TUTORIALWIN/db/setup-postgres.sh
+set -e
+here=$(cd "$(dirname "$0")" && pwd)
+command -v pg_ctlcluster >/dev/null || { apt-get update && apt-get install -y postgresql; }
+pg_ctlcluster 15 main status >/dev/null 2>&1 || pg_ctlcluster 15 main start
+pg() { runuser -u postgres -- psql -v ON_ERROR_STOP=1 -tAc "$1"; }
+[ "$(pg "SELECT 1 FROM pg_roles WHERE rolname = 'plex'")" = 1 ] || pg "CREATE ROLE plex LOGIN PASSWORD 'plex'"
+[ "$(pg "SELECT 1 FROM pg_database WHERE datname = 'tutorialwin'")" = 1 ] || pg "CREATE DATABASE tutorialwin OWNER plex"
+PGPASSWORD=plex psql -q -h 127.0.0.1 -U plex -d tutorialwin -v ON_ERROR_STOP=1 -f "$here/schema.sql"
