@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.ServiceModel;
 using Xunit;
 using Client = BlobWCFClient.PlexBlob;
@@ -12,20 +14,25 @@ namespace BlobWCF.Tests
     /// </summary>
     public class BlobWCFServiceTests : IClassFixture<ServiceHostFixture>, IDisposable
     {
-        // Keys are 10 characters; a random run prefix keeps rows of earlier runs out of the way.
+        // Keys are 10 characters: W, a random run prefix, a tag of up to 3.
         static readonly string Run = Guid.NewGuid().ToString("N").Substring(0, 6);
+        readonly ServiceHostFixture host;
         readonly Client.IBlobWCFService client;
         readonly BlobWCFServiceService.IBlobWCFService service;
+        readonly List<string> inserted = new List<string>();
 
         public BlobWCFServiceTests(ServiceHostFixture host)
         {
+            this.host = host;
             client = host.Open<Client.IBlobWCFService>();
             service = host.Open<BlobWCFServiceService.IBlobWCFService>();
         }
 
-        // Each channel is a session with its own runtime application; close them after each test.
+        // Removes the test's rows, then ends its sessions (each holds a runtime application).
         public void Dispose()
         {
+            foreach (string key in inserted)
+                service.DeleteRow(new Svc.AA8F_Input { DeleteKey = { AAgA = key } });
             ((ICommunicationObject)client).Abort();
             ((ICommunicationObject)service).Abort();
         }
@@ -34,6 +41,7 @@ namespace BlobWCF.Tests
 
         Client.AA9F_Output Insert(string key, string text, byte[] blob)
         {
+            inserted.Add(key);
             var input = new Client.AA9F_Input();
             input.InsertData = new Client.AA9F_Input._InsertData { AAgA = key, AAbA = text, AAcA = blob };
             return client.InsertRow(input);
@@ -49,7 +57,9 @@ namespace BlobWCF.Tests
         [Fact]
         public void InsertRow_StoresTheRow()
         {
-            Assert.True(Insert(Key("INS"), "inserted", new byte[] { 1, 2, 3 }).PlexSystem.CallStatus);
+            var output = Insert(Key("INS"), "inserted", new byte[] { 1, 2, 3 });
+            Assert.True(output.PlexSystem.CallStatus);
+            Assert.Equal("", output.PlexSystem.ReturnedStatus.Trim());
             Assert.Equal("inserted", Fetch(Key("INS")).FetchedData.AAbA.TrimEnd());
         }
 
@@ -60,14 +70,16 @@ namespace BlobWCF.Tests
             new Random(1).NextBytes(blob);
             Insert(Key("SF"), "fetched", blob);
             var row = Fetch(Key("SF"));
-            Assert.True(row.PlexSystem.CallStatus);
+            Assert.Equal("", row.PlexSystem.ReturnedStatus.Trim());
+            Assert.Equal(Key("SF"), row.FetchedData.AAgA.TrimEnd());
             Assert.Equal(blob, row.FetchedData.AAcA);
         }
 
         [Fact]
         public void SingleFetch_MissingKey_ReportsINFInPlexSystem()
         {
-            var output = Fetch(Key("NONE"));
+            var output = Fetch(Key("NO"));
+            Assert.True(output.PlexSystem.CallStatus);
             Assert.Equal("INF", output.PlexSystem.ReturnedStatus.TrimEnd());
         }
 
@@ -78,7 +90,7 @@ namespace BlobWCF.Tests
             var input = new Client.AAaF_Input();
             input.UpdateKey = new Client.AAaF_Input._UpdateKey { AAgA = Key("UPD") };
             input.UpdateData = new Client.AAaF_Input._UpdateData { AAbA = "new", AAcA = new byte[] { 9, 8 } };
-            Assert.True(client.UpdateRow(input).PlexSystem.CallStatus);
+            Assert.Equal("", client.UpdateRow(input).PlexSystem.ReturnedStatus.Trim());
             var row = Fetch(Key("UPD"));
             Assert.Equal("new", row.FetchedData.AAbA.TrimEnd());
             Assert.Equal(new byte[] { 9, 8 }, row.FetchedData.AAcA);
@@ -89,7 +101,7 @@ namespace BlobWCF.Tests
         {
             Insert(Key("CHK"), "checked", new byte[0]);
             var output = service.CheckRow(new Svc.AA4F_Input { CheckKey = { AAgA = Key("CHK") } });
-            Assert.True(output.PlexSystem.CallStatus);
+            Assert.Equal("", output.PlexSystem.ReturnedStatus.Trim());
         }
 
         [Fact]
@@ -97,26 +109,46 @@ namespace BlobWCF.Tests
         {
             Insert(Key("DEL"), "deleted", new byte[0]);
             var output = service.DeleteRow(new Svc.AA8F_Input { DeleteKey = { AAgA = Key("DEL") } });
-            Assert.True(output.PlexSystem.CallStatus);
+            Assert.Equal("", output.PlexSystem.ReturnedStatus.Trim());
             Assert.Equal("INF", Fetch(Key("DEL")).PlexSystem.ReturnedStatus.TrimEnd());
         }
 
+        // Three 20 KB rows make a reply over the default 64 KB message size.
         [Fact]
         public void BlockFetch_ReadsRowsInKeyOrderFromThePosition()
         {
-            for (int i = 0; i < 3; i++) Insert(Key("B" + i), "block " + i, new byte[1000]);
-            var input = new Svc.AA3F_Input { Position = { AAgA = Key("B0") }, Control = { Position = "Y", RowsFetched = 64 } };
-            var output = service.BlockFetch(input);
-            Assert.True(output.PlexSystem.CallStatus);
+            for (int i = 0; i < 3; i++) Insert(Key("B" + i), "block " + i, new byte[20000]);
+            var output = service.BlockFetch(new Svc.AA3F_Input { Position = { AAgA = Key("B0") }, Control = { Position = "Y" } });
+            Assert.True(output.Control.RowsFetched >= 3);
             for (int i = 0; i < 3; i++) Assert.Equal(Key("B" + i), output.FetchedData[i].AAgA.TrimEnd());
+            Assert.Equal(20000, output.FetchedData[2].AAcA.Length);
         }
 
+        // A second service program from a copy of this folder without TUTORIALWIN.dll: the runtime
+        // cannot find the function, and the client gets the contract's typed fault.
         [Fact]
         public void RuntimeFailure_ReachesTheClientAsFaultOfPlexRuntimeException()
         {
-            Insert(Key("DUP"), "first", new byte[0]);
-            var fault = Assert.Throws<FaultException<Client.PlexRuntimeException>>(() => Insert(Key("DUP"), "again", new byte[0]));
-            Assert.False(fault.Detail.CallStatus);
+            string dir = Path.Combine(Path.GetTempPath(), "BlobWCF" + Run);
+            Directory.CreateDirectory(dir);
+            try
+            {
+                foreach (string f in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+                    if (Path.GetFileName(f) != "TUTORIALWIN.dll") File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+                string config = Path.Combine(dir, "BlobWCFServiceService.exe.config");
+                File.WriteAllText(config, File.ReadAllText(config).Replace(host.Address.Authority, "localhost:" + (host.Address.Port + 1)));
+                using (var broken = new ServiceHostFixture(dir))
+                {
+                    var c = broken.Open<Client.IBlobWCFService>();
+                    var input = new Client.AA5F_Input();
+                    input.FetchKey = new Client.AA5F_Input._FetchKey { AAgA = Key("F") };
+                    var fault = Assert.Throws<FaultException<Client.PlexRuntimeException>>(() => c.SingleFetch(input));
+                    Assert.False(fault.Detail.CallStatus);
+                    Assert.Contains("TUTORIALWIN.AA5F", fault.Detail.Message);
+                    ((ICommunicationObject)c).Abort();
+                }
+            }
+            finally { Directory.Delete(dir, true); }
         }
     }
 }

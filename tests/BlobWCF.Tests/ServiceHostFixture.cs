@@ -8,27 +8,29 @@ using System.ServiceModel.Configuration;
 namespace BlobWCF.Tests
 {
     /// <summary>
-    /// Starts the service program (BlobWCFServiceService.exe, as built beside the tests) and
-    /// gives channels to the endpoint its configuration names; Enter stops it.
+    /// Starts the service program (BlobWCFServiceService.exe, as built beside the tests) in its
+    /// folder and gives channels to the endpoint its configuration names; Enter stops it.
     /// </summary>
     public sealed class ServiceHostFixture : IDisposable
     {
         readonly Process host;
         readonly NetTcpBinding binding = new NetTcpBinding();
-        readonly EndpointAddress address;
+        public readonly Uri Address;
 
-        public ServiceHostFixture()
+        public ServiceHostFixture() : this(AppDomain.CurrentDomain.BaseDirectory) { }
+
+        internal ServiceHostFixture(string folder)
         {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BlobWCFServiceService.exe");
+            string exe = Path.Combine(folder, "BlobWCFServiceService.exe");
             var sm = ServiceModelSectionGroup.GetSectionGroup(ConfigurationManager.OpenExeConfiguration(exe));
             ServiceEndpointElement ep = sm.Services.Services[0].Endpoints[0];
             sm.Bindings.NetTcpBinding.Bindings[ep.BindingConfiguration].ApplyConfiguration(binding);
-            address = new EndpointAddress(ep.Address);
+            Address = ep.Address;
 
             bool mono = Type.GetType("Mono.Runtime") != null;
             host = Process.Start(new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "")
             {
-                WorkingDirectory = Path.GetDirectoryName(exe),
+                WorkingDirectory = folder,
                 UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
             });
             string line;
@@ -36,7 +38,7 @@ namespace BlobWCF.Tests
             if (line == null) throw new InvalidOperationException("the service did not start");
         }
 
-        public T Open<T>() { return new ChannelFactory<T>(binding, address).CreateChannel(); }
+        public T Open<T>() { return new ChannelFactory<T>(binding, new EndpointAddress(Address)).CreateChannel(); }
 
         public void Dispose()
         {
