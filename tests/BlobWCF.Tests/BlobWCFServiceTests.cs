@@ -136,7 +136,7 @@ namespace BlobWCF.Tests
                 foreach (string f in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
                     if (Path.GetFileName(f) != "TUTORIALWIN.dll") File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
                 string config = Path.Combine(dir, "BlobWCFServiceService.exe.config");
-                File.WriteAllText(config, File.ReadAllText(config).Replace(host.Address.Authority, "localhost:" + (host.Address.Port + 1)));
+                File.WriteAllText(config, File.ReadAllText(config).Replace(host.Address.Authority, host.Address.Host + ":" + (host.Address.Port + 1)));
                 using (var broken = new ServiceHostFixture(dir))
                 {
                     var c = broken.Open<Client.IBlobWCFService>();
