@@ -1,12 +1,22 @@
+using System;
 using System.Data;
+using System.IO;
 using System.Net.Sockets;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using ObRun.ObEnvironment;
 using ObRun.ObMain;
 using ObRun.ObUtils;
 using Xunit;
 
 namespace ObRun.Tests
 {
+    /// <summary>
+    /// The dispatcher (ObService as Main, started in another process) answering the admin API and
+    /// remote .NET calls made through ObUserApi with the location "Dispatcher" (CSHARPTCPIP, 127.0.0.1,
+    /// the location's port). Rows made here have keys that start with "DP".
+    /// </summary>
+    [Collection("Dispatcher")]
     public class DispatcherTests
     {
         static ObAdminRequest Req(ObAdminRequest req, int port)
@@ -16,38 +26,123 @@ namespace ObRun.Tests
             return req;
         }
 
-        // A .NET client's open: 'D', then an ObCallInfo each way.
-        static ObCallInfo Open(int port)
+        static DataSet Status(int port)
         {
-            using (TcpClient c = new TcpClient("127.0.0.1", port))
+            return ObAdminApi.getListenerStatus(Req(ObAdminRequest.CreateObAdminRequestForListnerStatus(), port));
+        }
+
+        // A .NET client's open as ObConversationDotNet sends it: 'D', then ObCallInfo objects.
+        static ObCallInfo Open(TcpClient c)
+        {
+            NetworkStream s = c.GetStream();
+            s.ReadTimeout = 10000;
+            s.WriteByte((byte)'D');
+            BinaryFormatter f = new BinaryFormatter();
+            f.Serialize(s, ObCallInfo.createOpenRequest("Default"));
+            return (ObCallInfo)f.Deserialize(s);
+        }
+
+        static int LocationPort()
+        {
+            Environment.CurrentDirectory = Dispatcher.Folder;
+            return new ObRunOptions().GetLocationSettings("Dispatcher").Port;
+        }
+
+        static DataSet Call(string fn, string table, params object[] fields)
+        {
+            DataSet ds = ObUserApi.getInputParmDataSet("TUTORIALWIN." + fn, "Default", "C#", "Dispatcher");
+            DataRow r = ds.Tables[table].Rows[0];
+            for (int i = 0; i < fields.Length; i += 2) r[(string)fields[i]] = fields[i + 1];
+            return ObUserApi.callFunction(ds, false);
+        }
+
+        // Runs the call with the console captured: the caller's application writes a remote exception there.
+        static string CallWithConsole(out DataSet result, string fn, string table, params object[] fields)
+        {
+            TextWriter was = Console.Out;
+            StringWriter w = new StringWriter();
+            Console.SetOut(w);
+            try { result = Call(fn, table, fields); }
+            finally { Console.SetOut(was); }
+            return w.ToString();
+        }
+
+        [Fact]
+        public void StartsAndAnswersStatusPauseResume()
+        {
+            using (Dispatcher d = new Dispatcher())
+            using (TcpClient held = new TcpClient("127.0.0.1", d.Port))
             {
-                NetworkStream s = c.GetStream();
-                s.ReadTimeout = 10000;
-                s.WriteByte((byte)'D');
-                BinaryFormatter f = new BinaryFormatter();
-                f.Serialize(s, ObCallInfo.createOpenRequest("Default"));
-                return (ObCallInfo)f.Deserialize(s);
+                Assert.Equal("The dispatcher has started.", d.Output);
+                Assert.Null(Open(held).m_rmtExcept);
+
+                DataSet ds = Status(d.Port);
+                DataRow l = ds.Tables["Listeners"].Rows[0];
+                Assert.Equal(d.Port, l["PortNumber"]);
+                Assert.Equal(true, l["AcceptNewClient"]);
+                Assert.Equal(1, l["ConnectedClient"]);
+                Assert.Equal(100, l["MaximumClient"]);
+                Assert.Equal("FlatText", l["LoggingType"]);
+                Assert.Equal(ObLog.TRACE, l["LoggingLevel"]);
+                Assert.Equal("C#", ds.Tables["Threads"].Rows[0]["ClientType"]);
+                Assert.Equal(Environment.UserName, ds.Tables["Threads"].Rows[0]["UserID"]);
+                Assert.EndsWith("Listening on port " + d.Port + ".", ds.Tables["Logs"].Rows[0]["Log"].ToString());
+
+                Assert.Equal(0, ObAdminApi.ChangeListnerStatus(Req(ObAdminRequest.CreateObAdminRequestForPauseListner(), d.Port)));
+                Assert.Equal(false, Status(d.Port).Tables["Listeners"].Rows[0]["AcceptNewClient"]);
+                using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
+                    Assert.Equal("Too many clients: the limit is 100.", Open(c).m_rmtExcept.Message);
+
+                Assert.Equal(0, ObAdminApi.ChangeListnerStatus(Req(ObAdminRequest.CreateObAdminRequestForResumeListner(), d.Port)));
+                using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
+                    Assert.Null(Open(c).m_rmtExcept);
             }
         }
 
         [Fact]
-        public void StatusPauseResume()
+        public void RemoteDotNetCallRunsInDispatcher()
         {
-            using (Dispatcher d = new Dispatcher())
+            using (Dispatcher d = new Dispatcher("NO", LocationPort()))
             {
-                Assert.Equal("The dispatcher has started.", d.Output);
-                DataSet ds = ObAdminApi.getListenerStatus(Req(ObAdminRequest.CreateObAdminRequestForListnerStatus(), d.Port));
-                System.Console.WriteLine(ds.GetXml());
-                Assert.True((bool)ds.Tables["Listeners"].Rows[0]["AcceptNewClient"]);
-                Assert.Null(Open(d.Port).m_rmtExcept);
+                byte[] blob = Encoding.ASCII.GetBytes("through the dispatcher");
+                DataSet r = Call("AA8F", "InAA8F_DeleteKey", "AAgA", "DP1");
+                r = Call("AA9F", "InAA9F_InsertData", "AAgA", "DP1", "AAbA", "dp1.txt", "AAcA", blob);
+                Assert.Equal(true, r.Tables["PlexSystem"].Rows[0]["FunctionCall"]);
+                Assert.Equal("", r.Tables["PlexSystem"].Rows[0]["Returned"].ToString().Trim());
 
-                Assert.Equal(0, ObAdminApi.ChangeListnerStatus(Req(ObAdminRequest.CreateObAdminRequestForPauseListner(), d.Port)));
-                ds = ObAdminApi.getListenerStatus(Req(ObAdminRequest.CreateObAdminRequestForListnerStatus(), d.Port));
-                Assert.False((bool)ds.Tables["Listeners"].Rows[0]["AcceptNewClient"]);
-                System.Console.WriteLine(Open(d.Port).m_rmtExcept.Message);
+                r = Call("AA5F", "InAA5F_FetchKey", "AAgA", "DP1");
+                Assert.Equal(blob, (byte[])r.Tables["OutAA5F_FetchedData"].Rows[0]["AAcA"]);
+                Assert.Equal("dp1.txt", r.Tables["OutAA5F_FetchedData"].Rows[0]["AAbA"].ToString().Trim());
+                Call("AA8F", "InAA8F_DeleteKey", "AAgA", "DP1");
 
-                Assert.Equal(0, ObAdminApi.ChangeListnerStatus(Req(ObAdminRequest.CreateObAdminRequestForResumeListner(), d.Port)));
-                Assert.Null(Open(d.Port).m_rmtExcept);
+                // The dispatcher's own log has the calls, made for the client 127.0.0.1.
+                string log = string.Join("\n", Array.ConvertAll(Status(d.Port).Tables["Logs"].Select(), x => x[0].ToString()));
+                Assert.Contains("Calling the function TUTORIALWIN.AA9F_ObFnc. Client=127.0.0.1", log);
+            }
+        }
+
+        [Fact]
+        public void UnknownFunctionRemoteExceptionReachesCaller()
+        {
+            using (Dispatcher d = new Dispatcher("NO", LocationPort(), null, false))
+            {
+                DataSet r;
+                string console = CallWithConsole(out r, "AA4F", "InAA4F_CheckKey", "AAgA", "DP2");
+                Assert.Equal(false, r.Tables["PlexSystem"].Rows[0]["FunctionCall"]);
+                Assert.Contains("The function TUTORIALWIN.AA4F_ObFnc was not found", console);
+            }
+        }
+
+        [Fact]
+        public void PausedDispatcherRefusesCaller()
+        {
+            using (Dispatcher d = new Dispatcher("NO", LocationPort()))
+            {
+                ObAdminApi.ChangeListnerStatus(Req(ObAdminRequest.CreateObAdminRequestForPauseListner(), d.Port));
+                DataSet r;
+                string console = CallWithConsole(out r, "AA4F", "InAA4F_CheckKey", "AAgA", "DP3");
+                Assert.Equal(false, r.Tables["PlexSystem"].Rows[0]["FunctionCall"]);
+                Assert.Contains("Too many clients", console);
             }
         }
     }

@@ -448,7 +448,8 @@ namespace ObRun.ObComms
 					
 				}
 			}
-			m_logFile.getConnectionStatus(ref ds);
+			if(m_logFile!=null)
+				m_logFile.getConnectionStatus(ref ds);
 		}
 	}
 }
