@@ -20,7 +20,7 @@ namespace ObRun.Tests
         public readonly string Output;
         readonly Process proc;
 
-        public Dispatcher(string secure = "NO", int port = 0, string settings = null, bool functions = true, string eventLog = null)
+        public Dispatcher(string secure = "NO", int port = 0, string settings = null, bool functions = true, string env = null)
         {
             Environment.CurrentDirectory = Folder;
             Port = port != 0 ? port : FreePort();
@@ -39,7 +39,7 @@ namespace ObRun.Tests
             psi.WorkingDirectory = Dir;
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
-            if (eventLog != null) psi.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + eventLog;
+            if (env != null) psi.EnvironmentVariables[env.Split('=')[0]] = env.Substring(env.IndexOf('=') + 1);
             proc = Process.Start(psi);
             // "Starting Secure Dispatcher" comes first in secure mode; a listener that cannot start says why.
             for (int i = 0; i < 3 && Output != "The dispatcher has started."; i++)

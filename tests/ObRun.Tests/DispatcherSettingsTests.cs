@@ -38,7 +38,7 @@ namespace ObRun.Tests
             string events = Path.Combine(Dispatcher.Folder, "events" + Guid.NewGuid().ToString("N"));
             try
             {
-                using (Dispatcher d = new Dispatcher("NO", 0, "maximumClients=\"1\" loggingLevel=\"ErrorsWarnings\" logType=\"EventViewer\"", true, events))
+                using (Dispatcher d = new Dispatcher("NO", 0, "maximumClients=\"1\" loggingLevel=\"ErrorsWarnings\" logType=\"EventViewer\"", true, "MONO_EVENTLOG_TYPE=local:" + events))
                 using (TcpClient first = new TcpClient("127.0.0.1", d.Port))
                 using (TcpClient second = new TcpClient("127.0.0.1", d.Port))
                 {
