@@ -96,6 +96,30 @@ namespace ObRun.Tests
             s.WriteByte(0);
         }
 
+        // The handshake (ObClientType): 'C', the version, the encoding name; then the open.
+        static NetworkStream COpen(TcpClient c)
+        {
+            NetworkStream s = c.GetStream();
+            s.ReadTimeout = 10000;
+            s.WriteByte((byte)'C');
+            Assert.Equal(0, s.ReadByte());
+            Fld(s, "v2610000", 8);
+            Assert.Equal(0, s.ReadByte());
+            s.Write(Encoding.ASCII.GetBytes("utf-8".PadRight(30)), 0, 30);
+            Assert.Equal(0, s.ReadByte());
+            Fld(s, "Open", 9); Fld(s, "Default", 32); Fld(s, "cuser", 255);
+            Assert.Equal(0, s.ReadByte());
+            return s;
+        }
+
+        static void CCall(NetworkStream s, string fn, byte[] block)
+        {
+            Fld(s, "Call", 9); Fld(s, "Default", 32); Fld(s, fn.Length.ToString(), 9);
+            s.Write(Encoding.ASCII.GetBytes(fn), 0, fn.Length);
+            Fld(s, block.Length.ToString(), 9);
+            s.Write(block, 0, block.Length);
+        }
+
         [Fact]
         public void CClientCallsFunction()
         {
@@ -103,28 +127,12 @@ namespace ObRun.Tests
             using (Dispatcher d = new Dispatcher())
             using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
             {
-                NetworkStream s = c.GetStream();
-                s.ReadTimeout = 10000;
-                s.WriteByte((byte)'C');
-                Assert.Equal(0, s.ReadByte());
-                Fld(s, "v2610000", 8);
-                Assert.Equal(0, s.ReadByte());
-                s.Write(Encoding.ASCII.GetBytes("utf-8".PadRight(30)), 0, 30);
-                Assert.Equal(0, s.ReadByte());
-
-                Fld(s, "Open", 9); Fld(s, "Default", 32); Fld(s, "cuser", 255);
-                Assert.Equal(0, s.ReadByte());
-
-                string fn = "TUTORIALWIN.AA4F";
-                Fld(s, "Call", 9); Fld(s, "Default", 32); Fld(s, fn.Length.ToString(), 9);
-                s.Write(Encoding.ASCII.GetBytes(fn), 0, fn.Length);
-
+                NetworkStream s = COpen(c);
                 // The block: 2 status bytes, the returning status (7 + 1), then AAgA (char 10) as
                 // 2 state bytes and 11 zero-filled bytes.
                 byte[] block = new byte[10 + 2 + 11];
                 Encoding.ASCII.GetBytes("DC1").CopyTo(block, 12);
-                Fld(s, block.Length.ToString(), 9);
-                s.Write(block, 0, block.Length);
+                CCall(s, "TUTORIALWIN.AA4F", block);
 
                 byte[] reply = new byte[block.Length];
                 for (int got = 0, n; got < reply.Length; got += n)
@@ -135,6 +143,25 @@ namespace ObRun.Tests
 
                 Fld(s, "Close", 9);
                 Assert.Equal(0, s.Read(new byte[1], 0, 1));
+            }
+        }
+
+        [Fact]
+        public void CClientUnknownFunctionLeavesHandlerServing()
+        {
+            // With one handler, the next client is served only if the failed call's handler goes back to waiting.
+            using (Dispatcher d = new Dispatcher("NO", 0, "maximumClients=\"1\""))
+            {
+                using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
+                {
+                    NetworkStream s = COpen(c);
+                    CCall(s, "TUTORIALWIN.NOSUCH", new byte[23]);
+                    Assert.Equal(0, s.Read(new byte[1], 0, 1));
+                }
+                // The handler wakes on a pulse that must find it waiting again.
+                System.Threading.Thread.Sleep(500);
+                using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
+                    COpen(c);
             }
         }
     }

@@ -5,7 +5,9 @@ using System.Net.Sockets;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using ObRun.ObEnvironment;
+using ObRun.ObComms;
 using ObRun.ObMain;
+using ObRun.ObRTTypes;
 using ObRun.ObUtils;
 using Xunit;
 
@@ -71,10 +73,16 @@ namespace ObRun.Tests
         public void StartsAndAnswersStatusPauseResume()
         {
             using (Dispatcher d = new Dispatcher())
-            using (TcpClient held = new TcpClient("127.0.0.1", d.Port))
             {
                 Assert.Equal("The dispatcher has started.", d.Output);
-                Assert.Null(Open(held).m_rmtExcept);
+                // A client that stays connected with a block fetch's view open in the dispatcher.
+                ObApplicationUser app = new ObApplicationUser();
+                ObConversationDotNet held = new ObConversationDotNet("Dispatcher", "127.0.0.1", app);
+                held.Port = d.Port;
+                Assert.True(held.allocate());
+                ObFncParameter p = new ObFncParameter(null, new TUTORIALWIN.AA3F_ObIn(app), new TUTORIALWIN.AA3F_ObOut(app));
+                ((ObCharFld)p.m_in.getVariable("AA3F_Control").getField("S5trh2n")).Value = "Y";
+                held.callFunction("TUTORIALWIN.AA3F_ObFnc", p);
 
                 DataSet ds = Status(d.Port);
                 DataRow l = ds.Tables["Listeners"].Rows[0];
@@ -84,9 +92,15 @@ namespace ObRun.Tests
                 Assert.Equal(100, l["MaximumClient"]);
                 Assert.Equal("FlatText", l["LoggingType"]);
                 Assert.Equal(ObLog.TRACE, l["LoggingLevel"]);
-                Assert.Equal("C#", ds.Tables["Threads"].Rows[0]["ClientType"]);
-                Assert.Equal(Environment.UserName, ds.Tables["Threads"].Rows[0]["UserID"]);
+                DataRow t = ds.Tables["Threads"].Rows[0];
+                Assert.Equal("C#", t["ClientType"]);
+                Assert.Equal(Environment.UserName, t["UserID"]);
+                Assert.Equal(1, t["FunctionCallCount"]);
+                Assert.NotEmpty(t.GetChildRows("ThreadsDBConnections"));
+                Assert.NotEmpty(t.GetChildRows("ThreadsDBConnections")[0].GetChildRows("DBConnectionsViews"));
                 Assert.EndsWith("Listening on port " + d.Port + ".", ds.Tables["Logs"].Rows[0]["Log"].ToString());
+                held.deAllocate();
+                app.clearReferences();
 
                 Assert.Equal(0, ObAdminApi.ChangeListnerStatus(Req(ObAdminRequest.CreateObAdminRequestForPauseListner(), d.Port)));
                 Assert.Equal(false, Status(d.Port).Tables["Listeners"].Rows[0]["AcceptNewClient"]);

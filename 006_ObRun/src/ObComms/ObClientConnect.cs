@@ -482,7 +482,6 @@ namespace ObRun.ObComms
                 {
                     if (M_ObApp != null)
                         M_ObApp.WriteStackTracex(exc);
-                    return;
                 }
                 finally
                 {
