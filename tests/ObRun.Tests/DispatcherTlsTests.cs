@@ -46,26 +46,47 @@ print(""returning="" + p.m_returning + "" call="" + p.m_functionCall);
 c.deAllocate();
 ";
 
+        const string HasKey = @"
+var s = new System.Security.Cryptography.X509Certificates.X509Store(System.Security.Cryptography.X509Certificates.StoreName.Root, System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser);
+s.Open(System.Security.Cryptography.X509Certificates.OpenFlags.ReadOnly);
+print(""key="" + s.Certificates.Find(System.Security.Cryptography.X509Certificates.X509FindType.FindBySubjectName, ""VALDAVEX"", false)[0].HasPrivateKey);
+";
+
+        // Makes a key and certificate and installs them in a new configuration home; true when Mono
+        // gives the stored certificate its key.
+        static bool Install(string dir, string home)
+        {
+            Directory.CreateDirectory(home);
+            Run(dir, home, "openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=VALDAVEX -days 2 -keyout key.pem -out cert.pem");
+            // Mono's TLS reads PKCS#12 only with the older (3DES/SHA-1) encryption.
+            Run(dir, home, "openssl", "pkcs12 -export -in cert.pem -inkey key.pem -out cert.pfx -passout pass:x -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
+            Assert.Contains("1 certificate(s) added", Run(dir, home, "certmgr", "-add -c -p x Trust cert.pfx"));
+            Assert.Contains("CN=VALDAVEX", Run(dir, home, "cert-sync", "--user cert.pem"));
+            File.WriteAllText(Path.Combine(dir, "haskey.cs"), HasKey);
+            return Run(dir, home, "csharp", "haskey.cs").Contains("key=True");
+        }
+
         [Fact]
         public void SecureDispatcherServesTlsClient()
         {
             string dir = Path.Combine(Dispatcher.Folder, "tls" + Guid.NewGuid().ToString("N"));
-            string home = Path.Combine(dir, "config");
-            Directory.CreateDirectory(home);
+            Directory.CreateDirectory(dir);
             try
             {
-                Run(dir, home, "openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=VALDAVEX -days 2 -keyout key.pem -out cert.pem");
-                // Mono's TLS reads PKCS#12 only with the older (3DES/SHA-1) encryption.
-                Run(dir, home, "openssl", "pkcs12 -export -in cert.pem -inkey key.pem -out cert.pfx -passout pass:x -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
-                Assert.Contains("1 certificate(s) added", Run(dir, home, "certmgr", "-add -c -p x Trust cert.pfx"));
-                Assert.Contains("CN=VALDAVEX", Run(dir, home, "cert-sync", "--user cert.pem"));
+                // Mono writes a key whose CRT values start with a zero byte in a DER form its TLS
+                // (BoringSSL) refuses; the stored certificate then comes without its key. Such a key
+                // is made about one time in ten: make another.
+                string home = null;
+                for (int i = 0; i < 5 && home == null; i++)
+                    if (Install(dir, Path.Combine(dir, "config" + i))) home = Path.Combine(dir, "config" + i);
+                Assert.NotNull(home);
 
                 using (Dispatcher d = new Dispatcher("YES", 0, null, true, "XDG_CONFIG_HOME=" + home))
                 {
                     Assert.Equal("The dispatcher has started.", d.Output);
                     File.WriteAllText(Path.Combine(dir, "client.cs"), Client.Replace("PORT", d.Port.ToString()));
                     string output = Run(Dispatcher.Folder, home, "csharp", "-r:Plex.ObRun.dll -r:TUTORIALWIN.dll -r:System.Data " + Path.Combine(dir, "client.cs"));
-                    Assert.Contains("allocated=True", output);
+                    Assert.True(output.Contains("allocated=True"), output);
                     // CheckRow ran in the dispatcher and found no row DT1.
                     Assert.Contains("returning=INF call=True", output);
                 }

@@ -631,7 +631,6 @@ namespace ObRun.ObMain
             {
                 if (m_calloutput == null)
                 {
-                    m_calloutput = new DataSet();
                     DataTable dt = new DataTable("PlexSystem");
                     DataColumn myDataColumn = new DataColumn();
                     myDataColumn.DataType = System.Type.GetType("System.String");
@@ -663,7 +662,7 @@ namespace ObRun.ObMain
                     // Add the Column to the DataColumnCollection.
                     dt.Columns.Add(myDataColumn);
 
-                    m_calloutput.Tables.Add(dt);
+                    DataSet ds = new DataSet(); ds.Tables.Add(dt); m_calloutput = ds;
                 }
                 // Clone copies only the schema, so each caller gets an empty table with the three
                 // status columns.

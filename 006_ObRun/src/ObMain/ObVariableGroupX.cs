@@ -116,7 +116,6 @@ namespace ObRun.ObMain
 			{
 				if (m_functionCallDataSet == null)
 				{
-					m_functionCallDataSet = new DataSet();
 					DataTable t = new DataTable("CallInfo");
 					
 					DataColumn col = new DataColumn();
@@ -193,7 +192,7 @@ namespace ObRun.ObMain
 					
 					col.Unique = false;
 					t.Columns.Add(col);
-					m_functionCallDataSet.Tables.Add(t);
+					DataSet ds = new DataSet(); ds.Tables.Add(t); m_functionCallDataSet = ds;
 				}
 				return (DataSet) (m_functionCallDataSet.Clone());
 			}
