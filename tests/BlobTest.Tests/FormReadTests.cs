@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using BlobTest;
+using Npgsql;
 using ObRun.ObUtils;
 using Xunit;
 
@@ -13,7 +14,7 @@ namespace BlobTest.Tests
 {
     // Drives the real Form1 as a user does: a row stored through TUTORIALWIN.AA9F, a key typed
     // into "Blob Key", a click on Read. Needs a display (xvfb-run -a dotnet test).
-    public class FormReadTests
+    public class FormReadTests : IDisposable
     {
         const string OutputFolder = @"C:\_PlexBlob\Resource\OutputBy.NETClient\";
 
@@ -24,9 +25,20 @@ namespace BlobTest.Tests
             Directory.CreateDirectory(OutputFolder);
         }
 
+        public void Dispose()
+        {
+            // Removes the rows these tests stored (keys start with "BT").
+            using (var c = new NpgsqlConnection("Host=127.0.0.1;Database=tutorialwin;Username=plex;Password=plex"))
+            using (var cmd = new NpgsqlCommand("DELETE FROM aa1t WHERE aaga LIKE 'BT%'", c))
+            {
+                c.Open();
+                cmd.ExecuteNonQuery();
+            }
+        }
+
         static string Store(string name, byte[] data)
         {
-            string key = Guid.NewGuid().ToString("N").Substring(0, 10);
+            string key = "BT" + Guid.NewGuid().ToString("N").Substring(0, 8);
             DataSet ds = ObUserApi.getInputParmDataSet("TUTORIALWIN.AA9F");
             DataRow row = ds.Tables["InAA9F_InsertData"].Rows[0];
             row["AAgA"] = key;
