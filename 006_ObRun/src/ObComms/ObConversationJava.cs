@@ -168,6 +168,8 @@ namespace ObRun.ObComms
 			{
 				// get the response to the call
 				CallInfo = (ObCallInfo) m_socket.read();
+				if (CallInfo.m_rmtExcept != null)
+					throw CallInfo.m_rmtExcept; // no parameters follow a remote exception
 				ObFncParameter funParameter = (ObFncParameter) m_socket.read();
 				fncParam.m_out.copy(funParameter.m_out);
 				fncParam.m_in.copy(funParameter.m_in);

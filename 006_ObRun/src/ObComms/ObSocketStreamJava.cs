@@ -77,6 +77,13 @@ namespace ObRun.ObComms
 				{
 					return ObCallInfo.createCloseRequest();
 				}
+				if (command.Equals("RMTEXCEPT"))
+				{
+					// A remote server's error: its message is the next string.
+					ObCallInfo returnValue = new ObCallInfo("");
+					returnValue.m_rmtExcept = new ObRemoteException(readUtf8String());
+					return returnValue;
+				}
 				if (command.Equals(ObCallInfo.OBCALL_FUNCTION))
 				{
 					// Environment
