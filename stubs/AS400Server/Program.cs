@@ -79,7 +79,7 @@ namespace AS400Server
                     string refusal = signOnUser != user ? "CPF2204 User profile " + signOnUser + " not found."
                         : !PasswordMatches(signOn.Substring(29, 640), ebcdic.GetBytes(password)) ? "CPF22E2 Password not correct for user profile " + user + "."
                         : null;
-                    Console.WriteLine("Sign-on " + signOnUser + ", job description " + signOn.Substring(671).Trim() + ": " + (refusal ?? "accepted"));
+                    Console.WriteLine("Sign-on " + signOnUser + ", job description " + signOn.Substring(671).Trim() + ": " + (refusal == null ? "accepted" : "refused"));
                     if (refusal != null)
                     {
                         SendError(stream, ebcdic, refusal);
