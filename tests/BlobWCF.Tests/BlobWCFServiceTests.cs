@@ -113,15 +113,15 @@ namespace BlobWCF.Tests
             Assert.Equal("INF", Fetch(Key("DEL")).PlexSystem.ReturnedStatus.TrimEnd());
         }
 
-        // Three 20 KB rows make a reply over the default 64 KB message size.
+        // Three 25 KB blobs make a reply over the default 64 KB message size.
         [Fact]
         public void BlockFetch_ReadsRowsInKeyOrderFromThePosition()
         {
-            for (int i = 0; i < 3; i++) Insert(Key("B" + i), "block " + i, new byte[20000]);
+            for (int i = 0; i < 3; i++) Insert(Key("B" + i), "block " + i, new byte[25000]);
             var output = service.BlockFetch(new Svc.AA3F_Input { Position = { AAgA = Key("B0") }, Control = { Position = "Y" } });
             Assert.True(output.Control.RowsFetched >= 3);
             for (int i = 0; i < 3; i++) Assert.Equal(Key("B" + i), output.FetchedData[i].AAgA.TrimEnd());
-            Assert.Equal(20000, output.FetchedData[2].AAcA.Length);
+            Assert.Equal(25000, output.FetchedData[2].AAcA.Length);
         }
 
         // A second service program from a copy of this folder without TUTORIALWIN.dll: the runtime
