@@ -24,17 +24,15 @@ namespace BlobWCF.Tests
         public BlobWCFServiceTests(ServiceHostFixture host)
         {
             this.host = host;
-            client = host.Open<Client.IBlobWCFService>();
-            service = host.Open<BlobWCFServiceService.IBlobWCFService>();
+            client = host.Session<Client.IBlobWCFService>();
+            service = host.Session<BlobWCFServiceService.IBlobWCFService>();
         }
 
-        // Removes the test's rows, then ends its sessions (each holds a runtime application).
+        // Removes the test's rows; the fixture ends the sessions.
         public void Dispose()
         {
             foreach (string key in inserted)
                 service.DeleteRow(new Svc.AA8F_Input { DeleteKey = { AAgA = key } });
-            ((ICommunicationObject)client).Abort();
-            ((ICommunicationObject)service).Abort();
         }
 
         static string Key(string tag) { return "W" + Run + tag; }

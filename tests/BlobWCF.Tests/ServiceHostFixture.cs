@@ -40,8 +40,19 @@ namespace BlobWCF.Tests
 
         public T Open<T>() { return new ChannelFactory<T>(binding, new EndpointAddress(Address)).CreateChannel(); }
 
+        // One session per contract for all the tests: fewer sessions opened and ended under Mono's WCF.
+        readonly System.Collections.Generic.List<object> sessions = new System.Collections.Generic.List<object>();
+        public T Session<T>()
+        {
+            foreach (object s in sessions) if (s is T) return (T)s;
+            T channel = Open<T>();
+            sessions.Add(channel);
+            return channel;
+        }
+
         public void Dispose()
         {
+            foreach (object s in sessions) ((ICommunicationObject)s).Close();
             host.StandardInput.WriteLine();
             if (!host.WaitForExit(10000)) host.Kill();
         }
