@@ -1,7 +1,6 @@
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
-using Npgsql;
 using Xunit;
 
 namespace ObRun.Tests
@@ -15,19 +14,6 @@ namespace ObRun.Tests
     [Collection("Dispatcher")]
     public class DispatcherClientTests
     {
-        static void Sql(string sql, params object[] values)
-        {
-            using (NpgsqlConnection c = new NpgsqlConnection("Host=127.0.0.1;Database=tutorialwin;Username=plex;Password=plex"))
-            {
-                c.Open();
-                using (NpgsqlCommand cmd = new NpgsqlCommand(sql, c))
-                {
-                    foreach (object v in values) cmd.Parameters.Add(new NpgsqlParameter { Value = v });
-                    cmd.ExecuteNonQuery();
-                }
-            }
-        }
-
         static void Str(BinaryWriter w, string s) { byte[] b = Encoding.UTF8.GetBytes(s); w.Write(b.Length); w.Write(b); }
         static string Str(BinaryReader r) { return Encoding.UTF8.GetString(r.ReadBytes(r.ReadInt32())); }
 
@@ -49,8 +35,8 @@ namespace ObRun.Tests
         public void JavaClientCallsFunction()
         {
             byte[] blob = { 9, 8, 7, 0, 255 };
-            Sql("DELETE FROM aa1t WHERE aaga = 'DJ1'");
-            Sql("INSERT INTO aa1t (aaga, aaba, aaca) VALUES ('DJ1', 'java.bin', $1)", blob);
+            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = 'DJ1'");
+            InProcessTests.Sql("INSERT INTO aa1t (aaga, aaba, aaca) VALUES ('DJ1', 'java.bin', $1)", blob);
             using (Dispatcher d = new Dispatcher())
             using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
             {
@@ -73,7 +59,7 @@ namespace ObRun.Tests
                 Str(w, "Close    ");
                 Assert.Equal("Close    ", Str(r));
             }
-            Sql("DELETE FROM aa1t WHERE aaga = 'DJ1'");
+            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = 'DJ1'");
         }
 
         [Fact]
@@ -123,7 +109,7 @@ namespace ObRun.Tests
         [Fact]
         public void CClientCallsFunction()
         {
-            Sql("DELETE FROM aa1t WHERE aaga = 'DC1'");
+            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = 'DC1'");
             using (Dispatcher d = new Dispatcher())
             using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
             {

@@ -31,12 +31,17 @@ namespace ObRun.Tests
             Sql("DELETE FROM aa1t WHERE aaga LIKE 'IP%'");
         }
 
-        static void Sql(string sql)
+        // Runs one statement with positional ($n) values; the dispatcher tests use it too.
+        internal static void Sql(string sql, params object[] values)
         {
             using (NpgsqlConnection c = new NpgsqlConnection(Db))
             {
                 c.Open();
-                using (NpgsqlCommand cmd = new NpgsqlCommand(sql, c)) cmd.ExecuteNonQuery();
+                using (NpgsqlCommand cmd = new NpgsqlCommand(sql, c))
+                {
+                    foreach (object v in values) cmd.Parameters.Add(new NpgsqlParameter { Value = v });
+                    cmd.ExecuteNonQuery();
+                }
             }
         }
 
