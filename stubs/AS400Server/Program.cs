@@ -11,7 +11,7 @@
 //           input length at 72) then the input block: big-endian ints 1, n, n pairs (size, offset)
 //           for the 7-byte status, the input variables and the output variables; then the status
 //           and the input variables in EBCDIC. Output variables are those placed past the input block.
-//   server: 0x00 + header + status + input + output, or an error text ending 0x00.
+//   server: 0x00 + header + status + input + output, or a non-zero byte, then an error text ending 0x00.
 // Programs it runs:
 //   AA5F  in: key (10)  out: key (10), description (25), data (1024, hex: no text form)
 //         out = the key upper-cased, the key reversed, EBCDIC zeros; a blank key fails (CPF9898).
@@ -101,6 +101,7 @@ namespace AS400Server
                         }
                         catch (InvalidDataException e)
                         {
+                            stream.WriteByte(1); // not 0: the client reads an error text next
                             SendError(stream, ebcdic, e.Message);
                         }
                     }

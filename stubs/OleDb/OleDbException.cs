@@ -19,15 +19,12 @@ namespace System.Data.OleDb
         public string Message { get; private set; }
         public string SQLState { get; private set; }
         public int NativeError { get; private set; }
-        public string Source { get { return "Npgsql"; } }
-        public override string ToString() { return Message; }
     }
 
     public sealed class OleDbErrorCollection
     {
         private readonly List<OleDbError> m_errors = new List<OleDbError>();
         internal OleDbErrorCollection(OleDbError error) { m_errors.Add(error); }
-        public int Count { get { return m_errors.Count; } }
         public OleDbError this[int index] { get { return m_errors[index]; } }
     }
 

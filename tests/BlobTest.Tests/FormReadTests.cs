@@ -29,8 +29,9 @@ namespace BlobTest.Tests
         {
             // Removes the rows these tests stored (keys start with "BT").
             using (var c = new NpgsqlConnection("Host=127.0.0.1;Database=tutorialwin;Username=plex;Password=plex"))
-            using (var cmd = new NpgsqlCommand("DELETE FROM aa1t WHERE aaga LIKE 'BT%'", c))
+            using (var cmd = new NpgsqlCommand("DELETE FROM aa1t WHERE aaga LIKE $1", c))
             {
+                cmd.Parameters.Add(new NpgsqlParameter { Value = "BT%" });
                 c.Open();
                 cmd.ExecuteNonQuery();
             }

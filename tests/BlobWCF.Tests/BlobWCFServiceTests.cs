@@ -53,20 +53,13 @@ namespace BlobWCF.Tests
         }
 
         [Fact]
-        public void InsertRow_StoresTheRow()
-        {
-            var output = Insert(Key("INS"), "inserted", new byte[] { 1, 2, 3 });
-            Assert.True(output.PlexSystem.CallStatus);
-            Assert.Equal("", output.PlexSystem.ReturnedStatus.Trim());
-            Assert.Equal("inserted", Fetch(Key("INS")).FetchedData.AAbA.TrimEnd());
-        }
-
-        [Fact]
-        public void SingleFetch_ReturnsTheRowWithABlobOver16KB()
+        public void InsertRow_ThenSingleFetch_ReturnsTheRowWithABlobOver16KB()
         {
             var blob = new byte[20000];
             new Random(1).NextBytes(blob);
-            Insert(Key("SF"), "fetched", blob);
+            var output = Insert(Key("SF"), "fetched", blob);
+            Assert.True(output.PlexSystem.CallStatus);
+            Assert.Equal("", output.PlexSystem.ReturnedStatus.Trim());
             var row = Fetch(Key("SF"));
             Assert.Equal("", row.PlexSystem.ReturnedStatus.Trim());
             Assert.Equal(Key("SF"), row.FetchedData.AAgA.TrimEnd());

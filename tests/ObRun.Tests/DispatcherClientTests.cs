@@ -35,8 +35,8 @@ namespace ObRun.Tests
         public void JavaClientCallsFunction()
         {
             byte[] blob = { 9, 8, 7, 0, 255 };
-            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = 'DJ1'");
-            InProcessTests.Sql("INSERT INTO aa1t (aaga, aaba, aaca) VALUES ('DJ1', 'java.bin', $1)", blob);
+            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = $1", "DJ1");
+            InProcessTests.Sql("INSERT INTO aa1t (aaga, aaba, aaca) VALUES ($1, $2, $3)", "DJ1", "java.bin", blob);
             using (Dispatcher d = new Dispatcher())
             using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
             {
@@ -59,7 +59,7 @@ namespace ObRun.Tests
                 Str(w, "Close    ");
                 Assert.Equal("Close    ", Str(r));
             }
-            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = 'DJ1'");
+            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = $1", "DJ1");
         }
 
         [Fact]
@@ -109,7 +109,7 @@ namespace ObRun.Tests
         [Fact]
         public void CClientCallsFunction()
         {
-            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = 'DC1'");
+            InProcessTests.Sql("DELETE FROM aa1t WHERE aaga = $1", "DC1");
             using (Dispatcher d = new Dispatcher())
             using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
             {

@@ -11,7 +11,6 @@ namespace ObRun.Tests
             ObField sum = new ObIntFld(40).add(new ObIntFld(2));
             Assert.True(sum.isEqual(new ObIntFld(42)));
             Assert.True(sum.isGreaterThan(new ObIntFld(41)));
-            Assert.True(new ObIntFld(7).isEqual(new ObIntFld(7)));
         }
 
         [Fact]

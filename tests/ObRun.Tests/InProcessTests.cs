@@ -23,12 +23,12 @@ namespace ObRun.Tests
         public InProcessTests()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            Sql("DELETE FROM aa1t WHERE aaga LIKE 'IP%'");
+            Sql("DELETE FROM aa1t WHERE aaga LIKE $1", "IP%");
         }
 
         public void Dispose()
         {
-            Sql("DELETE FROM aa1t WHERE aaga LIKE 'IP%'");
+            Sql("DELETE FROM aa1t WHERE aaga LIKE $1", "IP%");
         }
 
         // Runs one statement with positional ($n) values; the dispatcher tests use it too.

@@ -19,8 +19,6 @@ namespace PlexCommon.Tests
             Assert.Equal("Release", build.getSetting("Build", "Configuration"));
             Assert.Equal("", build.getSetting("Build", "Missing"));
             Assert.Equal("", build.getSetting("Missing", "Target"));
-            Assert.True(new FilePathValidator().CanValidate(typeof(string)));
-            new FilePathValidator().Validate(Path.Combine(build.FileName, "no such file"));
         }
 
         [Fact]

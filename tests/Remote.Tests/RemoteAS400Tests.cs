@@ -27,15 +27,18 @@ namespace Remote.Tests
             }
         }
 
-        [Fact]
-        public void WrongPasswordIsRefusedWithTheServersMessage()
+        // A refused sign-on, and a call error, which the client reads after one leading byte.
+        [Theory]
+        [InlineData("Other22", "blob1", "CPF22E2 Password not correct for user profile PLEXUSER.")]
+        [InlineData("Secret1", " ", "CPF9898 AA5F: the key is blank.")]
+        public void ServerErrorsReachTheLogWhole(string serverPassword, string key, string logged)
         {
-            using (RemoteCaller caller = new RemoteCaller("Default RPG", AS400Server.Server.Start(0, "PLEXUSER", "Other22", "IBM037")))
+            using (RemoteCaller caller = new RemoteCaller("Default RPG", AS400Server.Server.Start(0, "PLEXUSER", serverPassword, "IBM037")))
             {
                 bool called;
-                caller.Call("blob1", out called);
+                caller.Call(key, out called);
                 Assert.False(called);
-                Assert.Contains("CPF22E2 Password not correct for user profile PLEXUSER.", caller.Log);
+                Assert.Contains(logged, caller.Log);
             }
         }
 

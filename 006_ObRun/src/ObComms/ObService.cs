@@ -234,9 +234,7 @@ namespace ObRun.ObComms
 				try
 				{
 					port = int.Parse(args[startArg]);
-					// Sets 2 even when there was no PATH argument; the security flag is then read
-					// at index 2, not 1.
-					startArg = 2; //Increment by two to include the port numuber and security flag
+					startArg++; //Step past the port number to the security flag
 				}
 				catch
 				{

@@ -229,7 +229,7 @@ namespace ObRun.ObComms
 
             ClientLimit = ds.MaximumClients;
 
-            // Any unrecognised logging level falls back to VERBOSE rather than OFF.
+            // Any unrecognised logging level falls back to INFO rather than OFF.
             switch (ds.LoggingLevel)
             {
                 case Plex.Common.Configuration.LoggingLevel.None:

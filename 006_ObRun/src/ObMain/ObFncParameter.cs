@@ -662,7 +662,9 @@ namespace ObRun.ObMain
                     // Add the Column to the DataColumnCollection.
                     dt.Columns.Add(myDataColumn);
 
-                    DataSet ds = new DataSet(); ds.Tables.Add(dt); m_calloutput = ds;
+                    DataSet ds = new DataSet();
+                    ds.Tables.Add(dt);
+                    m_calloutput = ds;
                 }
                 // Clone copies only the schema, so each caller gets an empty table with the three
                 // status columns.

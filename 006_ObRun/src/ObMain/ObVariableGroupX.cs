@@ -192,7 +192,9 @@ namespace ObRun.ObMain
 					
 					col.Unique = false;
 					t.Columns.Add(col);
-					DataSet ds = new DataSet(); ds.Tables.Add(t); m_functionCallDataSet = ds;
+					DataSet ds = new DataSet();
+					ds.Tables.Add(t);
+					m_functionCallDataSet = ds;
 				}
 				return (DataSet) (m_functionCallDataSet.Clone());
 			}
