@@ -7,9 +7,9 @@ using System.Net.Sockets;
 namespace ObRun.Tests
 {
     /// <summary>
-    /// A dispatcher started as the README starts it (mono Plex.ObRun.dll PATH=. port YES|NO) in its own
+    /// A dispatcher started as the README starts it (mono Plex.ObRun.dll [PATH=.] port YES|NO) in its own
     /// process. With other settings (the RuntimeSettings attributes) or without the functions it runs
-    /// from a copy of the test folder.
+    /// from a copy of the test folder and is given PATH=; in the test folder itself it is not.
     /// </summary>
     public sealed class Dispatcher : IDisposable
     {
@@ -35,7 +35,7 @@ namespace ObRun.Tests
                 string config = File.ReadAllText(Path.Combine(Folder, "Plex.ObRun.dll.config"));
                 File.WriteAllText(Path.Combine(Dir, "Plex.ObRun.dll.config"), config.Replace(Shipped, settings ?? Shipped));
             }
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "Plex.ObRun.dll PATH=. " + Port + " " + secure);
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "Plex.ObRun.dll " + (Dir != Folder ? "PATH=. " : "") + Port + " " + secure);
             psi.WorkingDirectory = Dir;
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
