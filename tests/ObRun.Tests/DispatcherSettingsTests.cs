@@ -2,9 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Net.Sockets;
-using System.Runtime.Serialization.Formatters.Binary;
-using ObRun.ObMain;
-using ObRun.ObUtils;
 using Xunit;
 
 namespace ObRun.Tests
@@ -14,24 +11,6 @@ namespace ObRun.Tests
     [Collection("Dispatcher")]
     public class DispatcherSettingsTests
     {
-        static DataSet Status(string host, int port)
-        {
-            ObAdminRequest req = ObAdminRequest.CreateObAdminRequestForListnerStatus();
-            req.RemoteSystem = host;
-            req.Port = port;
-            return ObAdminApi.getListenerStatus(req);
-        }
-
-        static ObCallInfo Open(TcpClient c)
-        {
-            NetworkStream s = c.GetStream();
-            s.ReadTimeout = 10000;
-            s.WriteByte((byte)'D');
-            BinaryFormatter f = new BinaryFormatter();
-            f.Serialize(s, ObCallInfo.createOpenRequest("Default"));
-            return (ObCallInfo)f.Deserialize(s);
-        }
-
         [Fact]
         public void EventLogTypeAndClientLimit()
         {
@@ -42,10 +21,10 @@ namespace ObRun.Tests
                 using (TcpClient first = new TcpClient("127.0.0.1", d.Port))
                 using (TcpClient second = new TcpClient("127.0.0.1", d.Port))
                 {
-                    Assert.Null(Open(first).m_rmtExcept);
-                    Assert.Equal("Too many clients: the limit is 1.", Open(second).m_rmtExcept.Message);
+                    Assert.Null(DispatcherTests.Open(first).m_rmtExcept);
+                    Assert.Equal("Too many clients: the limit is 1.", DispatcherTests.Open(second).m_rmtExcept.Message);
 
-                    DataSet ds = Status("127.0.0.1", d.Port);
+                    DataSet ds = DispatcherTests.Status(d.Port);
                     DataRow l = ds.Tables["Listeners"].Rows[0];
                     Assert.Equal(1, l["MaximumClient"]);
                     Assert.Equal("EventViewer", l["LoggingType"]);
@@ -71,7 +50,7 @@ namespace ObRun.Tests
         {
             using (Dispatcher d = new Dispatcher("NO", 0, "maximumClients=\"100\" useLogging=\"true\" loggingLevel=\"Full\" logType=\"FlatText\" iPVersion=\"IPv6\" culture=\"fr-FR\""))
             {
-                DataSet ds = Status("::1", d.Port);
+                DataSet ds = DispatcherTests.Status(d.Port, "::1");
                 Assert.Equal("IPv6", ds.Tables["Listeners"].Rows[0]["IPVersion"]);
                 // fr-FR dates: day first, 24-hour clock.
                 Assert.Matches(@"^\d\d/\d\d/\d{4} \d\d:\d\d:\d\d Type=1 Listening on port", ds.Tables["Logs"].Rows[0][0].ToString());
@@ -83,7 +62,7 @@ namespace ObRun.Tests
         {
             using (Dispatcher d = new Dispatcher("NO", 0, "useLogging=\"false\""))
             {
-                DataSet ds = Status("127.0.0.1", d.Port);
+                DataSet ds = DispatcherTests.Status(d.Port);
                 Assert.Equal(false, ds.Tables["Listeners"].Rows[0]["UseLog"]);
                 Assert.Equal(0, ds.Tables["Logs"].Rows.Count);
                 Assert.Empty(Directory.GetFiles(d.Dir, "*.log"));

@@ -21,20 +21,20 @@ namespace ObRun.Tests
     [Collection("Dispatcher")]
     public class DispatcherTests
     {
-        static ObAdminRequest Req(ObAdminRequest req, int port)
+        static ObAdminRequest Req(ObAdminRequest req, int port, string host = "127.0.0.1")
         {
-            req.RemoteSystem = "127.0.0.1";
+            req.RemoteSystem = host;
             req.Port = port;
             return req;
         }
 
-        static DataSet Status(int port)
+        internal static DataSet Status(int port, string host = "127.0.0.1")
         {
-            return ObAdminApi.getListenerStatus(Req(ObAdminRequest.CreateObAdminRequestForListnerStatus(), port));
+            return ObAdminApi.getListenerStatus(Req(ObAdminRequest.CreateObAdminRequestForListnerStatus(), port, host));
         }
 
         // A .NET client's open as ObConversationDotNet sends it: 'D', then ObCallInfo objects.
-        static ObCallInfo Open(TcpClient c)
+        internal static ObCallInfo Open(TcpClient c)
         {
             NetworkStream s = c.GetStream();
             s.ReadTimeout = 10000;
