@@ -144,7 +144,7 @@ namespace Plex.Common.Configuration {
 
         private static bool ValidConfigurationFile(Configuration configuration, bool CheckForPlexRuntime) {
             // Does the configuration file exist?
-            if (configuration == null) {
+            if (configuration == null || !File.Exists(configuration.FilePath)) {
                 return false;
             }
 
