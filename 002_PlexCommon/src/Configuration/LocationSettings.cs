@@ -34,7 +34,6 @@ namespace Plex.Common.Configuration
             "Encoding",
             "JobDescription",
             "Password",
-            "SecureConnection",
             "SslCipherSuites",
             "User",
         };
