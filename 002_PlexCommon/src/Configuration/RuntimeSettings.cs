@@ -29,6 +29,7 @@ namespace Plex.Common.Configuration
 			this.NodeType = from.NodeType;
 			this.Port = from.Port;
 			this.Version = from.Version;
+			this.SPVersion = from.SPVersion;
 			this.IPVersion = from.IPVersion;
 			this.MaximumClients = from.MaximumClients;
 			this.Culture = from.Culture;
