@@ -104,9 +104,8 @@ namespace Plex.Common.Globalization
 
                 ResourceManager resourceManager = new ResourceManager(resourceName, basePropertyDescriptor.ComponentType.Assembly);
 
-                // This lookup uses the installed UI culture, while DisplayName uses the current UI
-                // culture, so the two can differ.
-                String defaultLocalizedDescription = resourceManager.GetString(resourceKeyName, CultureInfo.InstalledUICulture);
+                // This lookup uses the current UI culture, as DisplayName does.
+                String defaultLocalizedDescription = resourceManager.GetString(resourceKeyName, CultureInfo.CurrentUICulture);
 
                 // A missing description becomes an empty string rather than null.
                 localizedDescription = (defaultLocalizedDescription == null) ? "" : defaultLocalizedDescription;
