@@ -42,6 +42,8 @@ namespace Plex.Common.Support
                 string line;
                 string groupName = null;
 
+                _settings.Tables.Clear();
+
                 while ((line = iniFileReader.ReadLine()) != null)
                 {
                     // Only trailing whitespace is removed, so an indented section header is not
@@ -55,10 +57,10 @@ namespace Plex.Common.Support
                     }
                     else 
                     {
-                        if (line != "")
+                        if (line != "" && groupName != null)
                         {
                             // A line without '=' gives a single value. Lines that come before any
-                            // section header fail because groupName is null.
+                            // section header are skipped because groupName is null.
                             string[] values = line.Split(new Char [] { '=' }, 2);  // split at '=' but only once and allow for ""
                             _settings.Tables[groupName].Rows.Add(values);
                         }
