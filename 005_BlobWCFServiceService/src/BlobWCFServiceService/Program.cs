@@ -24,6 +24,13 @@ namespace BlobWCFServiceService {
                    Console.ReadLine();
                 }
                 catch (CommunicationException ex) {
+                   host.Abort();
+                   Console.WriteLine(ex.Message);
+                   Console.ReadLine();
+                }
+                // Mono reports a port in use as a SocketException, not as a CommunicationException.
+                catch (System.Net.Sockets.SocketException ex) {
+                   host.Abort();
                    Console.WriteLine(ex.Message);
                    Console.ReadLine();
                 }
