@@ -708,7 +708,14 @@ namespace ObRun.ObComms
             m_ipendpoint = ipendpoint;
 		    IPEndPoint rip = (System.Net.IPEndPoint)socket.Client.RemoteEndPoint;
 		    m_clientAddress = ((System.Net.IPEndPoint)socket.Client.RemoteEndPoint).Address.ToString() ;
-            m_clientName = Dns.GetHostEntry(((System.Net.IPEndPoint)socket.Client.RemoteEndPoint).Address.ToString()).HostName;
+            try
+            {
+                m_clientName = Dns.GetHostEntry(((System.Net.IPEndPoint)socket.Client.RemoteEndPoint).Address.ToString()).HostName;
+            }
+            catch (SocketException)
+            {
+                m_clientName = m_clientAddress;
+            }
 		    m_startTime = DateTime.Now;
 		    m_callsMade = 0;
 		    m_callInfo = null;
