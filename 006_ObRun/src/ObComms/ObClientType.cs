@@ -44,7 +44,7 @@ namespace ObRun.ObComms
                 {
                     m_inputStream = new System.Net.Security.SslStream(socket.GetStream(), false);
                     ((System.Net.Security.SslStream)m_inputStream).AuthenticateAsServer(
-                        ObSocketListen.getServerCert(), false, System.Security.Authentication.SslProtocols.Tls, true);
+                        ObSocketListen.getServerCert(), false, System.Security.Authentication.SslProtocols.Tls12, true);
 
                     switch (m_inputStream.ReadByte()) // client type
                     {
@@ -58,7 +58,7 @@ namespace ObRun.ObComms
 
                     m_outputStream = new System.Net.Security.SslStream(socket.GetStream(), false);
                     ((System.Net.Security.SslStream)m_outputStream).AuthenticateAsServer(
-                        ObSocketListen.getServerCert(), false, System.Security.Authentication.SslProtocols.Tls, true);
+                        ObSocketListen.getServerCert(), false, System.Security.Authentication.SslProtocols.Tls12, true);
                 }
                 catch (System.Security.Authentication.AuthenticationException exception)
                 {
