@@ -130,7 +130,7 @@ namespace ObRun.ObComms
 					if (SystemName == null || SystemName.Length < 1 || m_userId == null || m_userId.Length < 1 || m_password == null || m_password.Length < 1 || m_forceLoginDialog == true)
 					{
 						bool btmp = LoginInformation;
-						if (btmp == false)
+						if (btmp == false || m_password == null)
 							return false;
 					}
 					
@@ -748,8 +748,7 @@ namespace ObRun.ObComms
 						}
 						System.String ip = new System.String(ipBuffer.ToString().ToCharArray());
 
-						if (ip.Equals(ipAddress))
-							gotValid = true;
+						gotValid = ip.Equals(ipAddress) && (gotValid || m_extraEncryption == COMPUTER);
 					}
 					catch (System.Exception e)
 					{
