@@ -157,6 +157,10 @@ namespace ObRun.ObComms
             }
             catch (Exception e)
             {
+                fncParam.ReturningStatus = new ObCharFld("");
+                fncParam.setReturnedStatus();
+                fncParam.CallStatus = false;
+
                 deAllocate();
                 M_ObApp.WriteStackTracex(e);
                 return;
