@@ -104,7 +104,7 @@ namespace ObRun.ObComms
 					{
 						return temp.Substring(0, temp.IndexOf('\0'));
 					}
-					return new String(temp.ToCharArray(), 0, source.Length);
+					return new String(temp.ToCharArray(), 0, temp.Length);
 				}
 				catch (Exception)
 				{
