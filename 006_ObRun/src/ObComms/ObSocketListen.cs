@@ -233,7 +233,7 @@ namespace ObRun.ObComms
 										tcpclientSocket, 
                                         toomanyClients, 
                                         m_clientLimit, 
-                                        (IPEndPoint)tcpclientSocket.Client.LocalEndPoint,
+                                        (IPEndPoint)tcpclientSocket.Client.RemoteEndPoint,
                                         m_secureConnection
 										);
                     }
