@@ -588,7 +588,11 @@ namespace ObRun.ObComms
 			{
 				try
 				{
-					M_ObAS400SocketStream.InputStream.Read(M_ObAS400SocketStream.m_byteArray, 0, M_ObAS400SocketStream.m_byteArray.Length);
+					byte[] data = M_ObAS400SocketStream.m_byteArray;
+					int total = 0;
+					int lastread;
+					while (total < data.Length && (lastread = M_ObAS400SocketStream.InputStream.Read(data, total, data.Length - total)) > 0)
+						total += lastread;
 				}
 				catch (System.Exception)
 				{
