@@ -62,14 +62,14 @@ namespace ObRun.ObComms
         override public bool createStreams(bool server, bool secure)
         {
             // The UTF-8 binary reader and writer wrap the base streams only when the base streams
-            // were created; the result is true even when creation failed, leaving the previous
-            // readers in place.
+            // were created; the result is false when creation failed.
             if (base.createStreams(server, secure))
             {
                 OutputStream = new BinaryWriter(base.OutputStream, Encoding.UTF8);
                 InputStream = new BinaryReader(base.InputStream, Encoding.UTF8);
+                return true;
             }
-            return true;
+            return false;
         }
 
         /// <summary>This method is implemented.
