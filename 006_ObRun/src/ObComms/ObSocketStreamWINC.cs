@@ -37,24 +37,27 @@ namespace ObRun.ObComms
 			{
 				// The first 9 bytes hold either an operation keyword or, for call data, the
 				// decimal length of the data block that follows.
-				byte[] operation = new byte[9];
-				InputStream.Read(operation, 0, 9);
+				sbyte[] operation = readBlock(InputStream, 9);
+				if (operation == null)
+					return null;
 				// Skips the separator byte after the field. Every fixed field below is read the
 				// same way, so the reads must stay in this order.
 				InputStream.ReadByte();
 				string strOperation = ObSupportClass.ToString(operation).ToString();
 				if (strOperation.Equals(ObCallInfo.OBCALL_OPEN))
 				{
-					byte[] functionName = new byte[32]; // WINC pads names with spaces to 32.
-					InputStream.Read(functionName, 0, 32);
+					sbyte[] functionName = readBlock(InputStream, 32); // WINC pads names with spaces to 32.
+					if (functionName == null)
+						return null;
 					InputStream.ReadByte();
 					string function = ObSupportClass.ToString(functionName).ToString();
 					function = function.Trim();
 					ObCallInfo connection = ObCallInfo.createOpenRequest(function);
 					// The user id field is 255 bytes plus a separator and is trimmed like the name
 					// fields.
-					byte[] user = new byte[255];
-					InputStream.Read(user, 0, 255);
+					sbyte[] user = readBlock(InputStream, 255);
+					if (user == null)
+						return null;
 					InputStream.ReadByte();
 					connection.m_userId = ObSupportClass.ToString(user).ToString().Trim();
 					return connection;
@@ -65,14 +68,16 @@ namespace ObRun.ObComms
 				}
 				else if (strOperation.Equals(ObCallInfo.OBCALL_FUNCTION))
 				{
-					byte[] envrname = new byte[32]; // WINC pads names with spaces to 32.
-					InputStream.Read(envrname, 0, 32);
+					sbyte[] envrname = readBlock(InputStream, 32); // WINC pads names with spaces to 32.
+					if (envrname == null)
+						return null;
 					InputStream.ReadByte();
 					m_strEnv = ObSupportClass.ToString(envrname).ToString();
 					m_strEnv = m_strEnv.Trim();
 
-					byte[] functionName = new byte[9]; // WINC pads with spaces to 9.
-					InputStream.Read(functionName, 0, 9);
+					sbyte[] functionName = readBlock(InputStream, 9); // WINC pads with spaces to 9.
+					if (functionName == null)
+						return null;
 					InputStream.ReadByte();
 					// A non-numeric length throws FormatException, which the general handler below
 					// turns into a null return.
