@@ -124,10 +124,10 @@ namespace ObRun.ObDatabase
 				M_ObApp.WriteStackTracex(oe);
 				return null;
 			}
-			if(m_cash_statement)
+			if(m_cash_statement && stmt != null)
 			{
-				// Add throws on a duplicate key, and a null command is cached too when there is no
-				// connection.
+				// Add throws on a duplicate key; a null command, from having no connection, is not
+				// cached.
 				m_preparestatement.Add(view.m_Functionname + sql , stmt);
 			}
 			return stmt;
