@@ -401,6 +401,8 @@ namespace ObRun.ObDatabase
             {
                 if (index1 < 0)
                     result = sqlString + ObDatabaseMgr_WHERE_ + whereString;
+                else
+                    result = sqlString + ObDatabaseMgr_AND_ + whereString;
             }
             else
             {
