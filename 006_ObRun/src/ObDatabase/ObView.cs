@@ -388,9 +388,8 @@ namespace ObRun.ObDatabase
 			int col = 1;
 			foreach (ObField each_fld in keyFields)
 			{
-				// Unlike bindNonKeys, derived non-key fields are counted here too, which moves the
-				// first key column.
-				if (!(each_fld.isKey()))
+				// As in bindNonKeys, derived non-key fields are not counted.
+				if (!(each_fld.isKey()) && !each_fld.isDerived())
 					col++;
 			}
 			try
@@ -425,9 +424,9 @@ namespace ObRun.ObDatabase
 				try
 				{
 					fld = resultfields[i];
-					// setEmpty is called before the null check, so a null entry in ObFields throws
-					// and bindColumns returns false.
-					fld.setEmpty();
+					// A null entry in ObFields is skipped.
+					if (fld != null)
+						fld.setEmpty();
 					if (fld != null)
 						//[4.28.05] ignore derived fields
 						if (!fld.isDerived())
