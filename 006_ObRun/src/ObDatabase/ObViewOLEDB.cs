@@ -560,10 +560,9 @@ namespace ObRun.ObDatabase
                                 //input params which are dual need to be handled
                                 if (fl.isDual())
                                 {
-                                    // A dual field also gets an output parameter, which is
-                                    // appended after the input parameters. After execution its
-                                    // value is read back from position count.
-                                    registerOutParameterToDbCommand(cs, count, fl);
+                                    // A dual field's parameter is made input-output, so after
+                                    // execution its value is read back from position count.
+                                    cs.Parameters[count - 1].Direction = ParameterDirection.InputOutput;
                                     dualvariablePresent = true;
                                 }
                                 count++;
@@ -580,6 +579,7 @@ namespace ObRun.ObDatabase
                             fd = output.getObFieldsFromVar(i);
                         }
                         //set the counter to 1 again
+                        Int32 in_Bound = count - 1;
                         count = 1;
                         Int32 len1 = 0;
                         //get the no. of output params passed
@@ -593,12 +593,12 @@ namespace ObRun.ObDatabase
                             //ignore any variable that has derived action
                             if (fd1 != null && !fd1.isDerived())
                             {
-                                // Output positions follow the inputs. For example, with in_Renamed
-                                // = 2, the first output field goes to position 3. count advances
-                                // even for derived fields, so their positions are still reserved.
-                                registerOutParameterToDbCommand(cs, (count + in_Renamed), fd1);
+                                // Output positions follow the bound inputs. For example, with two
+                                // bound inputs, the first output field goes to position 3. count
+                                // advances only for registered fields.
+                                registerOutParameterToDbCommand(cs, (count + in_Bound), fd1);
+                                count++;
                             }
-                            count++;
                         }
                         //execute the cs 
                         cs.ExecuteNonQuery();
@@ -612,11 +612,12 @@ namespace ObRun.ObDatabase
 
                                 ObField fl = null;
                                 fl = f[j];
-                                if (fl != null && fl.isDual() && !fl.isDerived())
+                                if (fl != null && !fl.isDerived())
                                 {
-                                    fromDbCommand(cs, count, fl);
+                                    if (fl.isDual())
+                                        fromDbCommand(cs, count, fl);
+                                    count++;
                                 }
-                                count++;
                             }
                         }
                         //reset the counter
@@ -629,9 +630,9 @@ namespace ObRun.ObDatabase
                             fd1 = fd[j];
                             if (fd1 != null && !fd1.isDerived())
                             {
-                                fromDbCommand(cs, (count + in_Renamed), fd1);
+                                fromDbCommand(cs, (count + in_Bound), fd1);
+                                count++;
                             }
-                            count++;
                         }
 
                     }
@@ -777,10 +778,9 @@ namespace ObRun.ObDatabase
                             count = 4;
                         if (Operator.Equals("= ") || Operator.Equals("<="))
                         {
-                            // String.Replace changes every occurrence of the cut text in the whole
-                            // statement, not only the one at wherePos. The fixed offsets added
-                            // afterwards skip past the inserted text.
-                            sqlString = sqlString.Replace(sqlString.Substring(wherePos + 1, (wherePos + count) - (wherePos + 1)), equalString);
+                            // Only the operator and marker at wherePos are replaced. The fixed
+                            // offsets added afterwards skip past the inserted text.
+                            sqlString = sqlString.Remove(wherePos + 1, count - 1).Insert(wherePos + 1, equalString);
                             wherePos = wherePos + f.CorrelatedName.Length + count + 9;
                         }
                         else if (Operator.Equals(">="))
@@ -1077,7 +1077,11 @@ namespace ObRun.ObDatabase
                         ((ObDateFld)fld).Value = (System.DateTime)((OleDbCommand)cs).Parameters[param - 1].Value;
                         break;
                     case 9:
-                        ((ObTimeFld)fld).Value = (System.TimeSpan)((OleDbCommand)cs).Parameters[param - 1].Value;
+                        Object tv = ((OleDbCommand)cs).Parameters[param - 1].Value;
+                        if (tv is System.DateTime)
+                            ((ObTimeFld)fld).Value = new TimeSpan(((System.DateTime)tv).Hour, ((System.DateTime)tv).Minute, ((System.DateTime)tv).Second);
+                        else
+                            ((ObTimeFld)fld).Value = (System.TimeSpan)tv;
                         break;
                     case 10:
                         ((ObTimeStampFld)fld).Value = (System.DateTime)((OleDbCommand)cs).Parameters[param - 1].Value;
