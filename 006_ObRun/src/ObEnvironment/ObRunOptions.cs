@@ -179,11 +179,12 @@ namespace ObRun.ObEnvironment
 			{
 				ConfigurationSectionGroup csgDispatcher = _csgDispatchers.SectionGroups[_dispatcherName];
 				ConfigurationSectionGroup csgEnvironments = csgDispatcher.SectionGroups[ObRunOptions_Environments];
-				// Any missing group along this path throws, because only the final section is
-				// null-checked.
+				// A missing dispatcher or Environments group throws; a missing environment group
+				// falls back to the default.
 				ConfigurationSectionGroup csgEnviroment = csgEnvironments.SectionGroups[XmlConvert.EncodeName(key)];
 
-				environmentSettings = (EnvironmentSettings)csgEnviroment.Sections[XmlConvert.EncodeName(key)]; 
+				if (csgEnviroment != null)
+					environmentSettings = (EnvironmentSettings)csgEnviroment.Sections[XmlConvert.EncodeName(key)]; 
 			}
 			
 			if (!_loaded || environmentSettings == null)
@@ -202,7 +203,10 @@ namespace ObRun.ObEnvironment
             {
                 // Both keys are XML-encoded, matching how the environment and database names are
                 // stored.
-                databaseSettings = (DatabaseSettings)_csgDispatchers.SectionGroups[_dispatcherName].SectionGroups[ObRunOptions_Environments].SectionGroups[XmlConvert.EncodeName(environmentKey)].SectionGroups[ObRunOptions_Databases].Sections[XmlConvert.EncodeName(databaseKey)];
+                ConfigurationSectionGroup csgEnvironment = _csgDispatchers.SectionGroups[_dispatcherName].SectionGroups[ObRunOptions_Environments].SectionGroups[XmlConvert.EncodeName(environmentKey)];
+                ConfigurationSectionGroup csgDatabases = csgEnvironment == null ? null : csgEnvironment.SectionGroups[ObRunOptions_Databases];
+                if (csgDatabases != null)
+                    databaseSettings = (DatabaseSettings)csgDatabases.Sections[XmlConvert.EncodeName(databaseKey)];
             }
 			
 			if (!_loaded || databaseSettings == null)
