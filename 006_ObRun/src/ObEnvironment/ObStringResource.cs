@@ -12,11 +12,11 @@ namespace ObRun.ObEnvironment
     public sealed class ObStringResource
     {
         /// <summary>
-        /// The resource manager is created once per process; the assembly is the one calling when
-        /// the type is first initialized.
+        /// The resource manager is created once per process; the assembly is the one that
+        /// declares this type.
         /// </summary>
         public static System.Resources.ResourceManager m_stringResources=
-            new ResourceManager(ObCommonValue.ObStringResource, Assembly.GetCallingAssembly());
+            new ResourceManager(ObCommonValue.ObStringResource, typeof(ObStringResource).Assembly);
     	
         /// <summary>
         /// Returns null when the name is not found for the culture or its fallbacks.
