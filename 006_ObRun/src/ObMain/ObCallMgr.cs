@@ -265,7 +265,14 @@ namespace ObRun.ObMain
 
 			ObCall call = ObCall.getCallType(fnc_parm, strFunction, strType, strLanguage, strRemoteMachine, this);
 
-			// getCallType can return null here and there is no null check before ObPreRun.
+			// getCallType can return null here; the call is then marked failed and logged.
+			if (call == null)
+			{
+				fnc_parm.CallStatus = false;
+				m_app.logx(4, m_app.getResourceString2("MSG_UnsupportedCallType"),
+					new object[] { strFunction, strLanguage });
+				return null;
+			}
 			if (call.ObPreRun())
 			{
 				// For local C# calls the called function itself is returned as the runnable, after
