@@ -103,6 +103,7 @@ namespace ObRun.ObMain
         ObResource m_localisationResource = null;
 
         private bool m_hasTerminated = false;
+        private bool m_waitSignalled = false;
 
 		/// <summary>This method is implemented.
 		/// </summary>
@@ -616,7 +617,9 @@ namespace ObRun.ObMain
 				
 				try
 				{
-					System.Threading.Monitor.Wait(this);
+					while (!m_waitSignalled)
+						System.Threading.Monitor.Wait(this);
+					m_waitSignalled = false;
 				}
 				catch (System.Exception e)
 				{
@@ -637,6 +640,7 @@ namespace ObRun.ObMain
 					return ;
 				try
 				{
+					m_waitSignalled = true;
 					System.Threading.Monitor.Pulse(this);
 				}
 				catch (System.Exception e)
