@@ -8,8 +8,8 @@ namespace ObRun.ObMain
     public class ObRuntimeException : Exception
     {
         /// <summary>
-        /// These public fields hide Exception's own members; code reading through an Exception
-        /// reference sees the base Message.
+        /// These public fields hide Exception's own members; the base Message holds the same
+        /// text.
         /// </summary>
         public string Message;
         public string ReturnedStatus;
@@ -17,16 +17,16 @@ namespace ObRun.ObMain
         /// <summary>
         /// Message-only errors mark the call as failed with an empty status.
         /// </summary>
-        public ObRuntimeException(string message) {
+        public ObRuntimeException(string message) : base(message) {
             Message = message; ReturnedStatus = ""; CallStatus = false;
         }
         /// <summary>
         /// Supplying a returned status marks the call as having completed (CallStatus true).
         /// </summary>
-        public ObRuntimeException(string message, string returnedStatus) {
+        public ObRuntimeException(string message, string returnedStatus) : base(message) {
             Message = message; ReturnedStatus = returnedStatus; CallStatus = true;
         }
-        public ObRuntimeException(string message, string returnedStatus, bool callStatus) {
+        public ObRuntimeException(string message, string returnedStatus, bool callStatus) : base(message) {
             Message = message; ReturnedStatus = returnedStatus; CallStatus = callStatus;
         }
     }
