@@ -334,7 +334,7 @@ namespace ObRun.ObMain
 							
 							case ObField.ObFixedDec: 
 								System.String decStr = System.Text.Encoding.UTF8.GetString(readBytesInChunks(reader, reader.ReadInt32()));
-								System.Decimal dec = System.Decimal.Parse(decStr, System.Globalization.NumberStyles.Any);
+								System.Decimal dec = System.Decimal.Parse(decStr, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
 								((ObFixedDecFld) fld).Value = dec;
 								break;
 							
