@@ -113,8 +113,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e)
 				{
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "byte" });
-                    M_ObApp.WriteStackTracex(e);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "byte" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
 				}
 			}
 			if ((lpMask & 1) > 0)
@@ -125,8 +128,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e)
 				{
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "byte" });
-                    M_ObApp.WriteStackTracex(e);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "byte" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
 				}
 			}
 			if ((lpMask & 8) > 0)
@@ -137,8 +143,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e)
 				{
-					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "byte" });
-					M_ObApp.WriteStackTracex(e);
+					if (M_ObApp != null)
+					{
+						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "byte" });
+						M_ObApp.WriteStackTracex(e);
+					}
 				}
 			}
 			if ((lpMask & 2) > 0)
@@ -149,8 +158,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e)
 				{
-					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "byte" });
-					M_ObApp.WriteStackTracex(e);
+					if (M_ObApp != null)
+					{
+						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "byte" });
+						M_ObApp.WriteStackTracex(e);
+					}
 				}
 			}
 			setSpecialVal((short) existMask, (short) lpMask, (System.Object) empVal, (System.Object) nulVal, (System.Object) highVal, (System.Object) lowVal);
@@ -271,7 +283,7 @@ namespace ObRun.ObRTTypes
     
 		public override bool isNotEqual(ObField value_Renamed)
 		{
-			if ((hasState()) || (value_Renamed.hasState()))
+			if ((hasState()) && (value_Renamed.hasState()))
 			{
 				if (FldState != value_Renamed.FldState)
 					return true;
