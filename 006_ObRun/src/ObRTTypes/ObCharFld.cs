@@ -361,13 +361,14 @@ namespace ObRun.ObRTTypes
 
         public override bool isNotEqual(ObField value_Renamed)
         {
-            // This uses "or", so if either side has a state, only the states are compared and
-            // content is ignored. isEqual uses "and" instead.
-            if (hasState() || value_Renamed.hasState())
+            // As in isEqual, only when both sides have a state are the states compared. EMPTY
+            // compared with LOVAL falls through to a content comparison.
+            if (hasState() && value_Renamed.hasState())
             {
-                if (FldState != value_Renamed.FldState)
+                if (FldState == value_Renamed.FldState)
+                    return false;
+                if (!FldState.Equals(EMPTY) || !value_Renamed.FldState.Equals(LOVAL))
                     return true;
-                return false;
             }
 
             ObCharFld tmpCharFld = null;
