@@ -164,6 +164,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			if ((lpMask & ObField.NULL) > 0) {
+				cal = new int[3];
 				if (StringtoIntArray(nullVal,ref cal)){
 					try {
 						suspectNullVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -173,6 +174,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			if ((lpMask & ObField.HIVAL) >0) {
+				cal = new int[3];
 				if (StringtoIntArray(hiVal,ref cal)){
 					try {
 						suspectHiVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -182,6 +184,7 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			if ((lpMask & ObField.LOVAL) >0) {
+				cal = new int[3];
 				if (StringtoIntArray(loVal,ref cal)){
 					try {
 						suspectLoVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -201,6 +204,7 @@ namespace ObRun.ObRTTypes
     	{
     		// CLength is set before conversion; the field is built from year, month and day, with
     		// 0/0/0 meaning empty.
+    		initFld();
     		CLength=11;
     		int[] ar1 =new int[3];
     		ar1[0]=intYear ;
