@@ -744,9 +744,8 @@ namespace ObRun.ObRTTypes
                         // with the next character.
                         pos++;
 					}
-                    // This branch stores a char array, while the other branch stores a string.
-                    // Readers of Data must handle both.
-                    Data = message.ToCharArray();
+                    // Both branches store the text as a string.
+                    Data = message;
                 }
                 else
                 {
@@ -1186,7 +1185,7 @@ namespace ObRun.ObRTTypes
 
         public bool isNumericType()
         {
-            if (FldType == ObField.ObByte || FldType == ObField.ObDbl || FldType == ObField.ObInt || FldType == ObField.ObLongDbl || FldType == ObField.ObLong || FldType == ObField.ObSgl || FldType == ObField.ObFixedDec)
+            if (FldType == ObField.ObByte || FldType == ObField.ObDbl || FldType == ObField.ObInt || FldType == ObField.ObLongDbl || FldType == ObField.ObLong || FldType == ObField.ObLLong || FldType == ObField.ObSgl || FldType == ObField.ObFixedDec)
                 return true;
             else
                 return false;
