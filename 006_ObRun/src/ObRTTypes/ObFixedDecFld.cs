@@ -89,9 +89,10 @@ namespace ObRun.ObRTTypes
         private ObFixedDecFld(decimal decValue, int length, int declength)
         {
             initFld();
-            decValue = MoveDecimalPointRight(decValue, declength + 1);
+            decimal intPart = Decimal.Truncate(decValue);
+            decValue = MoveDecimalPointRight(decValue - intPart, declength + 1);
             decValue = Decimal.Truncate(decValue);
-            Value = MoveDecimalPointLeft(decValue, declength + 1);
+            Value = intPart + MoveDecimalPointLeft(decValue, declength + 1);
             DesignLength = length;
             DesignDecimals = declength;
             CLength = DesignLength + 2;
@@ -340,7 +341,7 @@ namespace ObRun.ObRTTypes
         public override void fromString(String strValue)
         {
              // Null text throws NullReferenceException here, before any try. Parsing afterwards
-             // still uses the current culture.
+             // uses the invariant culture.
              strValue = strValue.Replace(NumDecimalSeparator, ".");  // it should always be . not the culture decimal separator
        
             FldState = 0;
@@ -351,7 +352,7 @@ namespace ObRun.ObRTTypes
             {
                 try
                 {
-                    Value = decimal.Parse(ObSupportClass.convertScientificNotationToString(strValue), NumberStyles.Any);
+                    Value = decimal.Parse(ObSupportClass.convertScientificNotationToString(strValue), NumberStyles.Any, CultureInfo.InvariantCulture);
                 }
                 catch (Exception ee) { this.M_ObApp.WriteStackTracex(ee); }
             }
@@ -359,7 +360,7 @@ namespace ObRun.ObRTTypes
             {
                 try
                 {
-                    Value = Decimal.Parse(strValue, System.Globalization.NumberStyles.Any);
+                    Value = Decimal.Parse(strValue, System.Globalization.NumberStyles.Any, CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -528,9 +529,9 @@ namespace ObRun.ObRTTypes
 
         public override bool isNotEqual(ObField value_Renamed)
         {
-            // A state on either side is enough to compare only the states, so a stated field
-            // against a plain one (state 0) is always not equal.
-            if (hasState() || value_Renamed.hasState())
+            // When both sides carry a state, only the states are compared. If only one side has a
+            // state, the values are compared.
+            if (hasState() && value_Renamed.hasState())
             {
                 if (FldState != value_Renamed.FldState)
                     return true;
@@ -683,7 +684,7 @@ namespace ObRun.ObRTTypes
                 work = work.Substring(0, posDot + 1 + DesignDecimals);
             try
             {
-                Value = decimal.Parse(work, System.Globalization.NumberStyles.Any | NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign);
+                Value = decimal.Parse(work, System.Globalization.NumberStyles.Any | NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
                 Value = decimal.Round(Value, DesignDecimals);
             }
             catch
@@ -698,7 +699,7 @@ namespace ObRun.ObRTTypes
                     part2 = part2.Substring(0, posDot + 1 + DesignDecimals);
                 try
                 {
-                    Value = decimal.Parse(part2, System.Globalization.NumberStyles.Any | NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign);
+                    Value = decimal.Parse(part2, System.Globalization.NumberStyles.Any | NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
                     Value = decimal.Round(Value, DesignDecimals);
                 }
                 catch
