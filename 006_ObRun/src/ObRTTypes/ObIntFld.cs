@@ -355,9 +355,9 @@ namespace ObRun.ObRTTypes
 
         public override bool isNotEqual(ObField value_Renamed)
         {
-            // A state on either side is enough to compare only the states, so a stated field
-            // against a plain one (state 0) is always not equal.
-            if (hasState() || value_Renamed.hasState())
+            // Only when both sides carry a state are the states compared; otherwise the values
+            // are compared, matching isEqual.
+            if (hasState() && value_Renamed.hasState())
             {
                 if (FldState != value_Renamed.FldState) // Patch for SYS_HIGH_VALUES SYS_LOW_VALUES when copying table data, 12/19/2011
                     return true;
