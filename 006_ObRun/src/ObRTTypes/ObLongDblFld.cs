@@ -456,7 +456,7 @@ namespace ObRun.ObRTTypes
                 decimal temp = Decimal.Parse(this.Value.ToString(), System.Globalization.NumberStyles.Any);
                 // rndBase is 10 to the power DesignDecimals; for example 2 decimals gives 100, so
                 // 3.14159 becomes 314.159, then 314, then 3.14.
-                int rndBase = 1;
+                decimal rndBase = 1;
                 for (int d = 1; d <= DesignDecimals; d++)
                     rndBase *= 10;
                 temp = temp * rndBase;
