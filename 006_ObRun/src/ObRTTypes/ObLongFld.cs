@@ -232,10 +232,13 @@ namespace ObRun.ObRTTypes
                 }
                 catch (System.Exception e)
                 {
-                    // A parse failure is logged and the value falls back to 0, so construction
-                    // carries on.
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "long" });
-                    M_ObApp.WriteStackTracex(e);
+                    // A parse failure is logged when an application is present and the value
+                    // falls back to 0, so construction carries on.
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "long" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
                 }
             }
             if ((lpMask & ObField.NULL) > 0)
@@ -246,8 +249,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (System.Exception e)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "long" });
-                    M_ObApp.WriteStackTracex(e);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "long" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
                 }
             }
             if ((lpMask & ObField.HIVAL) > 0)
@@ -258,8 +264,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (System.Exception e)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "long" });
-                    M_ObApp.WriteStackTracex(e);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "long" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
                 }
             }
             if ((lpMask & ObField.LOVAL) > 0)
@@ -270,8 +279,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (System.Exception e)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "long" });
-                    M_ObApp.WriteStackTracex(e);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "long" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
                 }
             }
 			// The masks are cast to short, so any bits above 16 in existMask or lpMask are
