@@ -152,7 +152,7 @@ namespace ObRun.ObRTTypes
 		
 		public override System.String ToString()
 		{
-			return Value.ToString();
+			return Value == null ? "" : Value.ToString();
 		}
 		
 		public override void  assign(ObField field)
