@@ -277,8 +277,8 @@ namespace ObRun.ObRTTypes
 		
 		public override bool isNotEqual(ObField value_Renamed)
 		{
-			// Here a state on either side makes the result a state comparison.
-			if (this.hasState() || value_Renamed.hasState())
+			// Here states on both sides make the result a state comparison.
+			if (this.hasState() && value_Renamed.hasState())
 			{
 				if (FldState != value_Renamed.FldState)
 				{
