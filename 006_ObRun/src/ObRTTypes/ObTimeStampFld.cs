@@ -273,8 +273,8 @@ namespace ObRun.ObRTTypes
 			System.DateTime hiValDT = System.DateTime.MinValue;
 			System.DateTime loValDT = System.DateTime.MinValue;
 			
-			// One calendar buffer is shared by all four parses. StringtoIntArray may replace it
-			// with an empty array when a parse fails.
+			// One calendar buffer is used by all four parses and is renewed before each one,
+			// because StringtoIntArray may replace it with an empty array when a parse fails.
 			int[] calendar = new int[7];
 
 			// constructor is for assigning special values as specified by the XDF value block 
@@ -297,6 +297,7 @@ namespace ObRun.ObRTTypes
 
 			if (((int)lpMask & (int)NULL) > 0)
 			{
+				calendar = new int[7];
 				if (ObTimeStampFld.StringtoIntArray(nullVal, ref calendar))
 				{
 					try
@@ -314,6 +315,7 @@ namespace ObRun.ObRTTypes
 			{
 				// if function returns true (with re-assigned calendar obj) attempt to
 				// create it, otherwise continue with no special value
+				calendar = new int[7];
 				if (ObTimeStampFld.StringtoIntArray(hiVal, ref calendar))
 				{
 					try 
@@ -331,6 +333,7 @@ namespace ObRun.ObRTTypes
 			{
 				// if function returns true (with re-assigned calendar obj) attempt to
 				// create it, otherwise continue with no special value
+				calendar = new int[7];
 				if (ObTimeStampFld.StringtoIntArray(loVal, ref calendar))
 				{
 					try
@@ -391,11 +394,18 @@ namespace ObRun.ObRTTypes
 				{
 					int[] calendar = new int[7];
 					// The environment's TimestampEmptyValue becomes the default empty value only
-					// if it parses. Otherwise MinValue is used.
+					// if it parses to a valid date. Otherwise MinValue is used.
 					if (StringtoIntArray(defaultemptyStr, ref calendar))
 					{
-						m_defaultemptyVal = new System.DateTime(calendar[0], calendar[1], calendar[2], 
-							calendar[3], calendar[4], calendar[5], calendar[6]);
+						try
+						{
+							m_defaultemptyVal = new System.DateTime(calendar[0], calendar[1], calendar[2], 
+								calendar[3], calendar[4], calendar[5], calendar[6]);
+						}
+						catch (System.ArgumentOutOfRangeException)
+						{
+							m_defaultemptyVal = System.DateTime.MinValue;
+						}
 					}
 					else
 					{
@@ -1097,10 +1107,10 @@ namespace ObRun.ObRTTypes
                 if (strValue.Length > 19)
                 {
                     cal[6] = Int32.Parse(strValue.Substring(20));
-                    // A fraction above 999 is divided by 1000 once, turning microseconds into
-                    // milliseconds: 123456 becomes 123. A nine-digit fraction stays above 999
-                    // after that division.
-                    if (cal[6] > 999)
+                    // A fraction above 999 is divided by 1000 until it fits, turning microseconds
+                    // or nanoseconds into milliseconds: 123456 becomes 123, and a nine-digit
+                    // fraction is divided twice.
+                    while (cal[6] > 999)
                     {
                         cal[6] = cal[6] / 1000;
                     }
