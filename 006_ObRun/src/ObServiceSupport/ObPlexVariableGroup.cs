@@ -95,9 +95,10 @@ namespace ObRun.ObServiceSupport
                     tableName = dt.TableName.Remove(0, fullPrefix.Length);
                 }
                 
-                // Tables with more than one row are read as arrays. A one-row grid goes to the
-                // single branch, and an unknown table name throws here.
-                if (dt.Rows.Count > 1) // array
+                // Tables with more than one row, or tables for an array member, are read as
+                // arrays. An unknown table name with more than one row throws here.
+                FieldInfo targetField = this.GetType().GetField(tableName);
+                if (dt.Rows.Count > 1 || (targetField != null && targetField.FieldType.IsArray)) // array
                 {
                     FieldInfo fieldToHandle = this.GetType().GetField(tableName);
                     Type fieldType = fieldToHandle.FieldType.GetElementType();
@@ -112,8 +113,8 @@ namespace ObRun.ObServiceSupport
                         {
                             FieldInfo frField = fr.GetType().GetField(dc.ColumnName);
                             // Every column must match a field on the row type, or this throws.
-                            // DBNull values fail to set on value-type fields.
-                            frField.SetValue(fr, dr[dc.ColumnName]);
+                            // DBNull values are set as null, which gives value-type fields their default.
+                            frField.SetValue(fr, dr[dc.ColumnName] == DBNull.Value ? null : dr[dc.ColumnName]);
                         }
 
                         a.SetValue(fr, arrayIndex);
@@ -154,7 +155,7 @@ namespace ObRun.ObServiceSupport
                             
                             if (fieldcol != null)
                             {
-                                fieldcol.SetValue(fieldToHandle_as_object, dt.Rows[0][dc.ColumnName]);
+                                fieldcol.SetValue(fieldToHandle_as_object, dt.Rows[0][dc.ColumnName] == DBNull.Value ? null : dt.Rows[0][dc.ColumnName]);
                             }
                         }
                         // The object is assigned back so changes reach the field even when it is a
