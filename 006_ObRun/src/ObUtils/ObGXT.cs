@@ -301,7 +301,7 @@ namespace ObRun.ObUtils
 				Table       = new XlateStateElement2[(buf.Length - 14) / 2];
 
 				for(int offtbl = buf.Length - 14; 
-					offtbl > 0; 
+					offtbl > 1; 
 					offtbl-=2, cnt++)
 					Table[cnt] = new XlateStateElement2(buf, cnt*2 + 14);
 			}
@@ -549,6 +549,7 @@ namespace ObRun.ObUtils
 					{
 						if(SfLen > 260) toRead=260; else toRead=SfLen;
 						toRead=fs.Read(buffer, 0,toRead);
+						if(toRead == 0) throw new EndOfStreamException();
 						SfLen-=toRead;
 					}
 
@@ -662,6 +663,7 @@ namespace ObRun.ObUtils
 
 					for(int i=0; i < SrcLen; i++)
 						result[i] = ((XlateStateTable0)XlateState[1]).Table[(int)from[i]];
+					num = SrcLen;
 				}
 				else
 				{	// Translate multibyte to multibyte CP with Statetable
@@ -804,8 +806,8 @@ namespace ObRun.ObUtils
 								}
 								
 								if(bo > 0) StateN = bo;
-								// An output whose first len bytes are all zero emits nothing.
-								if(!ObGXT.checkByteArray(Xresult,0, len)) len = 0;
+								// An output whose len emitted bytes are all zero emits nothing.
+								if(!ObGXT.checkByteRange(Xresult, 0, offset, len)) len = 0;
 							break;
 							case  (int) 4: // Word table
 								XlateStateTable4 xst4;
@@ -876,7 +878,7 @@ namespace ObRun.ObUtils
 								Xresult	    = theone.Output;
 								offset	    = theone.Output.Length - len;
 
-								if(!checkByteArray(Xresult, 0, len)) len = 0;
+								if(!checkByteRange(Xresult, 0, offset, len)) len = 0;
 							break;
 							default:
 								Xresult = new byte[1];
@@ -985,6 +987,16 @@ namespace ObRun.ObUtils
 				i++;
   			}
  			return ret;
+		}
+
+		/// <summary>
+		/// Returns true if any of the len bytes starting at start differs from val.
+		/// </summary>
+		private static bool checkByteRange(byte[] check, byte val, int start, int len)
+		{
+			for (int i = start; i < start + len && i < check.Length; i++)
+				if (check[i] != val) return true;
+			return false;
 		}
 
 		internal string getGXTLocationPathString()
