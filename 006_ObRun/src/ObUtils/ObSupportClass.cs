@@ -352,14 +352,14 @@ namespace ObRun.ObUtils
 				}
 				else
 				{
-					// Takes exactly as many chars as there are bytes, which assumes one char per
-					// byte. Otherwise the constructor throws and the UTF-8 fallback below is used.
-					return new String(result.ToCharArray(), 0, in_Renamed.Length);
+					// Takes at most as many chars as there are bytes, and no more than the decoded
+					// text holds.
+					return new String(result.ToCharArray(), 0, Math.Min(result.Length, in_Renamed.Length));
 				}
 			}
 			catch (System.Exception)
 			{
-				return new String(ToCharArray(in_Renamed), 0, in_Renamed.Length);
+				return new String(ToCharArray(in_Renamed));
 			}
 		}
 
@@ -380,6 +380,10 @@ namespace ObRun.ObUtils
 				{
 					String intStr = inStr.Substring(inStr.IndexOf('.') + 1);
 					padding = decimals - intStr.Length;
+					if (padding < 0)
+					{
+						strBuf.Length += padding;
+					}
 				}
 				else
 				{
@@ -672,7 +676,7 @@ namespace ObRun.ObUtils
 						break;
 				}
 			}
-			return new String(temp);
+			return new String(temp, 0, j);
 		}
 
 		/// <summary> Convert scientific notation to a simple string number.</summary>
