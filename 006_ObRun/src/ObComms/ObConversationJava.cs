@@ -159,6 +159,9 @@ namespace ObRun.ObComms
 			}
 			catch (System.Exception e)
 			{
+				fncParam.ReturningStatus = new ObCharFld("");
+				fncParam.setReturnedStatus();
+				fncParam.CallStatus = false;
 				deAllocate();
 				M_ObApp.WriteStackTracex(e);
 				return ;
