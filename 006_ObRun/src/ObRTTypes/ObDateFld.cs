@@ -327,12 +327,13 @@ namespace ObRun.ObRTTypes
 		}
 		public override bool isNotEqual(ObField value_Renamed)
 		{
-			// When either side has a state, only the states are compared; the dates are ignored.
-			if (hasState() || value_Renamed.hasState()){
-				if (FldState != value_Renamed.FldState)
-					return true;
-				else
+			// As in isEqual, the states are compared only when both sides have one, and EMPTY
+			// against LOVAL goes on to compare the dates.
+			if (hasState() && value_Renamed.hasState()){
+				if (FldState == value_Renamed.FldState)
 					return false;
+				else if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOVAL)
+					return true;
 			}
             if (value_Renamed.FldType == 8)
                 return ObDateFld.getDateTicksfromDateTime(Value) != ObDateFld.getDateTicksfromDateTime(((ObDateFld)value_Renamed).Value);

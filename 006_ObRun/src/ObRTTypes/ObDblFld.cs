@@ -264,9 +264,8 @@ namespace ObRun.ObRTTypes
     
 		public override bool isNotEqual(ObField value_Renamed)
 		{
-			// Here one side having a state is enough to compare states alone, whereas isEqual
-			// needs both to have one.
-			if ((hasState()) || (value_Renamed.hasState()))
+			// As in isEqual, the states alone are compared only when both sides have one.
+			if ((hasState()) && (value_Renamed.hasState()))
 			{
 				if (FldState != value_Renamed.FldState)
 					return true;

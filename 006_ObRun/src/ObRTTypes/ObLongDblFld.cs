@@ -346,9 +346,8 @@ namespace ObRun.ObRTTypes
 
 		public override bool isNotEqual(ObField value_Renamed)
 		{
-			// Unlike isEqual, a state on either side compares states, so a stateful field and a
-			// plain value are unequal whenever their states differ.
-			if (this.hasState() || value_Renamed.hasState())
+			// As in isEqual, the states alone are compared only when both sides have one.
+			if (this.hasState() && value_Renamed.hasState())
 			{
 				if (this.FldState != value_Renamed.FldState)
 					return true;

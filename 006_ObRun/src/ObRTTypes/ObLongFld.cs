@@ -466,9 +466,8 @@ namespace ObRun.ObRTTypes
         /// <returns>A boolean representing the result of the comparison.</returns>
         public override bool isNotEqual(ObField value_Renamed)
         {
-            // Unlike isEqual, one side in a special state is enough here to compare states, so
-            // isNotEqual is not always the negation of isEqual.
-            if (hasState() || value_Renamed.hasState())
+            // As in isEqual, the states alone are compared only when both sides have one.
+            if (hasState() && value_Renamed.hasState())
             {
                 if (FldState != value_Renamed.FldState)
                     return true;

@@ -417,14 +417,14 @@ namespace ObRun.ObRTTypes
 
 		public override bool isNotEqual(ObField value_Renamed)
 		{
-			// Unlike isEqual, this checks states when either side has one, and it never compares
-			// values in that case. As a result EMPTY and LOVAL count as not equal here.
-			if (hasState() || value_Renamed.hasState())
+			// As in isEqual, the states are compared only when both sides have one, and EMPTY
+			// against LOVAL goes on to compare the values.
+			if (hasState() && value_Renamed.hasState())
 			{
-				if (FldState != value_Renamed.FldState)
-					return true;
-				else
+				if (FldState == value_Renamed.FldState)
 					return false;
+				if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOVAL)
+					return true;
 			}
 			if (value_Renamed.FldType == ObField.ObTime)
 				return !(getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value));

@@ -665,9 +665,9 @@ namespace ObRun.ObRTTypes
 		/// <returns>true if this object is not equal to value_Renamed.</returns>
 		public override bool isNotEqual(ObField value_Renamed)
 		{
-			// If either side has a state, the result is true only when the states differ. Equal
-			// states return false without comparing values.
-			if (hasState() || value_Renamed.hasState())
+			// As in isEqual, the states are compared only when both sides have one and they are
+			// not EMPTY against LOVAL; the result is then true only when the states differ.
+			if (hasState() && value_Renamed.hasState() && (FldState == value_Renamed.FldState || FldState != EMPTY || value_Renamed.FldState != LOVAL))
 			{
 				if (FldState != value_Renamed.FldState)
 				{
