@@ -120,8 +120,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e)
 				{
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "double" });
-                    M_ObApp.WriteStackTracex(e);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "double" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
 				}
 			}
 			if ((lpMask & 1) > 0)
@@ -132,8 +135,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e)
 				{
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "double" });
-                    M_ObApp.WriteStackTracex(e);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "double" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
 				}
 			}
 			if ((lpMask & 8) > 0)
@@ -144,8 +150,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e)
 				{
-					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "double" });
-					M_ObApp.WriteStackTracex(e);
+					if (M_ObApp != null)
+					{
+						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "double" });
+						M_ObApp.WriteStackTracex(e);
+					}
 				}
 			}
 			if ((lpMask & 2) > 0)
@@ -156,8 +165,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e)
 				{
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "double" });
-                    M_ObApp.WriteStackTracex(e);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "double" });
+                        M_ObApp.WriteStackTracex(e);
+                    }
 				}
 			}
 			setSpecialVal((short) existMask, (short) lpMask, (System.Object) dblEmp, (System.Object) dblNull, (System.Object) dblHiVal, (System.Object) dblLoVal);

@@ -276,8 +276,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (Exception exc)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "fixed decimal");
-                    M_ObApp.WriteStackTracex(exc);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "fixed decimal");
+                        M_ObApp.WriteStackTracex(exc);
+                    }
                 }
             }
 
@@ -289,8 +292,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (Exception exc)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "fixed decimal");
-                    M_ObApp.WriteStackTracex(exc);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "fixed decimal");
+                        M_ObApp.WriteStackTracex(exc);
+                    }
                 }
             }
 
@@ -302,8 +308,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (Exception exc)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "fixed decimal");
-                    M_ObApp.WriteStackTracex(exc);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "fixed decimal");
+                        M_ObApp.WriteStackTracex(exc);
+                    }
                 }
             }
 
@@ -315,8 +324,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (Exception exc)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "fixed decimal");
-                    M_ObApp.WriteStackTracex(exc);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "fixed decimal");
+                        M_ObApp.WriteStackTracex(exc);
+                    }
                 }
             }
             setSpecialVal((short)existMask, (short)lpMask, e, l, h, lo);

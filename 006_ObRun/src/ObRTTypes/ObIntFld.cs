@@ -176,8 +176,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (Exception exc)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "integer");
-                    M_ObApp.WriteStackTracex(exc);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "integer");
+                        M_ObApp.WriteStackTracex(exc);
+                    }
                 }
             }
 
@@ -189,8 +192,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (Exception exc)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "integer");
-                    M_ObApp.WriteStackTracex(exc);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "integer");
+                        M_ObApp.WriteStackTracex(exc);
+                    }
                 }
             }
 
@@ -202,8 +208,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (Exception exc)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "integer");
-                    M_ObApp.WriteStackTracex(exc);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "integer");
+                        M_ObApp.WriteStackTracex(exc);
+                    }
                 }
             }
 
@@ -215,8 +224,11 @@ namespace ObRun.ObRTTypes
                 }
                 catch (Exception exc)
                 {
-                    M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "integer");
-                    M_ObApp.WriteStackTracex(exc);
+                    if (M_ObApp != null)
+                    {
+                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "integer");
+                        M_ObApp.WriteStackTracex(exc);
+                    }
                 }
             }
             setSpecialVal((short)existMask, (short)lpMask, e, l, h, lo);

@@ -180,8 +180,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch(System.Exception e)
 				{
-					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "long double");
-					M_ObApp.WriteStackTracex(e);
+					if (M_ObApp != null)
+					{
+						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "long double");
+						M_ObApp.WriteStackTracex(e);
+					}
 				}
 			}
 			if ((lpMask & 1) > 0)
@@ -192,8 +195,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch(System.Exception e)
 				{
-					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "long double");
-					M_ObApp.WriteStackTracex(e);
+					if (M_ObApp != null)
+					{
+						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "long double");
+						M_ObApp.WriteStackTracex(e);
+					}
 				}
 			}
 			if ((lpMask & 8) > 0)
@@ -204,8 +210,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch(System.Exception e)
 				{
-					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "long double");
-					M_ObApp.WriteStackTracex(e);
+					if (M_ObApp != null)
+					{
+						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "long double");
+						M_ObApp.WriteStackTracex(e);
+					}
 				}
 			}
 			if ((lpMask & 2) > 0)
@@ -216,8 +225,11 @@ namespace ObRun.ObRTTypes
 				}
 				catch(System.Exception e)
 				{
-					M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "long double");
-					M_ObApp.WriteStackTracex(e);
+					if (M_ObApp != null)
+					{
+						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "long double");
+						M_ObApp.WriteStackTracex(e);
+					}
 				}
 			}
 			
