@@ -183,8 +183,8 @@ namespace ObRun.ObRTTypes
 			TimeSpan nullVal_t = TimeSpan.MinValue;
 			TimeSpan hiVal_t = TimeSpan.MinValue;
 			TimeSpan loVal_t = TimeSpan.MinValue;
-			// One array is reused for all four parses. StringtoIntArray reports failure, so stale
-			// numbers from an earlier parse are never used.
+			// One array is used for all four parses and is renewed before each one, because
+			// StringtoIntArray replaces it with an empty array when a parse fails.
 			int[] val_Renamed_Array = new int[3];
 
 			// lpMask decides which of the four strings are parsed. existMask is passed on to
@@ -206,6 +206,7 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.NULL) > 0)
 			{
+				val_Renamed_Array = new int[3];
 				if (StringtoIntArray(nullVal, ref val_Renamed_Array))
 				{
 					try
@@ -220,6 +221,7 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.HIVAL) > 0)
 			{
+				val_Renamed_Array = new int[3];
 				if (StringtoIntArray(hiVal, ref val_Renamed_Array))
 				{
 					try
@@ -234,6 +236,7 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.LOVAL) > 0)
 			{
+				val_Renamed_Array = new int[3];
 				if (StringtoIntArray(loVal, ref val_Renamed_Array))
 				{
 					try
