@@ -93,10 +93,11 @@ namespace PlexCommon.Tests
         }
 
         [Fact]
-        public void RuntimeLoadSkipsFilesWithoutTheRuntimeGroupAndTakesTheFirstWithIt()
+        public void LoadsSkipMissingFilesAndRuntimeLoadsFilesWithoutTheRuntimeGroup()
         {
-            string web = Write("web.config", "<configuration><appSettings/></configuration>");
             string own = Write("PlexCommon.Tests.dll.config", Runtime);
+            Assert.Equal(own, ConfigurationHelper.LoadPlexConfigurationFile().FilePath);
+            string web = Write("web.config", "<configuration><appSettings/></configuration>");
             Assert.Equal(own, ConfigurationHelper.LoadPlexRuntimeConfigurationFile().FilePath);
 
             Write("web.config", Runtime);

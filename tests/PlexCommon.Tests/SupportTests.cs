@@ -22,7 +22,7 @@ namespace PlexCommon.Tests
         }
 
         [Fact]
-        public void RepeatedKeyInASectionIsRefused()
+        public void IniRefusesARepeatedKeySkipsLinesBeforeTheFirstSectionAndReloads()
         {
             string ini = Path.GetTempFileName();
             File.WriteAllText(ini, "[Build]\nTarget=a=b\nTarget=c\n");
@@ -30,7 +30,11 @@ namespace PlexCommon.Tests
             {
                 Assert.Throws<ConstraintException>(() => new IniFileReader(ini));
                 File.WriteAllText(ini, "[Build]\nTarget=a=b\n");
-                Assert.Equal("a=b", new IniFileReader(ini).getSetting("Build", "Target"));
+                IniFileReader reader = new IniFileReader(ini);
+                Assert.Equal("a=b", reader.getSetting("Build", "Target"));
+                File.WriteAllText(ini, "; build settings\n[Build]\nTarget=c\n");
+                reader.LoadSections();
+                Assert.Equal("c", reader.getSetting("Build", "Target"));
             }
             finally { File.Delete(ini); }
         }
