@@ -33,6 +33,7 @@ namespace PlexCommon.Tests
             foreach (PlexSettings settings in new PlexSettings[] { new RuntimeSettings(), new EnvironmentSettings(), new LocationSettings() })
                 Assert.All(Browsable(settings).Cast<PropertyDescriptor>(), p => Assert.NotEqual("", p.Description));
             Assert.IsType<Plex.Controls.AssemblyUITypeEditor>(Browsable(new EnvironmentSettings())["AssemblyList"].GetEditor(typeof(UITypeEditor)));
+            Assert.NotNull(Browsable(new LocationSettings(Protocol.CSHARPTCPIP))["SecureConnection"]);
 
             PropertyDescriptorCollection plugin = Browsable(new WizardPluginProperties());
             Assert.Equal("Specifies whether you want to build for debug or not.", plugin["Debug"].Description);
