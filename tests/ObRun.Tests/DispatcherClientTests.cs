@@ -98,9 +98,18 @@ namespace ObRun.Tests
             return s;
         }
 
-        static void CCall(NetworkStream s, string fn, byte[] block)
+        // firstPacket below 9 sends the Call header in two packets, 200 ms apart.
+        static void CCall(NetworkStream s, string fn, byte[] block, int firstPacket = 9)
         {
-            Fld(s, "Call", 9); Fld(s, "Default", 32); Fld(s, fn.Length.ToString(), 9);
+            byte[] call = Encoding.ASCII.GetBytes("Call".PadRight(9));
+            s.Write(call, 0, firstPacket);
+            if (firstPacket < call.Length)
+            {
+                System.Threading.Thread.Sleep(200);
+                s.Write(call, firstPacket, call.Length - firstPacket);
+            }
+            s.WriteByte(0);
+            Fld(s, "Default", 32); Fld(s, fn.Length.ToString(), 9);
             s.Write(Encoding.ASCII.GetBytes(fn), 0, fn.Length);
             Fld(s, block.Length.ToString(), 9);
             s.Write(block, 0, block.Length);
@@ -118,14 +127,17 @@ namespace ObRun.Tests
                 // 2 state bytes and 11 zero-filled bytes.
                 byte[] block = new byte[10 + 2 + 11];
                 Encoding.ASCII.GetBytes("DC1").CopyTo(block, 12);
-                CCall(s, "TUTORIALWIN.AA4F", block);
+                foreach (int firstPacket in new[] { 9, 2 })
+                {
+                    CCall(s, "TUTORIALWIN.AA4F", block, firstPacket);
 
-                byte[] reply = new byte[block.Length];
-                for (int got = 0, n; got < reply.Length; got += n)
-                    Assert.True((n = s.Read(reply, got, reply.Length - got)) > 0);
-                // CheckRow found no row: its status INF comes back, the key as sent.
-                Assert.Equal("INF", Encoding.ASCII.GetString(reply, 2, 8).TrimEnd('\0', ' '));
-                Assert.Equal("DC1", Encoding.ASCII.GetString(reply, 12, 11).TrimEnd('\0'));
+                    byte[] reply = new byte[block.Length];
+                    for (int got = 0, n; got < reply.Length; got += n)
+                        Assert.True((n = s.Read(reply, got, reply.Length - got)) > 0);
+                    // CheckRow found no row: its status INF comes back, the key as sent.
+                    Assert.Equal("INF", Encoding.ASCII.GetString(reply, 2, 8).TrimEnd('\0', ' '));
+                    Assert.Equal("DC1", Encoding.ASCII.GetString(reply, 12, 11).TrimEnd('\0'));
+                }
 
                 Fld(s, "Close", 9);
                 Assert.Equal(0, s.Read(new byte[1], 0, 1));
