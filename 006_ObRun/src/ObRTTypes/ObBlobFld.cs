@@ -135,9 +135,9 @@ namespace ObRun.ObRTTypes
 		/// <summary>
 		/// Takes the other field's Data as it is and sets state 0, whatever the source's state was.
 		/// </summary>
-		public override void  set_Renamed(ObField value_Renamed)
+		public override void  set_Renamed(ObField value)
 		{
-			Data = value_Renamed.Data;
+			Data = value.Data;
 			FldState = 0;
 		}
 		
@@ -145,33 +145,33 @@ namespace ObRun.ObRTTypes
 		/// Blob fields take no arithmetic. This overload returns the argument, while the other
 		/// arithmetic methods return this field unchanged.
 		/// </summary>
-		public override ObField modulus(ObField value_Renamed)
+		public override ObField modulus(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
-        public override ObField modulus(ObField value_Renamed, int length, int declength)
+        public override ObField modulus(ObField value, int length, int declength)
         {
             return this;
         }
-        public override ObField add(ObField value_Renamed)
+        public override ObField add(ObField value)
 		{
 			return this;
 		}
 		
-		public override ObField subtract(ObField value_Renamed)
+		public override ObField subtract(ObField value)
 		{
 			return this;
 		}
 		
-		public override ObField divide(ObField value_Renamed)
+		public override ObField divide(ObField value)
 		{
 			return this;
 		}
-        public override ObField divide(ObField value_Renamed, int length, int declength)
+        public override ObField divide(ObField value, int length, int declength)
         {
             return this;
         }
-        public override ObField multiply(ObField value_Renamed)
+        public override ObField multiply(ObField value)
 		{
 			return this;
 		}
@@ -179,35 +179,35 @@ namespace ObRun.ObRTTypes
 		/// <summary>
 		/// Compares the contents of the two byte arrays.
 		/// </summary>
-		public override bool isEqual(ObField value_Renamed)
+		public override bool isEqual(ObField value)
 		{
-			return System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(value_Renamed.Data, Value);
+			return System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(value.Data, Value);
 		}
 		
-		public override bool isNotEqual(ObField value_Renamed)
+		public override bool isNotEqual(ObField value)
 		{
-			return !isEqual(value_Renamed);
+			return !isEqual(value);
 		}
 		
 		/// <summary>
 		/// Blobs have no ordering, so every ordering comparison returns false.
 		/// </summary>
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override bool isGreaterThan(ObField value)
 		{
 			return false;
 		}
 		
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
 			return false;
 		}
 		
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
 			return false;
 		}
 		
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isLessThanOrEqual(ObField value)
 		{
 			return false;
 		}

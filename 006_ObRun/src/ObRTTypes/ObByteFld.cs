@@ -195,137 +195,137 @@ namespace ObRun.ObRTTypes
 			setReadState();
 		}
 
-		public override void  set_Renamed(ObField value_Renamed)
+		public override void  set_Renamed(ObField value)
 		{
-			if (value_Renamed.hasState())
+			if (value.hasState())
 			{
-				FldState = value_Renamed.FldState;
+				FldState = value.FldState;
 			}
 			else
 			{
-				if (value_Renamed.FldType == ObField.ObByte)
-					Value = ((ObByteFld) (value_Renamed)).Value;
+				if (value.FldType == ObField.ObByte)
+					Value = ((ObByteFld) (value)).Value;
 				else
-					Value = value_Renamed.toObByteFld().Value;
+					Value = value.toObByteFld().Value;
 				FldState = 0;
 			}
 		}
 
-		public override ObField modulus(ObField value_Renamed)
+		public override ObField modulus(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return new ObByteFld(Value % ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return new ObByteFld(Value % ((ObByteFld) value).Value);
 			else 
-				return new ObByteFld(Value % value_Renamed.toObByteFld().Value);
+				return new ObByteFld(Value % value.toObByteFld().Value);
 		}
     
-		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		public override ObField modulus(ObField value, int length, int declength)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return new ObByteFld(Value % ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return new ObByteFld(Value % ((ObByteFld) value).Value);
 			else 
-				return new ObByteFld(Value % value_Renamed.toObByteFld().Value);
+				return new ObByteFld(Value % value.toObByteFld().Value);
 		}
     
-		public override ObField add(ObField value_Renamed)
+		public override ObField add(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return new ObByteFld(Value + ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return new ObByteFld(Value + ((ObByteFld) value).Value);
 			else 
-				return new ObByteFld(Value + value_Renamed.toObByteFld().Value);
+				return new ObByteFld(Value + value.toObByteFld().Value);
 		}
     
-		public override ObField subtract(ObField value_Renamed)
+		public override ObField subtract(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return new ObByteFld(Value - ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return new ObByteFld(Value - ((ObByteFld) value).Value);
 			else 
-				return new ObByteFld(Value - value_Renamed.toObByteFld().Value);
+				return new ObByteFld(Value - value.toObByteFld().Value);
 		}
     
-		public override ObField divide(ObField value_Renamed)
+		public override ObField divide(ObField value)
 		{
 			// The length and decimal arguments are ignored by the byte overload, which does
 			// integer division. A zero divisor throws DivideByZeroException.
-			return divide(value_Renamed, 28, 27);
+			return divide(value, 28, 27);
 		}
     
-		public override ObField divide(ObField value_Renamed, int length, int declength)
+		public override ObField divide(ObField value, int length, int declength)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return new ObByteFld(Value / ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return new ObByteFld(Value / ((ObByteFld) value).Value);
 			else 
-				return new ObByteFld(Value / value_Renamed.toObByteFld().Value);
+				return new ObByteFld(Value / value.toObByteFld().Value);
 		}
     
-		public override ObField multiply(ObField value_Renamed)
+		public override ObField multiply(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return new ObByteFld(Value * ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return new ObByteFld(Value * ((ObByteFld) value).Value);
 			else 
-				return new ObByteFld(Value * value_Renamed.toObByteFld().Value);
+				return new ObByteFld(Value * value.toObByteFld().Value);
 		}
     
-		public override bool isEqual(ObField value_Renamed)
+		public override bool isEqual(ObField value)
 		{
-			if ((hasState()) && (value_Renamed.hasState()))
+			if ((hasState()) && (value.hasState()))
 			{
-				if (FldState == value_Renamed.FldState)
+				if (FldState == value.FldState)
 					return true;
 				else 
 					return false;
 			}
-			else if (value_Renamed.FldType == ObField.ObByte) 
-				return (((ObByteFld) value_Renamed).Value == Value);
+			else if (value.FldType == ObField.ObByte) 
+				return (((ObByteFld) value).Value == Value);
 			else 
-				return (value_Renamed.toObByteFld().Value == Value);
+				return (value.toObByteFld().Value == Value);
 		}
     
-		public override bool isNotEqual(ObField value_Renamed)
+		public override bool isNotEqual(ObField value)
 		{
-			if ((hasState()) && (value_Renamed.hasState()))
+			if ((hasState()) && (value.hasState()))
 			{
-				if (FldState != value_Renamed.FldState)
+				if (FldState != value.FldState)
 					return true;
 				else 
 					return false;
 			}
-			else if (value_Renamed.FldType == ObField.ObByte) 
-				return (((ObByteFld) value_Renamed).Value != Value);
+			else if (value.FldType == ObField.ObByte) 
+				return (((ObByteFld) value).Value != Value);
 			else 
-				return (value_Renamed.toObByteFld().Value != Value);
+				return (value.toObByteFld().Value != Value);
 		}
 		
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override bool isGreaterThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return (Value > ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return (Value > ((ObByteFld) value).Value);
 			else 
-				return (Value > value_Renamed.toObByteFld().Value);
+				return (Value > value.toObByteFld().Value);
 		}
     
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return (Value < ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return (Value < ((ObByteFld) value).Value);
 			else 
-				return (Value < value_Renamed.toObByteFld().Value);
+				return (Value < value.toObByteFld().Value);
 		}
     
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return (Value >= ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return (Value >= ((ObByteFld) value).Value);
 			else 
-				return (Value >= value_Renamed.toObByteFld().Value);
+				return (Value >= value.toObByteFld().Value);
 		}
     
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isLessThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObByte) 
-				return (Value <= ((ObByteFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObByte) 
+				return (Value <= ((ObByteFld) value).Value);
 			else 
-				return (Value <= value_Renamed.toObByteFld().Value);
+				return (Value <= value.toObByteFld().Value);
 		}
     
 		public override System.String ToString()

@@ -253,22 +253,22 @@ namespace ObRun.ObRTTypes
 
 
 		
-		public override void  set_Renamed(ObField value_Renamed)
+		public override void  set_Renamed(ObField value)
 		{
-			if (value_Renamed.hasState())
+			if (value.hasState())
 			{
 				// A stateful source copies only its state. The content is left as it was.
-				FldState = value_Renamed.FldState;
+				FldState = value.FldState;
 			}
 			else
 			{
 				ObCharFld tmpCharFld = null;
-				if (value_Renamed.FldType == ObField.ObChar)
+				if (value.FldType == ObField.ObChar)
 				{
-					tmpCharFld = (ObCharFld) value_Renamed;
+					tmpCharFld = (ObCharFld) value;
 				}
 				else
-					tmpCharFld = value_Renamed.toObCharFld();
+					tmpCharFld = value.toObCharFld();
 				Value = (System.String) tmpCharFld.Data;
 				FldState = NORMAL;
 				// Parameter fields are always truncated, even when the runtime representation is
@@ -278,13 +278,13 @@ namespace ObRun.ObRTTypes
 			}
 		}
 		
-		public override ObField add(ObField value_Renamed)
+		public override ObField add(ObField value)
 		{
 			ObCharFld tmpCharFld;
-			if (value_Renamed.FldType == ObField.ObChar)
-				tmpCharFld = (ObCharFld) value_Renamed;
+			if (value.FldType == ObField.ObChar)
+				tmpCharFld = (ObCharFld) value;
 			else
-				tmpCharFld = value_Renamed.toObCharFld();
+				tmpCharFld = value.toObCharFld();
 			// With trimming on, trailing spaces and NULs are removed from both sides before
 			// joining. For example, "AB  " plus "C" gives "ABC" instead of "AB  C". The result is
 			// a new unbounded field that carries no design length.
@@ -302,50 +302,50 @@ namespace ObRun.ObRTTypes
 		/// This tests whether the argument starts with this field's value, not whether this field
 		/// starts with the argument.
 		/// </summary>
-		public bool startsWith(ObField value_Renamed)
+		public bool startsWith(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObChar)
-				return ((ObCharFld) value_Renamed).Value.StartsWith(Value);
+			if (value.FldType == ObField.ObChar)
+				return ((ObCharFld) value).Value.StartsWith(Value);
 			else
-				return value_Renamed.toObCharFld().Value.StartsWith(Value);
+				return value.toObCharFld().Value.StartsWith(Value);
 		}
 		
 		/// <summary>
 		/// This tests whether this field's value occurs inside the argument. An empty value is
 		/// always contained.
 		/// </summary>
-		public bool contains(ObField value_Renamed)
+		public bool contains(ObField value)
 		{
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.ObChar)
-				tmpCharFld = (ObCharFld) value_Renamed;
+			if (value.FldType == ObField.ObChar)
+				tmpCharFld = (ObCharFld) value;
 			else
-				tmpCharFld = value_Renamed.toObCharFld();
+				tmpCharFld = value.toObCharFld();
 			if (tmpCharFld.Value.IndexOf(Value) == - 1)
 				return false;
 			else
 				return true;
 		}
 		
-		public override bool isEqual(ObField value_Renamed)
+		public override bool isEqual(ObField value)
 		{
 			// Equal states match. EMPTY compared with LOVAL falls through to a content
 			// comparison. Every other pair of differing states is unequal.
-			if (hasState() && value_Renamed.hasState())
+			if (hasState() && value.hasState())
 			{
-				if (FldState.Equals(value_Renamed.FldState))
+				if (FldState.Equals(value.FldState))
 					return true;
-				if (!FldState.Equals(EMPTY) || !value_Renamed.FldState.Equals(LOVAL))
+				if (!FldState.Equals(EMPTY) || !value.FldState.Equals(LOVAL))
 					return false;
 			}
 
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.ObChar)
+			if (value.FldType == ObField.ObChar)
 			{
-				tmpCharFld = (ObCharFld) value_Renamed;
+				tmpCharFld = (ObCharFld) value;
 			}
 			else
-				tmpCharFld = value_Renamed.toObCharFld();
+				tmpCharFld = value.toObCharFld();
 			if (CharacterTrimspaces)
 			{
                 return string.CompareOrdinal(tmpCharFld.getTrimSpacesValue(), getTrimSpacesValue()) == 0;
@@ -359,25 +359,25 @@ namespace ObRun.ObRTTypes
 			}
 		}
 
-        public override bool isNotEqual(ObField value_Renamed)
+        public override bool isNotEqual(ObField value)
         {
             // As in isEqual, only when both sides have a state are the states compared. EMPTY
             // compared with LOVAL falls through to a content comparison.
-            if (hasState() && value_Renamed.hasState())
+            if (hasState() && value.hasState())
             {
-                if (FldState == value_Renamed.FldState)
+                if (FldState == value.FldState)
                     return false;
-                if (!FldState.Equals(EMPTY) || !value_Renamed.FldState.Equals(LOVAL))
+                if (!FldState.Equals(EMPTY) || !value.FldState.Equals(LOVAL))
                     return true;
             }
 
             ObCharFld tmpCharFld = null;
-            if (value_Renamed.FldType == ObField.ObChar)
+            if (value.FldType == ObField.ObChar)
             {
-                tmpCharFld = (ObCharFld)value_Renamed;
+                tmpCharFld = (ObCharFld)value;
             }
             else
-                tmpCharFld = value_Renamed.toObCharFld();
+                tmpCharFld = value.toObCharFld();
 
             if (CharacterTrimspaces)
             {
@@ -391,17 +391,17 @@ namespace ObRun.ObRTTypes
             }
         }
 		
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override bool isGreaterThan(ObField value)
 		{
 			// The ordering comparisons ignore states and compare ordinally by character code, not
 			// by culture.
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.ObChar)
+			if (value.FldType == ObField.ObChar)
 			{
-				tmpCharFld = (ObCharFld) value_Renamed;
+				tmpCharFld = (ObCharFld) value;
 			}
 			else
-				tmpCharFld = value_Renamed.toObCharFld();
+				tmpCharFld = value.toObCharFld();
 			if (CharacterTrimspaces)
 			{
 				return string.CompareOrdinal(getTrimSpacesValue(), tmpCharFld.getTrimSpacesValue()) > 0;
@@ -409,15 +409,15 @@ namespace ObRun.ObRTTypes
             return string.CompareOrdinal(Value, tmpCharFld.Value) > 0;
 		}
 		
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.ObChar)
+			if (value.FldType == ObField.ObChar)
 			{
-				tmpCharFld = (ObCharFld) value_Renamed;
+				tmpCharFld = (ObCharFld) value;
 			}
 			else
-				tmpCharFld = value_Renamed.toObCharFld();
+				tmpCharFld = value.toObCharFld();
 			if (CharacterTrimspaces)
 			{
 				return string.CompareOrdinal(getTrimSpacesValue(), tmpCharFld.getTrimSpacesValue()) < 0;
@@ -425,15 +425,15 @@ namespace ObRun.ObRTTypes
 			return string.CompareOrdinal(Value, tmpCharFld.Value) < 0;
 		}
 		
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.ObChar)
+			if (value.FldType == ObField.ObChar)
 			{
-				tmpCharFld = (ObCharFld) value_Renamed;
+				tmpCharFld = (ObCharFld) value;
 			}
 			else
-				tmpCharFld = value_Renamed.toObCharFld();
+				tmpCharFld = value.toObCharFld();
 			if (CharacterTrimspaces)
 			{
 				return string.CompareOrdinal(getTrimSpacesValue(), tmpCharFld.getTrimSpacesValue()) >= 0;
@@ -441,15 +441,15 @@ namespace ObRun.ObRTTypes
 			return string.CompareOrdinal(Value, tmpCharFld.Value) >= 0;
 		}
 		
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isLessThanOrEqual(ObField value)
 		{
 			ObCharFld tmpCharFld = null;
-			if (value_Renamed.FldType == ObField.ObChar)
+			if (value.FldType == ObField.ObChar)
 			{
-				tmpCharFld = (ObCharFld) value_Renamed;
+				tmpCharFld = (ObCharFld) value;
 			}
 			else
-				tmpCharFld = value_Renamed.toObCharFld();
+				tmpCharFld = value.toObCharFld();
 			if (CharacterTrimspaces)
 			{
 				return string.CompareOrdinal(getTrimSpacesValue(), tmpCharFld.getTrimSpacesValue()) <= 0;
@@ -672,14 +672,14 @@ namespace ObRun.ObRTTypes
 					return false;
 			}
 			
-			override public ObField modulus(ObField value_Renamed)
+			override public ObField modulus(ObField value)
 			{
-				return value_Renamed;
+				return value;
 			}
 			
-			override public ObField modulus(ObField value_Renamed, int length, int declength)
+			override public ObField modulus(ObField value, int length, int declength)
 			{
-				return value_Renamed;
+				return value;
 			}
 			
 			override public System.Object getSpecialFieldValue(int state, ObRun.ObMain.ObApplication app, System.String env)
@@ -779,24 +779,24 @@ namespace ObRun.ObRTTypes
 						return null;
 					}
 					
-					override public ObField subtract(ObField value_Renamed)
+					override public ObField subtract(ObField value)
 					{
-						return value_Renamed;
+						return value;
 					}
 					
-					override public ObField divide(ObField value_Renamed, int length, int declength)
+					override public ObField divide(ObField value, int length, int declength)
 					{
-						return value_Renamed;
+						return value;
 					}
 					
-					override public ObField divide(ObField value_Renamed)
+					override public ObField divide(ObField value)
 					{
-						return value_Renamed;
+						return value;
 					}
 					
-					override public ObField multiply(ObField value_Renamed)
+					override public ObField multiply(ObField value)
 					{
-						return value_Renamed;
+						return value;
 					}
 				}
 			}

@@ -259,117 +259,117 @@ namespace ObRun.ObRTTypes
 			fromString(strValue);
 		}
 
-		public override void set_Renamed(ObField value_Renamed)
+		public override void set_Renamed(ObField value)
 		{
 			// A source in a special state passes only its state; the current date value is left as
 			// it was.
-			if (value_Renamed.hasState())
+			if (value.hasState())
 			{
-				FldState = value_Renamed.FldState;
+				FldState = value.FldState;
 			}
 			else
 			{
-                if (value_Renamed.FldType == 8)
-                    Value = ((ObDateFld)value_Renamed).Value;
+                if (value.FldType == 8)
+                    Value = ((ObDateFld)value).Value;
                 else
-                    Value = value_Renamed.toObDateFld().Value;
+                    Value = value.toObDateFld().Value;
 				FldState = 0;
 			}
 		}
 		
 		//modulus not required for date field
-		public override ObField modulus(ObField value_Renamed)
+		public override ObField modulus(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
-		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		public override ObField modulus(ObField value, int length, int declength)
 		{
-			return value_Renamed;
+			return value;
 		}
 		//add not required for date field
-		public override ObField add(ObField value_Renamed)
+		public override ObField add(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
 		//subtract not required for date field
-		public override ObField subtract(ObField value_Renamed)
+		public override ObField subtract(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
 		//divide not required for date field
-		public override ObField divide(ObField value_Renamed)
+		public override ObField divide(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
-		public override ObField divide(ObField value_Renamed, int length, int declength)
+		public override ObField divide(ObField value, int length, int declength)
 		{
-			return value_Renamed;
+			return value;
 		}
 		//multiply not required for date field
-		public override ObField multiply(ObField value_Renamed)
+		public override ObField multiply(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
-		public override bool isEqual(ObField value_Renamed)
+		public override bool isEqual(ObField value)
 		{
 			// An empty field on this side counts as not equal to a low-value field only through
 			// the value comparison below; other differing states are unequal at once.
-			if (hasState() && value_Renamed.hasState()){
-				if (FldState == value_Renamed.FldState)
+			if (hasState() && value.hasState()){
+				if (FldState == value.FldState)
 					return true;
-				else if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOVAL)
+				else if (FldState != ObField.EMPTY || value.FldState != ObField.LOVAL)
 					return false;
 			}
-            if (value_Renamed.FldType == 8)
-                return ObDateFld.getDateTicksfromDateTime(Value) == ObDateFld.getDateTicksfromDateTime(((ObDateFld)value_Renamed).Value);
+            if (value.FldType == 8)
+                return ObDateFld.getDateTicksfromDateTime(Value) == ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
-			    return ObDateFld.getDateTicksfromDateTime(Value) == ObDateFld.getDateTicksfromDateTime(value_Renamed.toObDateFld().Value);
+			    return ObDateFld.getDateTicksfromDateTime(Value) == ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
 		}
-		public override bool isNotEqual(ObField value_Renamed)
+		public override bool isNotEqual(ObField value)
 		{
 			// As in isEqual, the states are compared only when both sides have one, and EMPTY
 			// against LOVAL goes on to compare the dates.
-			if (hasState() && value_Renamed.hasState()){
-				if (FldState == value_Renamed.FldState)
+			if (hasState() && value.hasState()){
+				if (FldState == value.FldState)
 					return false;
-				else if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOVAL)
+				else if (FldState != ObField.EMPTY || value.FldState != ObField.LOVAL)
 					return true;
 			}
-            if (value_Renamed.FldType == 8)
-                return ObDateFld.getDateTicksfromDateTime(Value) != ObDateFld.getDateTicksfromDateTime(((ObDateFld)value_Renamed).Value);
+            if (value.FldType == 8)
+                return ObDateFld.getDateTicksfromDateTime(Value) != ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
-                return ObDateFld.getDateTicksfromDateTime(Value) != ObDateFld.getDateTicksfromDateTime(value_Renamed.toObDateFld().Value);
+                return ObDateFld.getDateTicksfromDateTime(Value) != ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
 		}
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override bool isGreaterThan(ObField value)
 		{
             // Ordering compares dates only and ignores any special state.
-            if (value_Renamed.FldType == 8)
-                return ObDateFld.getDateTicksfromDateTime(this.Value) > ObDateFld.getDateTicksfromDateTime(((ObDateFld)value_Renamed).Value);
+            if (value.FldType == 8)
+                return ObDateFld.getDateTicksfromDateTime(this.Value) > ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
-			    return ObDateFld.getDateTicksfromDateTime(this.Value) > ObDateFld.getDateTicksfromDateTime(value_Renamed.toObDateFld().Value);
+			    return ObDateFld.getDateTicksfromDateTime(this.Value) > ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
 		}
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
-            if (value_Renamed.FldType == 8)
-                return ObDateFld.getDateTicksfromDateTime(this.Value) < ObDateFld.getDateTicksfromDateTime(((ObDateFld)value_Renamed).Value);
+            if (value.FldType == 8)
+                return ObDateFld.getDateTicksfromDateTime(this.Value) < ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
-			    return ObDateFld.getDateTicksfromDateTime(this.Value) < ObDateFld.getDateTicksfromDateTime (value_Renamed.toObDateFld().Value);
-		}
-
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
-		{
-            if (value_Renamed.FldType == 8)
-                return ObDateFld.getDateTicksfromDateTime(this.Value) >= ObDateFld.getDateTicksfromDateTime(((ObDateFld)value_Renamed).Value);
-            else
-                return ObDateFld.getDateTicksfromDateTime(this.Value) >= ObDateFld.getDateTicksfromDateTime(value_Renamed.toObDateFld().Value);
+			    return ObDateFld.getDateTicksfromDateTime(this.Value) < ObDateFld.getDateTicksfromDateTime (value.toObDateFld().Value);
 		}
 
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
-            if (value_Renamed.FldType == 8)
-                return ObDateFld.getDateTicksfromDateTime(this.Value) <= ObDateFld.getDateTicksfromDateTime(((ObDateFld)value_Renamed).Value);
+            if (value.FldType == 8)
+                return ObDateFld.getDateTicksfromDateTime(this.Value) >= ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
-                return ObDateFld.getDateTicksfromDateTime(this.Value) <= ObDateFld.getDateTicksfromDateTime(value_Renamed.toObDateFld().Value);
+                return ObDateFld.getDateTicksfromDateTime(this.Value) >= ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
+		}
+
+		public override bool isLessThanOrEqual(ObField value)
+		{
+            if (value.FldType == 8)
+                return ObDateFld.getDateTicksfromDateTime(this.Value) <= ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
+            else
+                return ObDateFld.getDateTicksfromDateTime(this.Value) <= ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
 		}
 		
 		public override string ToString()

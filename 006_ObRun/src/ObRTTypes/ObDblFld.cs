@@ -204,122 +204,122 @@ namespace ObRun.ObRTTypes
 			setReadState();
 		}
 
-		public override void  set_Renamed(ObField value_Renamed)
+		public override void  set_Renamed(ObField value)
 		{
-			if (value_Renamed.hasState()) 
+			if (value.hasState()) 
 			{
-				FldState = value_Renamed.FldState;
+				FldState = value.FldState;
 			}
 			else 
 			{
-				if (value_Renamed.FldType == ObField.ObDbl) 
-					Value = ((ObDblFld) (value_Renamed)).Value;
+				if (value.FldType == ObField.ObDbl) 
+					Value = ((ObDblFld) (value)).Value;
 				else 
-					Value = value_Renamed.toObDblFld().Value;
+					Value = value.toObDblFld().Value;
 				FldState = 0;
 			}
 		}
 
-		public override ObField modulus(ObField value_Renamed)
+		public override ObField modulus(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObDbl) 
-				return new ObDblFld((double) (Value % ((ObDblFld) value_Renamed).Value));
+			if (value.FldType == ObField.ObDbl) 
+				return new ObDblFld((double) (Value % ((ObDblFld) value).Value));
 			else 
-				return new ObDblFld((double) (Value % value_Renamed.toObDblFld().Value));
+				return new ObDblFld((double) (Value % value.toObDblFld().Value));
 		}
     
-		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		public override ObField modulus(ObField value, int length, int declength)
 		{
-			return new ObFixedDecFld(this.ToString(), DesignLength, DesignDecimals).modulusx(value_Renamed, length, declength);
+			return new ObFixedDecFld(this.ToString(), DesignLength, DesignDecimals).modulusx(value, length, declength);
 		}
     
-		public override ObField add(ObField value_Renamed)
+		public override ObField add(ObField value)
 		{
-			return new ObFixedDecFld(ToString()).add(value_Renamed);
+			return new ObFixedDecFld(ToString()).add(value);
 		}
     
-		public override ObField subtract(ObField value_Renamed)
+		public override ObField subtract(ObField value)
 		{
-			return new ObFixedDecFld(ToString()).subtract(value_Renamed);
+			return new ObFixedDecFld(ToString()).subtract(value);
 		}
     
-		public override ObField divide(ObField value_Renamed)
+		public override ObField divide(ObField value)
 		{
 			// The default precision is 28 digits, of which 27 are decimals.
-			return divide(value_Renamed, 28, 27);
+			return divide(value, 28, 27);
 		}
     
-		public override ObField divide(ObField value_Renamed, int length, int declength)
+		public override ObField divide(ObField value, int length, int declength)
 		{
-			return new ObFixedDecFld(this.ToString(), DesignLength, DesignDecimals).dividex(value_Renamed, length, declength);
+			return new ObFixedDecFld(this.ToString(), DesignLength, DesignDecimals).dividex(value, length, declength);
 		}
     
-		public override ObField multiply(ObField value_Renamed)
+		public override ObField multiply(ObField value)
 		{
-			return new ObFixedDecFld(this.ToString()).multiply(value_Renamed);
+			return new ObFixedDecFld(this.ToString()).multiply(value);
 		}
     
-		public override bool isEqual(ObField value_Renamed)
+		public override bool isEqual(ObField value)
 		{
-			if ((hasState()) && (value_Renamed.hasState()))
+			if ((hasState()) && (value.hasState()))
 			{
-				if (FldState == value_Renamed.FldState)
+				if (FldState == value.FldState)
 					return true;
 				else 
 					return false;
 			}
-			else if (value_Renamed.FldType == ObField.ObDbl) 
-				return (((ObDblFld) value_Renamed).Value == Value);
+			else if (value.FldType == ObField.ObDbl) 
+				return (((ObDblFld) value).Value == Value);
 			else 
-				return (value_Renamed.toObDblFld().Value == Value);
+				return (value.toObDblFld().Value == Value);
 		}
     
-		public override bool isNotEqual(ObField value_Renamed)
+		public override bool isNotEqual(ObField value)
 		{
 			// As in isEqual, the states alone are compared only when both sides have one.
-			if ((hasState()) && (value_Renamed.hasState()))
+			if ((hasState()) && (value.hasState()))
 			{
-				if (FldState != value_Renamed.FldState)
+				if (FldState != value.FldState)
 					return true;
 				else 
 					return false;
 			}
-			else if (value_Renamed.FldType == ObField.ObDbl) 
-				return (((ObDblFld) value_Renamed).Value != Value);
+			else if (value.FldType == ObField.ObDbl) 
+				return (((ObDblFld) value).Value != Value);
 			else 
-				return (value_Renamed.toObDblFld().Value != Value);
+				return (value.toObDblFld().Value != Value);
 		}
     
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override bool isGreaterThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObDbl) 
-				return (Value > ((ObDblFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObDbl) 
+				return (Value > ((ObDblFld) value).Value);
 			else 
-				return (Value > value_Renamed.toObDblFld().Value);
+				return (Value > value.toObDblFld().Value);
 		}
     
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObDbl) 
-				return (Value < ((ObDblFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObDbl) 
+				return (Value < ((ObDblFld) value).Value);
 			else 
-				return (Value < value_Renamed.toObDblFld().Value);
+				return (Value < value.toObDblFld().Value);
 		}
     
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObDbl) 
-				return (Value >= ((ObDblFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObDbl) 
+				return (Value >= ((ObDblFld) value).Value);
 			else 
-				return (Value >= value_Renamed.toObDblFld().Value);
+				return (Value >= value.toObDblFld().Value);
 		}
     
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isLessThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObDbl) 
-				return (Value <= ((ObDblFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObDbl) 
+				return (Value <= ((ObDblFld) value).Value);
 			else 
-				return (Value <= value_Renamed.toObDblFld().Value);
+				return (Value <= value.toObDblFld().Value);
 		}
     
 		public override System.String ToString()

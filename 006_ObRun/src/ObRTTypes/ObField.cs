@@ -148,31 +148,31 @@ namespace ObRun.ObRTTypes
 		
 		protected abstract void initFld();
 		public abstract void setEmpty();
-		public abstract void set_Renamed(ObField value_Renamed);
+		public abstract void set_Renamed(ObField value);
 		public abstract void assign(ObField field);
 		public abstract void castFrom(ObField field);
-		public abstract ObField add(ObField value_Renamed);
-		public abstract ObField subtract(ObField value_Renamed);
-		public abstract ObField divide(ObField value_Renamed, int length, int declength);
-		public abstract ObField divide(ObField value_Renamed);
+		public abstract ObField add(ObField value);
+		public abstract ObField subtract(ObField value);
+		public abstract ObField divide(ObField value, int length, int declength);
+		public abstract ObField divide(ObField value);
 
-		public abstract ObField multiply(ObField value_Renamed);
+		public abstract ObField multiply(ObField value);
 
-		public abstract ObField modulus(ObField value_Renamed);
+		public abstract ObField modulus(ObField value);
 
-        public abstract ObField modulus(ObField value_Renamed, int length, int declength);
+        public abstract ObField modulus(ObField value, int length, int declength);
 
-        public abstract bool isEqual(ObField value_Renamed);
+        public abstract bool isEqual(ObField value);
 
-        public abstract bool isNotEqual(ObField value_Renamed);
+        public abstract bool isNotEqual(ObField value);
 
-        public abstract bool isGreaterThan(ObField value_Renamed);
+        public abstract bool isGreaterThan(ObField value);
 
-        public abstract bool isLessThan(ObField value_Renamed);
+        public abstract bool isLessThan(ObField value);
 
-        public abstract bool isGreaterThanOrEqual(ObField value_Renamed);
+        public abstract bool isGreaterThanOrEqual(ObField value);
 
-        public abstract bool isLessThanOrEqual(ObField value_Renamed);
+        public abstract bool isLessThanOrEqual(ObField value);
 
         public abstract bool isEmpty();
 

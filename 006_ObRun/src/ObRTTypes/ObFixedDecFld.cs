@@ -383,19 +383,19 @@ namespace ObRun.ObRTTypes
             }
         }
 
-        public override void set_Renamed(ObField value_Renamed)
+        public override void set_Renamed(ObField value)
         {
-            if (value_Renamed.hasState())
+            if (value.hasState())
             {
-                FldState = value_Renamed.FldState;
+                FldState = value.FldState;
             }
             else
             {
                 ObFixedDecFld mbFld1 = null;
-                if (value_Renamed.FldType == 3)
-                    mbFld1 = (ObFixedDecFld)value_Renamed;
+                if (value.FldType == 3)
+                    mbFld1 = (ObFixedDecFld)value;
                 else
-                    mbFld1 = value_Renamed.toObFixedDecFld();
+                    mbFld1 = value.toObFixedDecFld();
                 Value = mbFld1.Value;
                 FldState = 0;
             }
@@ -406,24 +406,24 @@ namespace ObRun.ObRTTypes
         /// constructor, not the sizes of either operand. A sum outside decimal range throws
         /// OverflowException.
         /// </summary>
-        public override ObField add(ObField value_Renamed)
+        public override ObField add(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             decimal sum = Decimal.Add(Value, mbFld1.Value);
             return new ObFixedDecFld(sum);
         }
 
-        public override ObField subtract(ObField value_Renamed)
+        public override ObField subtract(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             decimal difference = Decimal.Subtract(Value, mbFld1.Value);
             return new ObFixedDecFld(difference);
         }
@@ -432,40 +432,40 @@ namespace ObRun.ObRTTypes
         /// A zero divisor returns 0 with the requested sizes instead of throwing. Otherwise the
         /// private constructor truncates the quotient, so 10 / 3 with declength 2 keeps 3.333.
         /// </summary>
-        public ObField dividex(ObField value_Renamed, int length, int declength)
+        public ObField dividex(ObField value, int length, int declength)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             if (mbFld1.Primitive == 0) return new ObFixedDecFld("0", length, declength);
 
             decimal quotient = Decimal.Divide(Value, mbFld1.Value);
             return new ObFixedDecFld(quotient, length, declength);  
         }
 
-        public override ObField divide(ObField value_Renamed)
+        public override ObField divide(ObField value)
         {
-            return divide(value_Renamed, 28, 27);
+            return divide(value, 28, 27);
         }
 
-        public override ObField divide(ObField value_Renamed, int length, int declength)
+        public override ObField divide(ObField value, int length, int declength)
         {
             // create a new ObFixedDecFld with its design length and decimals not to have problem in dividex method
             ObFixedDecFld bfld = new ObFixedDecFld(this.Value.ToString(), this.DesignLength, this.DesignDecimals);  
-            return bfld.dividex(value_Renamed, length, declength);
+            return bfld.dividex(value, length, declength);
         }
 
-        public override ObField modulus(ObField value_Renamed)
+        public override ObField modulus(ObField value)
         {
-            return modulus(value_Renamed, 28, 27);
+            return modulus(value, 28, 27);
         }
 
-        public override ObField modulus(ObField value_Renamed, int length, int declength)
+        public override ObField modulus(ObField value, int length, int declength)
         {
             ObFixedDecFld bfld = new ObFixedDecFld(this.Value.ToString(), this.DesignLength, this.DesignDecimals);
-            return bfld.modulusx(value_Renamed, length, declength);
+            return bfld.modulusx(value, length, declength);
         }
 
         /// <summary>
@@ -474,17 +474,17 @@ namespace ObRun.ObRTTypes
         /// mod 2 (0 decimals) the scale is 1, 75 mod 20 = 15, and the result is 1.5. The sign
         /// follows the dividend.
         /// </summary>
-        public ObField modulusx(ObField value_Renamed, int length, int declength)
+        public ObField modulusx(ObField value, int length, int declength)
         {
             ObFixedDecFld mbFld1 = null;
             decimal v1 = (decimal)0;
             decimal v2 = (decimal)0;
             decimal v3;
             decimal v4;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             int i = 0;
             if (DesignDecimals > mbFld1.DesignDecimals)
             {
@@ -503,13 +503,13 @@ namespace ObRun.ObRTTypes
             return new ObFixedDecFld(modresult, length, declength);
         }
 
-        public override ObField multiply(ObField value_Renamed)
+        public override ObField multiply(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             // The full decimal product is kept, with its scale capped at 28.
             decimal product = Decimal.Multiply(Value, mbFld1.Value);
             return new ObFixedDecFld(product);
@@ -519,43 +519,43 @@ namespace ObRun.ObRTTypes
         /// When both sides carry a state, they are equal exactly when the states match, and values
         /// are ignored. If only one side has a state, the values are compared.
         /// </summary>
-        public override bool isEqual(ObField value_Renamed)
+        public override bool isEqual(ObField value)
         {
-            if (hasState() && value_Renamed.hasState())
+            if (hasState() && value.hasState())
             {
-                if (FldState == value_Renamed.FldState)
+                if (FldState == value.FldState)
                     return true;
                 return false;
             }
             else
             {
                 ObFixedDecFld mbFld1 = null;
-                if (value_Renamed.FldType == 3)
-                    mbFld1 = (ObFixedDecFld)value_Renamed;
+                if (value.FldType == 3)
+                    mbFld1 = (ObFixedDecFld)value;
                 else
-                    mbFld1 = value_Renamed.toObFixedDecFld();
+                    mbFld1 = value.toObFixedDecFld();
                 // CompareTo ignores scale, so 1.50 equals 1.5.
                 return (mbFld1.Value.CompareTo(Value) == 0);
             }
         }
 
-        public override bool isNotEqual(ObField value_Renamed)
+        public override bool isNotEqual(ObField value)
         {
             // When both sides carry a state, only the states are compared. If only one side has a
             // state, the values are compared.
-            if (hasState() && value_Renamed.hasState())
+            if (hasState() && value.hasState())
             {
-                if (FldState != value_Renamed.FldState)
+                if (FldState != value.FldState)
                     return true;
                 return false;
             }
             else
             {
                 ObFixedDecFld mbFld1 = null;
-                if (value_Renamed.FldType == 3)
-                    mbFld1 = (ObFixedDecFld)value_Renamed;
+                if (value.FldType == 3)
+                    mbFld1 = (ObFixedDecFld)value;
                 else
-                    mbFld1 = value_Renamed.toObFixedDecFld();
+                    mbFld1 = value.toObFixedDecFld();
                 return (mbFld1.Value.CompareTo(Value) != 0);
             }
         }
@@ -563,43 +563,43 @@ namespace ObRun.ObRTTypes
         /// <summary>
         /// Ordering comparisons look only at Value and ignore any state.
         /// </summary>
-        public override bool isGreaterThan(ObField value_Renamed)
+        public override bool isGreaterThan(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             return Value.CompareTo(mbFld1.Value) > 0;
         }
 
-        public override bool isLessThan(ObField value_Renamed)
+        public override bool isLessThan(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             return Value.CompareTo(mbFld1.Value) < 0;
         }
 
-        public override bool isGreaterThanOrEqual(ObField value_Renamed)
+        public override bool isGreaterThanOrEqual(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             return Value.CompareTo(mbFld1.Value) >= 0;
         }
 
-        public override bool isLessThanOrEqual(ObField value_Renamed)
+        public override bool isLessThanOrEqual(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value_Renamed.FldType == 3)
-                mbFld1 = (ObFixedDecFld)value_Renamed;
+            if (value.FldType == 3)
+                mbFld1 = (ObFixedDecFld)value;
             else
-                mbFld1 = value_Renamed.toObFixedDecFld();
+                mbFld1 = value.toObFixedDecFld();
             return Value.CompareTo(mbFld1.Value) <= 0;
         }
 

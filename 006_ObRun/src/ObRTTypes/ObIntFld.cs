@@ -272,22 +272,22 @@ namespace ObRun.ObRTTypes
             setReadState();
         }
 
-        public override void set_Renamed(ObField value_Renamed)
+        public override void set_Renamed(ObField value)
         {
             // Copying a state leaves Value as it was. Only a plain source replaces Value,
             // converted through toObIntFld when needed.
-            if (value_Renamed.hasState())
+            if (value.hasState())
             {
-                FldState = value_Renamed.FldState;
+                FldState = value.FldState;
             }
             else
             {
                 ObIntFld mbFld1 = null;
 
-                if (value_Renamed.FldType == 2)
-                    mbFld1 = (ObIntFld)value_Renamed;
+                if (value.FldType == 2)
+                    mbFld1 = (ObIntFld)value;
                 else
-                    mbFld1 = value_Renamed.toObIntFld();
+                    mbFld1 = value.toObIntFld();
                 Value = mbFld1.Value;
                 FldState = 0;
             }
@@ -298,122 +298,122 @@ namespace ObRun.ObRTTypes
         /// therefore a fixed decimal field, a large sum does not wrap around the way an int would,
         /// and a special state is first turned into its content.
         /// </summary>
-        public override ObField add(ObField value_Renamed)
+        public override ObField add(ObField value)
         {
             ObFixedDecFld fdField = new ObFixedDecFld(this.ToString());
-            return fdField.add(value_Renamed);
+            return fdField.add(value);
         }
 
         /// <summary>
         /// The remainder takes the sign of the dividend, so -7 % 3 gives -1. A zero divisor throws
         /// DivideByZeroException.
         /// </summary>
-        public override ObField modulus(ObField value_Renamed)
+        public override ObField modulus(ObField value)
         {
-            if (value_Renamed.FldType == 2)
-                return new ObIntFld(Value % ((ObIntFld)value_Renamed).Value);
+            if (value.FldType == 2)
+                return new ObIntFld(Value % ((ObIntFld)value).Value);
             else
-                return new ObIntFld(Value % value_Renamed.toObIntFld().Value);
+                return new ObIntFld(Value % value.toObIntFld().Value);
         }
 
-        public override ObField modulus(ObField value_Renamed, int length, int declength)
+        public override ObField modulus(ObField value, int length, int declength)
         {
             ObFixedDecFld fdField = new ObFixedDecFld(this.ToString(), this.DesignLength, this.DesignDecimals);
-            return fdField.modulusx(value_Renamed, length, declength);
+            return fdField.modulusx(value, length, declength);
         }
 
-        public override ObField subtract(ObField value_Renamed)
+        public override ObField subtract(ObField value)
         {
             ObFixedDecFld fdField = new ObFixedDecFld(this.ToString());
-            return fdField.subtract(value_Renamed);
+            return fdField.subtract(value);
         }
 
-        public override ObField divide(ObField value_Renamed)
+        public override ObField divide(ObField value)
         {
             // Without explicit sizes the quotient gets 28 digits, 27 of them decimals.
-            return divide(value_Renamed, 28, 27);
+            return divide(value, 28, 27);
         }
 
-        public override ObField divide(ObField value_Renamed, int length, int declength)
+        public override ObField divide(ObField value, int length, int declength)
         {
             ObFixedDecFld fdField = new ObFixedDecFld(this.ToString(), this.DesignLength, this.DesignDecimals);
-            return fdField.dividex(value_Renamed, length, declength);
+            return fdField.dividex(value, length, declength);
         }
 
-        public override ObField multiply(ObField value_Renamed)
+        public override ObField multiply(ObField value)
         {
             ObFixedDecFld fdField = new ObFixedDecFld(this.ToString());
-            return fdField.multiply(value_Renamed);
+            return fdField.multiply(value);
         }
 
         /// <summary>
         /// When both sides carry a state, they are equal exactly when the states match, and values
         /// are ignored. If only one side has a state, the values are compared.
         /// </summary>
-        public override bool isEqual(ObField value_Renamed)
+        public override bool isEqual(ObField value)
         {
-            if (hasState() && value_Renamed.hasState())
+            if (hasState() && value.hasState())
             {
-                if (FldState == value_Renamed.FldState) // Patch for SYS_HIGH_VALUES SYS_LOW_VALUES when copying table data, 12/19/2011
+                if (FldState == value.FldState) // Patch for SYS_HIGH_VALUES SYS_LOW_VALUES when copying table data, 12/19/2011
                     return true;
                 return false;
             }
 
-            else if (value_Renamed.FldType == 2)
-                return (((ObIntFld)value_Renamed).Value == Value);
+            else if (value.FldType == 2)
+                return (((ObIntFld)value).Value == Value);
             else
-                return (value_Renamed.toObIntFld().Value == Value);
+                return (value.toObIntFld().Value == Value);
         }
 
-        public override bool isNotEqual(ObField value_Renamed)
+        public override bool isNotEqual(ObField value)
         {
             // Only when both sides carry a state are the states compared; otherwise the values
             // are compared, matching isEqual.
-            if (hasState() && value_Renamed.hasState())
+            if (hasState() && value.hasState())
             {
-                if (FldState != value_Renamed.FldState) // Patch for SYS_HIGH_VALUES SYS_LOW_VALUES when copying table data, 12/19/2011
+                if (FldState != value.FldState) // Patch for SYS_HIGH_VALUES SYS_LOW_VALUES when copying table data, 12/19/2011
                     return true;
                 return false;
             }
-            else if (value_Renamed.FldType == 2)
-                return (((ObIntFld)value_Renamed).Value != Value);
+            else if (value.FldType == 2)
+                return (((ObIntFld)value).Value != Value);
             else
-                return (value_Renamed.toObIntFld().Value != Value);
+                return (value.toObIntFld().Value != Value);
         }
 
         /// <summary>
         /// Ordering comparisons look only at Value and ignore any state.
         /// </summary>
-        public override bool isGreaterThan(ObField value_Renamed)
+        public override bool isGreaterThan(ObField value)
         {
-            if (value_Renamed.FldType == 2)
-                return (Value > ((ObIntFld)value_Renamed).Value);
+            if (value.FldType == 2)
+                return (Value > ((ObIntFld)value).Value);
             else
-                return (Value > value_Renamed.toObIntFld().Value);
+                return (Value > value.toObIntFld().Value);
         }
 
-        public override bool isLessThan(ObField value_Renamed)
+        public override bool isLessThan(ObField value)
         {
-            if (value_Renamed.FldType == 2)
-                return (Value < ((ObIntFld)value_Renamed).Value);
+            if (value.FldType == 2)
+                return (Value < ((ObIntFld)value).Value);
             else
-                return (Value < value_Renamed.toObIntFld().Value);
+                return (Value < value.toObIntFld().Value);
         }
 
-        public override bool isGreaterThanOrEqual(ObField value_Renamed)
+        public override bool isGreaterThanOrEqual(ObField value)
         {
-            if (value_Renamed.FldType == 2)
-                return (Value >= ((ObIntFld)value_Renamed).Value);
+            if (value.FldType == 2)
+                return (Value >= ((ObIntFld)value).Value);
             else
-                return (Value >= value_Renamed.toObIntFld().Value);
+                return (Value >= value.toObIntFld().Value);
         }
 
-        public override bool isLessThanOrEqual(ObField value_Renamed)
+        public override bool isLessThanOrEqual(ObField value)
         {
-            if (value_Renamed.FldType == 2)
-                return (Value <= ((ObIntFld)value_Renamed).Value);
+            if (value.FldType == 2)
+                return (Value <= ((ObIntFld)value).Value);
             else
-                return (Value <= value_Renamed.toObIntFld().Value);
+                return (Value <= value.toObIntFld().Value);
         }
 
         public override String ToString()

@@ -274,37 +274,37 @@ namespace ObRun.ObRTTypes
 			this.setReadState();
 		}
 		
-		public override void set_Renamed(ObField value_Renamed)
+		public override void set_Renamed(ObField value)
 		{
 			// A source that carries a state passes only the state; the numeric Data is left as it
 			// was.
-			if (value_Renamed.hasState())
-				this.FldState = value_Renamed.FldState;
+			if (value.hasState())
+				this.FldState = value.FldState;
 			else
 			{
-				if (value_Renamed.FldType == ObLongDbl)
-					this.Value = ((ObLongDblFld) value_Renamed).Value;
+				if (value.FldType == ObLongDbl)
+					this.Value = ((ObLongDblFld) value).Value;
 				else
-					this.Value = value_Renamed.toObLongDblFld().Value;
+					this.Value = value.toObLongDblFld().Value;
 				this.FldState = ObField.NORMAL;
 			}
 		}
 		
-		public override ObField modulus(ObField value_Renamed)
+		public override ObField modulus(ObField value)
 		{
-			if (value_Renamed.FldType == ObLongDbl)
-				return new ObLongDblFld(this.Value % ((ObLongDblFld) value_Renamed).Value);
+			if (value.FldType == ObLongDbl)
+				return new ObLongDblFld(this.Value % ((ObLongDblFld) value).Value);
 			else
-				return new ObLongDblFld(this.Value % value_Renamed.toObLongDblFld().Value);
+				return new ObLongDblFld(this.Value % value.toObLongDblFld().Value);
 		}
 		
 		/// <summary>
 		/// Goes through fixed-decimal arithmetic so the result follows the requested length and
 		/// decimals instead of double remainder.
 		/// </summary>
-		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		public override ObField modulus(ObField value, int length, int declength)
 		{
-            return new ObFixedDecFld(this.ToString(), DesignLength, DesignDecimals).modulusx(value_Renamed
+            return new ObFixedDecFld(this.ToString(), DesignLength, DesignDecimals).modulusx(value
                 , length, declength);
 		}
 		
@@ -312,99 +312,99 @@ namespace ObRun.ObRTTypes
 		/// Add, subtract and multiply use the decimal text of this value, so the result type comes
 		/// from ObFixedDecFld.
 		/// </summary>
-		public override ObField add(ObField value_Renamed)
+		public override ObField add(ObField value)
 		{
-            return new ObFixedDecFld(this.ToString()).add(value_Renamed);
+            return new ObFixedDecFld(this.ToString()).add(value);
 		}
 		
-		public override ObField subtract(ObField value_Renamed)
+		public override ObField subtract(ObField value)
 		{
-            return new ObFixedDecFld(this.ToString()).subtract(value_Renamed);
+            return new ObFixedDecFld(this.ToString()).subtract(value);
 		}
 		
-		public override ObField divide(ObField value_Renamed)
+		public override ObField divide(ObField value)
 		{
 			// The default result precision is a length of 28 with 27 decimals.
-			return divide(value_Renamed, 28, 27);
+			return divide(value, 28, 27);
 		}
 		
-		public override ObField divide(ObField value_Renamed, int length, int declength)
+		public override ObField divide(ObField value, int length, int declength)
 		{
-            return new ObFixedDecFld(this.ToString(), DesignLength, DesignDecimals).dividex(value_Renamed, length
+            return new ObFixedDecFld(this.ToString(), DesignLength, DesignDecimals).dividex(value, length
                 , declength);
 		}
 		
-		public override ObField multiply(ObField value_Renamed)
+		public override ObField multiply(ObField value)
 		{
-            return new ObFixedDecFld(this.ToString()).multiply(value_Renamed);
+            return new ObFixedDecFld(this.ToString()).multiply(value);
 		}
 		
-		public override bool isEqual(ObField value_Renamed)
+		public override bool isEqual(ObField value)
 		{
 			// Two fields with states compare by state alone. When only one has a state, the raw
 			// values are compared.
-			if (this.hasState() && value_Renamed.hasState())
+			if (this.hasState() && value.hasState())
 			{
-				if (this.FldState == value_Renamed.FldState)
+				if (this.FldState == value.FldState)
 					return true;
 				else
 					return false;
 			}
-			else if (value_Renamed.FldType == ObLongDbl)
-				return ((ObLongDblFld) value_Renamed).Value == this.Value;
+			else if (value.FldType == ObLongDbl)
+				return ((ObLongDblFld) value).Value == this.Value;
 			else
-				return value_Renamed.toObLongDblFld().Value == this.Value;
+				return value.toObLongDblFld().Value == this.Value;
 		}
 
-		public override bool isNotEqual(ObField value_Renamed)
+		public override bool isNotEqual(ObField value)
 		{
 			// As in isEqual, the states alone are compared only when both sides have one.
-			if (this.hasState() && value_Renamed.hasState())
+			if (this.hasState() && value.hasState())
 			{
-				if (this.FldState != value_Renamed.FldState)
+				if (this.FldState != value.FldState)
 					return true;
 				else
 					return false;
 			}
-			else if (value_Renamed.FldType == ObLongDbl)
-				return !(((ObLongDblFld) value_Renamed).Value == this.Value);
+			else if (value.FldType == ObLongDbl)
+				return !(((ObLongDblFld) value).Value == this.Value);
 			else
-				return !(value_Renamed.toObLongDblFld().Value == this.Value);
+				return !(value.toObLongDblFld().Value == this.Value);
 		}
 		
 		/// <summary>
 		/// Ordering comparisons ignore special states and use only the raw double values.
 		/// </summary>
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override bool isGreaterThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObLongDbl)
-				return this.Value > ((ObLongDblFld) value_Renamed).Value;
+			if (value.FldType == ObLongDbl)
+				return this.Value > ((ObLongDblFld) value).Value;
 			else
-				return this.Value > value_Renamed.toObLongDblFld().Value;
+				return this.Value > value.toObLongDblFld().Value;
 		}
 		
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObLongDbl)
-				return this.Value < ((ObLongDblFld) value_Renamed).Value;
+			if (value.FldType == ObLongDbl)
+				return this.Value < ((ObLongDblFld) value).Value;
 			else
-				return this.Value < value_Renamed.toObLongDblFld().Value;
+				return this.Value < value.toObLongDblFld().Value;
 		}
 		
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObLongDbl)
-				return this.Value >= ((ObLongDblFld) value_Renamed).Value;
+			if (value.FldType == ObLongDbl)
+				return this.Value >= ((ObLongDblFld) value).Value;
 			else
-				return this.Value >= value_Renamed.toObLongDblFld().Value;
+				return this.Value >= value.toObLongDblFld().Value;
 		}
 		
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isLessThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObLongDbl)
-				return this.Value <= ((ObLongDblFld) value_Renamed).Value;
+			if (value.FldType == ObLongDbl)
+				return this.Value <= ((ObLongDblFld) value).Value;
 			else
-				return this.Value <= value_Renamed.toObLongDblFld().Value;
+				return this.Value <= value.toObLongDblFld().Value;
 		}
 		
 		/// <summary> Converts the longdouble field value to a string</summary>

@@ -339,21 +339,21 @@ namespace ObRun.ObRTTypes
         /// Set the value of this field by assigning the value of another field.
         /// </summary>
         /// <param name="value">The field whose state and value are to be assigned.</param>
-        public override void set_Renamed(ObField value_Renamed)
+        public override void set_Renamed(ObField value)
         {
             // A source in a special state passes on only its state, and this field's stored value
             // is left unchanged.
-            if (value_Renamed.hasState())
+            if (value.hasState())
             {
-                FldState = value_Renamed.FldState;
+                FldState = value.FldState;
             }
             else
             {
                 // The direct cast relies on every ObLong field being an ObLongFld.
-                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
-                    Value = ((ObLongFld)value_Renamed).Value;
+                if (value.FldType == ObRun.ObRTTypes.ObField.ObLong)
+                    Value = ((ObLongFld)value).Value;
                 else
-                    Value = value_Renamed.toObLongFld().Value;
+                    Value = value.toObLongFld().Value;
                 FldState = ObRun.ObRTTypes.ObField.NORMAL;
             }
         }
@@ -363,12 +363,12 @@ namespace ObRun.ObRTTypes
         /// </summary>
         /// <param name="value">The value of the incoming method parameter.</param>
         /// <returns>An ObField containing the value.</returns>
-        public override ObField modulus(ObField value_Renamed)
+        public override ObField modulus(ObField value)
         {
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
-                return new ObLongFld(Value % ((ObLongFld)value_Renamed).Value);
+            if (value.FldType == ObRun.ObRTTypes.ObField.ObLong)
+                return new ObLongFld(Value % ((ObLongFld)value).Value);
             else
-                return new ObLongFld(Value % value_Renamed.toObLongFld().Value);
+                return new ObLongFld(Value % value.toObLongFld().Value);
         }
 
         /// <summary>
@@ -376,11 +376,11 @@ namespace ObRun.ObRTTypes
         /// </summary>
         /// <param name="value">The value of the incoming method parameter.</param>
         /// <returns>An ObField containing the value.</returns>
-        public override ObField modulus(ObField value_Renamed, int length, int declength)
+        public override ObField modulus(ObField value, int length, int declength)
         {
             // With explicit result precision the work is done in fixed-decimal arithmetic, built
             // from the text form of this value.
-            return new ObFixedDecFld(this.ToString(), this.DesignLength, this.DesignDecimals).modulusx(value_Renamed, length, declength);
+            return new ObFixedDecFld(this.ToString(), this.DesignLength, this.DesignDecimals).modulusx(value, length, declength);
         }
 
         /// <summary>
@@ -388,11 +388,11 @@ namespace ObRun.ObRTTypes
         /// </summary>
         /// <param name="value">The value to add.</param>
         /// <returns>An ObField containing the value.</returns>
-        public override ObField add(ObField value_Renamed)
+        public override ObField add(ObField value)
         {
             // The result is a fixed-decimal field, not a long, so sums are not limited by long
             // overflow at this point.
-            return new ObFixedDecFld(this.ToString()).add(value_Renamed);
+            return new ObFixedDecFld(this.ToString()).add(value);
         }
 
         /// <summary>
@@ -400,9 +400,9 @@ namespace ObRun.ObRTTypes
         /// </summary>
         /// <param name="value">The value to subtract.</param>
         /// <returns>An ObField containing the value.</returns>
-        public override ObField subtract(ObField value_Renamed)
+        public override ObField subtract(ObField value)
         {
-            return new ObFixedDecFld(this.ToString()).subtract(value_Renamed);
+            return new ObFixedDecFld(this.ToString()).subtract(value);
         }
 
         /// <summary>
@@ -410,10 +410,10 @@ namespace ObRun.ObRTTypes
         /// </summary>
         /// <param name="value">A value to divide by.</param>
         /// <returns>An ObField containing the value.</returns>
-        public override ObField divide(ObField value_Renamed)
+        public override ObField divide(ObField value)
         {
             // The default result precision is 28 digits, 27 of them decimal.
-            return divide(value_Renamed, 28, 27);
+            return divide(value, 28, 27);
         }
 
         /// <summary>
@@ -421,9 +421,9 @@ namespace ObRun.ObRTTypes
         /// </summary>
         /// <param name="value">A value to divide by.</param>
         /// <returns>An ObField containing the value.</returns>
-        public override ObField divide(ObField value_Renamed, int length, int declength)
+        public override ObField divide(ObField value, int length, int declength)
         {
-            return new ObFixedDecFld(this.ToString(), this.DesignLength, this.DesignDecimals).dividex(value_Renamed, length, declength);
+            return new ObFixedDecFld(this.ToString(), this.DesignLength, this.DesignDecimals).dividex(value, length, declength);
         }
 
         /// <summary>
@@ -431,107 +431,107 @@ namespace ObRun.ObRTTypes
         /// </summary>
         /// <param name="value">A value to multiply by.</param>
         /// <returns>An ObField containing the value.</returns>
-        public override ObField multiply(ObField value_Renamed)
+        public override ObField multiply(ObField value)
         {
-            return new ObFixedDecFld(this.ToString()).multiply(value_Renamed);
+            return new ObFixedDecFld(this.ToString()).multiply(value);
         }
 
         /// <summary>
         /// Is this ObField equal to an ObRunFld value
         /// </summary>
-        /// <param name="value_Renamed">A value to compare with.</param>
+        /// <param name="value">A value to compare with.</param>
         /// <returns>A boolean representing the result of the comparison.</returns>
-        public override bool isEqual(ObField value_Renamed)
+        public override bool isEqual(ObField value)
         {
             // Both sides must be in a special state for a state comparison; if only one is, the
             // plain values are compared.
-            if (hasState() && value_Renamed.hasState())
+            if (hasState() && value.hasState())
             {
-                if (FldState == value_Renamed.FldState)
+                if (FldState == value.FldState)
                     return true;
                 else
                     return false;
             }
             else
-                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
-                    return (((ObLongFld)value_Renamed).Value == this.Value);
+                if (value.FldType == ObRun.ObRTTypes.ObField.ObLong)
+                    return (((ObLongFld)value).Value == this.Value);
                 else
-                    return (value_Renamed.toObLongFld().Value == this.Value);
+                    return (value.toObLongFld().Value == this.Value);
         }
 
         /// <summary>
         /// Is this ObField not equal to an ObRunFld value
         /// </summary>
-        /// <param name="value_Renamed">A value to compare with.</param>
+        /// <param name="value">A value to compare with.</param>
         /// <returns>A boolean representing the result of the comparison.</returns>
-        public override bool isNotEqual(ObField value_Renamed)
+        public override bool isNotEqual(ObField value)
         {
             // As in isEqual, the states alone are compared only when both sides have one.
-            if (hasState() && value_Renamed.hasState())
+            if (hasState() && value.hasState())
             {
-                if (FldState != value_Renamed.FldState)
+                if (FldState != value.FldState)
                     return true;
                 else
                     return false;
             }
             else
-                if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
-                    return !(((ObLongFld)value_Renamed).Value == Value);
+                if (value.FldType == ObRun.ObRTTypes.ObField.ObLong)
+                    return !(((ObLongFld)value).Value == Value);
                 else
-                    return !(value_Renamed.toObLongFld().Value == Value);
+                    return !(value.toObLongFld().Value == Value);
         }
 
         /// <summary>
         /// Is this ObField greater than an ObRunFld value
         /// </summary>
-        /// <param name="value_Renamed">A value to compare with.</param>
+        /// <param name="value">A value to compare with.</param>
         /// <returns>A boolean representing the result of the comparison.</returns>
-        public override bool isGreaterThan(ObField value_Renamed)
+        public override bool isGreaterThan(ObField value)
         {
             // Special states are ignored here; only the stored long values are compared.
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
-                return Value > ((ObLongFld)value_Renamed).Value;
+            if (value.FldType == ObRun.ObRTTypes.ObField.ObLong)
+                return Value > ((ObLongFld)value).Value;
             else
-                return Value > value_Renamed.toObLongFld().Value;
+                return Value > value.toObLongFld().Value;
         }
 
         /// <summary>
         /// Is this ObField less than an ObRunFld value
         /// </summary>
-        /// <param name="value_Renamed">A value to compare with.</param>
+        /// <param name="value">A value to compare with.</param>
         /// <returns>A boolean representing the result of the comparison.</returns>
-        public override bool isLessThan(ObField value_Renamed)
+        public override bool isLessThan(ObField value)
         {
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
-                return Value < ((ObLongFld)value_Renamed).Value;
+            if (value.FldType == ObRun.ObRTTypes.ObField.ObLong)
+                return Value < ((ObLongFld)value).Value;
             else
-                return Value < value_Renamed.toObLongFld().Value;
+                return Value < value.toObLongFld().Value;
         }
 
         /// <summary>
         /// Is this ObField greater than or equal to an ObRunFld value
         /// </summary>
-        /// <param name="value_Renamed">A value to compare with.</param>
+        /// <param name="value">A value to compare with.</param>
         /// <returns>A boolean representing the result of the comparison.</returns>
-        public override bool isGreaterThanOrEqual(ObField value_Renamed)
+        public override bool isGreaterThanOrEqual(ObField value)
         {
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
-                return Value >= ((ObLongFld)value_Renamed).Value;
+            if (value.FldType == ObRun.ObRTTypes.ObField.ObLong)
+                return Value >= ((ObLongFld)value).Value;
             else
-                return Value >= value_Renamed.toObLongFld().Value;
+                return Value >= value.toObLongFld().Value;
         }
 
         /// <summary>
         /// Is this ObField less than or equal to an ObRunFld value
         /// </summary>
-        /// <param name="value_Renamed">A value to compare with.</param>
+        /// <param name="value">A value to compare with.</param>
         /// <returns>A boolean representing the result of the comparison.</returns>
-        public override bool isLessThanOrEqual(ObField value_Renamed)
+        public override bool isLessThanOrEqual(ObField value)
         {
-            if (value_Renamed.FldType == ObRun.ObRTTypes.ObField.ObLong)
-                return Value <= ((ObLongFld)value_Renamed).Value;
+            if (value.FldType == ObRun.ObRTTypes.ObField.ObLong)
+                return Value <= ((ObLongFld)value).Value;
             else
-                return Value <= value_Renamed.toObLongFld().Value;
+                return Value <= value.toObLongFld().Value;
         }
 
 		/// <summary>

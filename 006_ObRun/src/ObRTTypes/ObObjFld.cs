@@ -88,64 +88,64 @@ namespace ObRun.ObRTTypes
 			Value = strValue;
 		}
 		
-		public override void  set_Renamed(ObField value_Renamed)
+		public override void  set_Renamed(ObField value)
 		{
-			Value = value_Renamed.Data;
+			Value = value.Data;
 			FldState = 0;
 		}
-		public override ObField modulus(ObField value_Renamed)
+		public override ObField modulus(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
-		public override ObField modulus(ObField value_Renamed, int length, int declength)
-		{
-			return this;
-		}
-		
-		public override ObField add(ObField value_Renamed)
+		public override ObField modulus(ObField value, int length, int declength)
 		{
 			return this;
 		}
 		
-		public override ObField subtract(ObField value_Renamed)
+		public override ObField add(ObField value)
 		{
 			return this;
 		}
 		
-		public override ObField divide(ObField value_Renamed)
+		public override ObField subtract(ObField value)
 		{
 			return this;
-		}
-		public override ObField divide(ObField value_Renamed, int length, int declength)
-		{
-			return this;
-		}
-		public override ObField multiply(ObField value_Renamed)
-		{
-			return this;
-		}
-		public override bool isEqual(ObField value_Renamed)
-		{
-			return value_Renamed.Data == Value;
 		}
 		
-		public override bool isNotEqual(ObField value_Renamed)
+		public override ObField divide(ObField value)
 		{
-			return !(value_Renamed.Data == Value);
+			return this;
 		}
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override ObField divide(ObField value, int length, int declength)
+		{
+			return this;
+		}
+		public override ObField multiply(ObField value)
+		{
+			return this;
+		}
+		public override bool isEqual(ObField value)
+		{
+			return value.Data == Value;
+		}
+		
+		public override bool isNotEqual(ObField value)
+		{
+			return !(value.Data == Value);
+		}
+		public override bool isGreaterThan(ObField value)
 		{
 			return false;
 		}
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
 			return false;
 		}
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
 			return false;
 		}
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isLessThanOrEqual(ObField value)
 		{
 			return false;
 		}

@@ -192,72 +192,72 @@ namespace ObRun.ObRTTypes
 			setReadState();
 		}
 		
-		override public void  set_Renamed(ObField value_Renamed)
+		override public void  set_Renamed(ObField value)
 		{
-			if (value_Renamed.hasState())
+			if (value.hasState())
 			{
-				FldState = value_Renamed.FldState;
+				FldState = value.FldState;
 			}
 			else
 			{
 				ObSglFld tempCast = null;
-				if (value_Renamed.FldType == ObSgl)
-					tempCast = (ObSglFld)value_Renamed;
+				if (value.FldType == ObSgl)
+					tempCast = (ObSglFld)value;
 				else
-					tempCast = value_Renamed.toObSglFld();
+					tempCast = value.toObSglFld();
 				Value = tempCast.Value;
 				FldState = 0;
 			}
 		}
 		
-		public override ObField modulus(ObField value_Renamed)
+		public override ObField modulus(ObField value)
 		{
-			if (value_Renamed.FldType == ObSgl)
-				return new ObSglFld((float) (Value % ((ObSglFld) value_Renamed).Value));
+			if (value.FldType == ObSgl)
+				return new ObSglFld((float) (Value % ((ObSglFld) value).Value));
 			else
-				return new ObSglFld((float) (Value % value_Renamed.toObSglFld().Value));
+				return new ObSglFld((float) (Value % value.toObSglFld().Value));
 		}
 		
-		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		public override ObField modulus(ObField value, int length, int declength)
 		{
 			// The float is routed through its text form into a fixed decimal so arithmetic follows
 			// decimal rules, not binary float rounding.
-			return (new ObFixedDecFld(ToString(), DesignLength, DesignDecimals)).modulusx(value_Renamed, length, declength);
+			return (new ObFixedDecFld(ToString(), DesignLength, DesignDecimals)).modulusx(value, length, declength);
 		}
 		
-		public override ObField add(ObField value_Renamed)
+		public override ObField add(ObField value)
 		{
-			return (new ObFixedDecFld(ToString())).add(value_Renamed);
+			return (new ObFixedDecFld(ToString())).add(value);
 		}
 		
-		public override ObField subtract(ObField value_Renamed)
+		public override ObField subtract(ObField value)
 		{
-			return (new ObFixedDecFld(ToString())).subtract(value_Renamed);
+			return (new ObFixedDecFld(ToString())).subtract(value);
 		}
 		
-		public override ObField divide(ObField value_Renamed)
+		public override ObField divide(ObField value)
 		{
 			// Division without a size uses 28 digits with 27 decimals.
-			return divide(value_Renamed, 28, 27);
+			return divide(value, 28, 27);
 		}
 		
-		public override ObField divide(ObField value_Renamed, int length, int declength)
+		public override ObField divide(ObField value, int length, int declength)
 		{
-			return (new ObFixedDecFld(ToString(), DesignLength, DesignDecimals)).dividex(value_Renamed, length, declength);
+			return (new ObFixedDecFld(ToString(), DesignLength, DesignDecimals)).dividex(value, length, declength);
 		}
 		
-		public override ObField multiply(ObField value_Renamed)
+		public override ObField multiply(ObField value)
 		{
-			return (new ObFixedDecFld(ToString())).multiply(value_Renamed);
+			return (new ObFixedDecFld(ToString())).multiply(value);
 		}
 		
-		public override bool isEqual(ObField value_Renamed)
+		public override bool isEqual(ObField value)
 		{
 			// Two fields with states compare by state only; one state and one plain value fall
 			// through to a numeric compare.
-			if (this.hasState() && value_Renamed.hasState())
+			if (this.hasState() && value.hasState())
 			{
-				if (FldState == value_Renamed.FldState)
+				if (FldState == value.FldState)
 				{
 					return true;
 				}
@@ -268,19 +268,19 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				if (value_Renamed.FldType == ObSgl)
-					return ((ObSglFld) value_Renamed).Value == Value;
+				if (value.FldType == ObSgl)
+					return ((ObSglFld) value).Value == Value;
 				else
-					return value_Renamed.toObSglFld().Value == Value;
+					return value.toObSglFld().Value == Value;
 			}
 		}
 		
-		public override bool isNotEqual(ObField value_Renamed)
+		public override bool isNotEqual(ObField value)
 		{
 			// Here states on both sides make the result a state comparison.
-			if (this.hasState() && value_Renamed.hasState())
+			if (this.hasState() && value.hasState())
 			{
-				if (FldState != value_Renamed.FldState)
+				if (FldState != value.FldState)
 				{
 					return true;
 				}
@@ -291,43 +291,43 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				if (value_Renamed.FldType == ObSgl)
-					return !(((ObSglFld) value_Renamed).Value == Value);
+				if (value.FldType == ObSgl)
+					return !(((ObSglFld) value).Value == Value);
 				else
-					return !(value_Renamed.toObSglFld().Value == Value);
+					return !(value.toObSglFld().Value == Value);
 			}
 		}
 		
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override bool isGreaterThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObSgl)
-				return Value > ((ObSglFld) value_Renamed).Value;
+			if (value.FldType == ObSgl)
+				return Value > ((ObSglFld) value).Value;
 			else
-				return Value > value_Renamed.toObSglFld().Value;
+				return Value > value.toObSglFld().Value;
 		}
 		
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObSgl)
-				return Value < ((ObSglFld) value_Renamed).Value;
+			if (value.FldType == ObSgl)
+				return Value < ((ObSglFld) value).Value;
 			else
-				return Value < value_Renamed.toObSglFld().Value;
+				return Value < value.toObSglFld().Value;
 		}
 		
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObSgl)
-				return Value >= ((ObSglFld) value_Renamed).Value;
+			if (value.FldType == ObSgl)
+				return Value >= ((ObSglFld) value).Value;
 			else
-				return Value >= value_Renamed.toObSglFld().Value;
+				return Value >= value.toObSglFld().Value;
 		}
 		
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isLessThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObSgl)
-				return Value <= ((ObSglFld) value_Renamed).Value;
+			if (value.FldType == ObSgl)
+				return Value <= ((ObSglFld) value).Value;
 			else
-				return Value <= value_Renamed.toObSglFld().Value;
+				return Value <= value.toObSglFld().Value;
 		}
 		
 		public override System.String ToString()

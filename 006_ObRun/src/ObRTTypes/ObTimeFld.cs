@@ -345,127 +345,127 @@ namespace ObRun.ObRTTypes
 			fromString(strValue);
 		}
 
-		public override void  set_Renamed(ObField value_Renamed)
+		public override void  set_Renamed(ObField value)
 		{
 			// A source with a special state passes only its state, not its value.
-			if (value_Renamed.hasState())
+			if (value.hasState())
 			{
-				FldState = value_Renamed.FldState;
+				FldState = value.FldState;
 			}
 			else
 			{
-				if (value_Renamed.FldType == ObField.ObTime)
+				if (value.FldType == ObField.ObTime)
 				{
-					Value = ((ObTimeFld) value_Renamed).Value;
+					Value = ((ObTimeFld) value).Value;
 				}
 				else
 				{
-					Value = value_Renamed.toObTimeFld().Value;
+					Value = value.toObTimeFld().Value;
 				}
 				FldState = 0;
 			}
 		}
 
-		public override ObField modulus(ObField value_Renamed)
+		public override ObField modulus(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
 
-		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		public override ObField modulus(ObField value, int length, int declength)
 		{
-			return value_Renamed;
+			return value;
 		}
 
-		public override ObField add(ObField value_Renamed)
+		public override ObField add(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
 
-		public override ObField subtract(ObField value_Renamed)
+		public override ObField subtract(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
-		public override ObField divide(ObField value_Renamed)
+		public override ObField divide(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
-		public override ObField divide(ObField value_Renamed, int length, int declength)
+		public override ObField divide(ObField value, int length, int declength)
 		{
-			return value_Renamed;
-		}
-
-		public override ObField multiply(ObField value_Renamed)
-		{
-			return value_Renamed;
+			return value;
 		}
 
-		public override bool isEqual(ObField value_Renamed)
+		public override ObField multiply(ObField value)
 		{
-			if (hasState() && value_Renamed.hasState())
+			return value;
+		}
+
+		public override bool isEqual(ObField value)
+		{
+			if (hasState() && value.hasState())
 			{
-				if (FldState == value_Renamed.FldState)
+				if (FldState == value.FldState)
 					return true;
 				// When both sides have states, the only differing pair that goes on to a value
 				// comparison is this field EMPTY and the other LOVAL. Every other differing pair is
 				// unequal.
-				if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOVAL)
+				if (FldState != ObField.EMPTY || value.FldState != ObField.LOVAL)
 					return false;
 			}
 
-			if (value_Renamed.FldType == ObField.ObTime)
-				return getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObTime)
+				return getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(((ObTimeFld) value).Value);
 			else
-				return getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
+				return getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(value.toObTimeFld().Value);
 		}
 
-		public override bool isNotEqual(ObField value_Renamed)
+		public override bool isNotEqual(ObField value)
 		{
 			// As in isEqual, the states are compared only when both sides have one, and EMPTY
 			// against LOVAL goes on to compare the values.
-			if (hasState() && value_Renamed.hasState())
+			if (hasState() && value.hasState())
 			{
-				if (FldState == value_Renamed.FldState)
+				if (FldState == value.FldState)
 					return false;
-				if (FldState != ObField.EMPTY || value_Renamed.FldState != ObField.LOVAL)
+				if (FldState != ObField.EMPTY || value.FldState != ObField.LOVAL)
 					return true;
 			}
-			if (value_Renamed.FldType == ObField.ObTime)
-				return !(getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value));
+			if (value.FldType == ObField.ObTime)
+				return !(getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(((ObTimeFld) value).Value));
 			else
-				return !(getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value));
+				return !(getTimeTicksfromTimeSpan(Value) == getTimeTicksfromTimeSpan(value.toObTimeFld().Value));
 		}
 
-		public override bool isGreaterThan(ObField value_Renamed)
+		public override bool isGreaterThan(ObField value)
 		{
 			// The ordering comparisons ignore states and compare only the time-of-day values.
-			if (value_Renamed.FldType == ObField.ObTime)
-				return getTimeTicksfromTimeSpan(Value) > getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObTime)
+				return getTimeTicksfromTimeSpan(Value) > getTimeTicksfromTimeSpan(((ObTimeFld) value).Value);
 			else
-				return getTimeTicksfromTimeSpan(Value) > getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
+				return getTimeTicksfromTimeSpan(Value) > getTimeTicksfromTimeSpan(value.toObTimeFld().Value);
 		}
 
-		public override bool isLessThan(ObField value_Renamed)
+		public override bool isLessThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObTime)
-				return getTimeTicksfromTimeSpan(Value) < getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObTime)
+				return getTimeTicksfromTimeSpan(Value) < getTimeTicksfromTimeSpan(((ObTimeFld) value).Value);
 			else
-				return getTimeTicksfromTimeSpan(Value) < getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
+				return getTimeTicksfromTimeSpan(Value) < getTimeTicksfromTimeSpan(value.toObTimeFld().Value);
 		}
 
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObTime)
-				return getTimeTicksfromTimeSpan(Value) >= getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObTime)
+				return getTimeTicksfromTimeSpan(Value) >= getTimeTicksfromTimeSpan(((ObTimeFld) value).Value);
 			else
-				return getTimeTicksfromTimeSpan(Value) >= getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
+				return getTimeTicksfromTimeSpan(Value) >= getTimeTicksfromTimeSpan(value.toObTimeFld().Value);
 		}
 
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		public override bool isLessThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObField.ObTime)
-				return getTimeTicksfromTimeSpan(Value) <= getTimeTicksfromTimeSpan(((ObTimeFld) value_Renamed).Value);
+			if (value.FldType == ObField.ObTime)
+				return getTimeTicksfromTimeSpan(Value) <= getTimeTicksfromTimeSpan(((ObTimeFld) value).Value);
 			else
-				return getTimeTicksfromTimeSpan(Value) <= getTimeTicksfromTimeSpan(value_Renamed.toObTimeFld().Value);
+				return getTimeTicksfromTimeSpan(Value) <= getTimeTicksfromTimeSpan(value.toObTimeFld().Value);
 		}
 		public override System.String ToString()
 		{

@@ -545,26 +545,26 @@ namespace ObRun.ObRTTypes
 		/// <summary>
 		/// Sets the state or the value of this field from another field.
 		/// </summary>
-		/// <param name="value_Renamed">Value.</param>
-		public override void set_Renamed(ObField value_Renamed)
+		/// <param name="value">Value.</param>
+		public override void set_Renamed(ObField value)
 		{
 			// Preserve state in result of special val assignment to empty string
 
-			if (value_Renamed.hasState())
+			if (value.hasState())
 			{
 				// When the source has a special state, only the state is copied and Value is left
 				// unchanged.
-				FldState = value_Renamed.FldState;
+				FldState = value.FldState;
 			}
-			else if (value_Renamed.FldType == ObTimeStamp)
+			else if (value.FldType == ObTimeStamp)
 			{
-                Value = ((ObTimeStampFld)value_Renamed).Value;
+                Value = ((ObTimeStampFld)value).Value;
 			}
 			else
 			{
                 // For any other field type, the conversion goes through toObTimeStampFld, and its
                 // result must be an ObTimeStampFld.
-                Value = ((ObTimeStampFld) (value_Renamed.toObTimeStampFld())).Value;
+                Value = ((ObTimeStampFld) (value.toObTimeStampFld())).Value;
 			}
 		}
 
@@ -572,117 +572,117 @@ namespace ObRun.ObRTTypes
 		/// <summary>
 		/// Returns the argument unchanged, since a time stamp field cannot be computed.
 		/// </summary>
-		/// <param name="value_Renamed">value to modulus a time stamp field.</param>
-		/// <returns>value_Renamed</returns>
-		public override ObField modulus(ObField value_Renamed)
+		/// <param name="value">value to modulus a time stamp field.</param>
+		/// <returns>value</returns>
+		public override ObField modulus(ObField value)
 		{
 			// Arithmetic on timestamps is not supported; each operator returns its argument.
-			return value_Renamed;
+			return value;
 		}
 
-		public override ObField modulus(ObField value_Renamed, int length, int declength)
+		public override ObField modulus(ObField value, int length, int declength)
 		{
-			return modulus(value_Renamed);
-		}
-
-		/// <summary>
-		/// Returns the argument unchanged, since a time stamp field cannot be computed.
-		/// </summary>
-		/// <param name="value_Renamed">value to add to a time stamp field.</param>
-		/// <returns>value_Renamed</returns>
-		public override ObField add(ObField value_Renamed)
-		{
-			return value_Renamed;
+			return modulus(value);
 		}
 
 		/// <summary>
 		/// Returns the argument unchanged, since a time stamp field cannot be computed.
 		/// </summary>
-		/// <param name="value_Renamed">value to subtract from a date field.</param>
-		/// <returns>value_Renamed</returns>
-		public override ObField subtract(ObField value_Renamed)
+		/// <param name="value">value to add to a time stamp field.</param>
+		/// <returns>value</returns>
+		public override ObField add(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
 
 		/// <summary>
 		/// Returns the argument unchanged, since a time stamp field cannot be computed.
 		/// </summary>
-		/// <param name="value_Renamed">value to divide by a date field.</param>
-		/// <returns>value_Renamed</returns>
-		public override ObField divide(ObField value_Renamed)
+		/// <param name="value">value to subtract from a date field.</param>
+		/// <returns>value</returns>
+		public override ObField subtract(ObField value)
 		{
-			return value_Renamed;
+			return value;
 		}
 
-		public override ObField divide(ObField value_Renamed, int length, int declength)
+		/// <summary>
+		/// Returns the argument unchanged, since a time stamp field cannot be computed.
+		/// </summary>
+		/// <param name="value">value to divide by a date field.</param>
+		/// <returns>value</returns>
+		public override ObField divide(ObField value)
 		{
-			return divide(value_Renamed);
+			return value;
 		}
-        public override ObField multiply(ObField value_Renamed)
+
+		public override ObField divide(ObField value, int length, int declength)
 		{
-			return value_Renamed;
+			return divide(value);
+		}
+        public override ObField multiply(ObField value)
+		{
+			return value;
 		}
 
 		
 		/// <summary>
 		/// Checks if a date value is equal to another date value.
 		/// </summary>
-		/// <param name="value_Renamed">a another instance of a time stamp field.</param>
-		/// <returns>true if this object is equal to value_Renamed.</returns>
-		public override bool isEqual(ObField value_Renamed)
+		/// <param name="value">a another instance of a time stamp field.</param>
+		/// <returns>true if this object is equal to value.</returns>
+		public override bool isEqual(ObField value)
 		{
 			// Both sides have a state: equal states match. Empty compared with low falls through
 			// to a value comparison; any other pair of different states does not match. If only
 			// one side has a state, values are compared.
-			if (hasState() && value_Renamed.hasState())
+			if (hasState() && value.hasState())
 			{
-				if (FldState == value_Renamed.FldState)
+				if (FldState == value.FldState)
 				{
 					return true;
 				}
-				else if (FldState != EMPTY || value_Renamed.FldState != LOVAL)
+				else if (FldState != EMPTY || value.FldState != LOVAL)
 				{
 					return false;
 				}
 			}
-			if (value_Renamed.FldType == ObTimeStamp)
+			if (value.FldType == ObTimeStamp)
 			{
                 // Compared to the whole second, so values that differ only in milliseconds are
                 // equal.
-                return getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
+                return getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(((ObTimeStampFld) value).Value);
 			}
 			else
 			{
-                return getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(value_Renamed.toObTimeStampFld().Value);
+                return getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(value.toObTimeStampFld().Value);
 			}
 		}
 		
 		/// <summary>
 		/// Checks if a date value is not equal to another date value.
 		/// </summary>
-		/// <param name="value_Renamed">a another instance of a time stamp field.</param>
-		/// <returns>true if this object is not equal to value_Renamed.</returns>
-		public override bool isNotEqual(ObField value_Renamed)
+		/// <param name="value">a another instance of a time stamp field.</param>
+		/// <returns>true if this object is not equal to value.</returns>
+		public override bool isNotEqual(ObField value)
 		{
 			// As in isEqual, the states are compared only when both sides have one and they are
 			// not EMPTY against LOVAL; the result is then true only when the states differ.
-			if (hasState() && value_Renamed.hasState() && (FldState == value_Renamed.FldState || FldState != EMPTY || value_Renamed.FldState != LOVAL))
+			if (hasState() && value.hasState() && (FldState == value.FldState || FldState != EMPTY || value.FldState != LOVAL))
 			{
-				if (FldState != value_Renamed.FldState)
+				if (FldState != value.FldState)
 				{
 					return true;
 				}
 			}
 			else
 			{
-				if (value_Renamed.FldType == ObTimeStamp)
+				if (value.FldType == ObTimeStamp)
 				{
-                    return !(getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value));
+                    return !(getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(((ObTimeStampFld) value).Value));
 				}
 				else
 				{
-                    return !(getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(value_Renamed.toObTimeStampFld().Value));
+                    return !(getDateTimeTicksfromDateTime(Value) == getDateTimeTicksfromDateTime(value.toObTimeStampFld().Value));
 				}
 			}
 			return false;
@@ -691,70 +691,70 @@ namespace ObRun.ObRTTypes
 		/// <summary>
 		/// Checks if a date value is greater than another date value.
 		/// </summary>
-		/// <param name="value_Renamed">a another instance of a time stamp field.</param>
-		/// <returns>true if this object is greater than value_Renamed.</returns>
-		public override bool isGreaterThan(ObField value_Renamed)
+		/// <param name="value">a another instance of a time stamp field.</param>
+		/// <returns>true if this object is greater than value.</returns>
+		public override bool isGreaterThan(ObField value)
 		{
 			// Ordering comparisons ignore special states and compare the stored values to the
 			// whole second.
-			if (value_Renamed.FldType == ObTimeStamp)
+			if (value.FldType == ObTimeStamp)
 			{
-                return getDateTimeTicksfromDateTime(Value) > getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
+                return getDateTimeTicksfromDateTime(Value) > getDateTimeTicksfromDateTime(((ObTimeStampFld) value).Value);
 			}
 			else
 			{
-                return getDateTimeTicksfromDateTime(Value) > getDateTimeTicksfromDateTime(value_Renamed.toObTimeStampFld().Value);
+                return getDateTimeTicksfromDateTime(Value) > getDateTimeTicksfromDateTime(value.toObTimeStampFld().Value);
 			}
 		}
 		
 		/// <summary>
 		/// Checks if a date value is less than another date value
 		/// </summary>
-		/// <param name="value_Renamed">a another instance of a time stamp field.</param>
-		/// <returns>true if this object is less than value_Renamed.</returns>
-		public override bool isLessThan(ObField value_Renamed)
+		/// <param name="value">a another instance of a time stamp field.</param>
+		/// <returns>true if this object is less than value.</returns>
+		public override bool isLessThan(ObField value)
 		{
-			if (value_Renamed.FldType == ObTimeStamp)
+			if (value.FldType == ObTimeStamp)
 			{
-                return getDateTimeTicksfromDateTime(Value) < getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
+                return getDateTimeTicksfromDateTime(Value) < getDateTimeTicksfromDateTime(((ObTimeStampFld) value).Value);
 			}
 			else
 			{
-                return getDateTimeTicksfromDateTime(Value) < getDateTimeTicksfromDateTime(value_Renamed.toObTimeStampFld().Value);
+                return getDateTimeTicksfromDateTime(Value) < getDateTimeTicksfromDateTime(value.toObTimeStampFld().Value);
 			}
 		}
 		
 		/// <summary>
 		/// Checks if a date value is greater than or equal to another date value
 		/// </summary>
-		/// <param name="value_Renamed">a another instance of a time stamp field.</param>
-		/// <returns>true if this object is greater than or equl to value_Renamed.</returns>
-		public override bool isGreaterThanOrEqual(ObField value_Renamed)
+		/// <param name="value">a another instance of a time stamp field.</param>
+		/// <returns>true if this object is greater than or equl to value.</returns>
+		public override bool isGreaterThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObTimeStamp)
+			if (value.FldType == ObTimeStamp)
 			{
-                return getDateTimeTicksfromDateTime(Value) >= getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
+                return getDateTimeTicksfromDateTime(Value) >= getDateTimeTicksfromDateTime(((ObTimeStampFld) value).Value);
 			}
 			else
 			{
-                return getDateTimeTicksfromDateTime(Value) >= getDateTimeTicksfromDateTime(value_Renamed.toObTimeStampFld().Value);
+                return getDateTimeTicksfromDateTime(Value) >= getDateTimeTicksfromDateTime(value.toObTimeStampFld().Value);
 			}
 		}
 		
 		/// <summary>
 		/// Checks if a date value is less than or equal to another date value.
 		/// </summary>
-		/// <param name="value_Renamed">a another instance of a time stamp field.</param>
-		/// <returns>true if this object is less than or equal to than value_Renamed.</returns>
-		public override bool isLessThanOrEqual(ObField value_Renamed)
+		/// <param name="value">a another instance of a time stamp field.</param>
+		/// <returns>true if this object is less than or equal to than value.</returns>
+		public override bool isLessThanOrEqual(ObField value)
 		{
-			if (value_Renamed.FldType == ObTimeStamp)
+			if (value.FldType == ObTimeStamp)
 			{
-                return getDateTimeTicksfromDateTime(Value) <= getDateTimeTicksfromDateTime(((ObTimeStampFld) value_Renamed).Value);
+                return getDateTimeTicksfromDateTime(Value) <= getDateTimeTicksfromDateTime(((ObTimeStampFld) value).Value);
 			}
 			else
 			{
-                return getDateTimeTicksfromDateTime(Value) <= getDateTimeTicksfromDateTime(value_Renamed.toObTimeStampFld().Value);
+                return getDateTimeTicksfromDateTime(Value) <= getDateTimeTicksfromDateTime(value.toObTimeStampFld().Value);
 			}
 		}
 		
