@@ -9,7 +9,7 @@ namespace ObRun.ObComms
     {
         public abstract override object read();
 
-        public abstract override void write(object object_Renamed);
+        public abstract override void write(object obj);
 
         public virtual BinaryReader InputStream
         {

@@ -169,8 +169,8 @@ namespace ObRun.ObComms
 		/// <summary>
 		/// writes the specified object out to the stream
 		/// </summary>
-		/// <param name="object_Renamed">the object to be written</param>
-		public  abstract override void write(Object object_Renamed);
+		/// <param name="obj">the object to be written</param>
+		public  abstract override void write(Object obj);
 
 
 	}

@@ -174,47 +174,47 @@ namespace ObRun.ObComms
 		/// <summary> Writes one message to the stream. Every string is written as
 		/// a length followed by its UTF-8 bytes.
 		/// </summary>
-		public override void  write(System.Object object_Renamed)
+		public override void  write(System.Object obj)
 		{
 			try
 			{
-				if (object_Renamed is ObCallInfo)
+				if (obj is ObCallInfo)
 				{
 					// An open or function request that has m_rmtExcept set is written as RMTEXCEPT
 					// by the final branch, not echoed back.
-					if (((ObCallInfo) object_Renamed).m_operation.Equals(ObCallInfo.OBCALL_OPEN) && ((ObCallInfo) object_Renamed).m_rmtExcept == null)
+					if (((ObCallInfo) obj).m_operation.Equals(ObCallInfo.OBCALL_OPEN) && ((ObCallInfo) obj).m_rmtExcept == null)
 					{
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(ObCallInfo.OBCALL_OPEN));
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(ObCallInfo.OBCALL_OPEN));
-						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCallInfo) object_Renamed).m_environment));
-						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(((ObCallInfo) object_Renamed).m_environment));
-						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCallInfo) object_Renamed).m_userId));
-						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(((ObCallInfo) object_Renamed).m_userId));
+						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCallInfo) obj).m_environment));
+						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(((ObCallInfo) obj).m_environment));
+						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCallInfo) obj).m_userId));
+						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(((ObCallInfo) obj).m_userId));
 						this.OutputStream.Flush();
 					}
 					
-					if (((ObCallInfo) object_Renamed).m_operation.Equals(ObCallInfo.OBCALL_FUNCTION) && ((ObCallInfo) object_Renamed).m_rmtExcept == null)
+					if (((ObCallInfo) obj).m_operation.Equals(ObCallInfo.OBCALL_FUNCTION) && ((ObCallInfo) obj).m_rmtExcept == null)
 					{
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(ObCallInfo.OBCALL_FUNCTION));
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(ObCallInfo.OBCALL_FUNCTION));
-						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCallInfo) object_Renamed).m_environment));
-						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(((ObCallInfo) object_Renamed).m_environment));
-						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCallInfo) object_Renamed).m_functionName));
-						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(((ObCallInfo) object_Renamed).m_functionName));
+						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCallInfo) obj).m_environment));
+						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(((ObCallInfo) obj).m_environment));
+						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(((ObCallInfo) obj).m_functionName));
+						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(((ObCallInfo) obj).m_functionName));
 						this.OutputStream.Flush();
 					}
-					else if (((ObCallInfo) object_Renamed).m_operation.Equals(ObCallInfo.OBCALL_CLOSE) && ((ObCallInfo) object_Renamed).m_rmtExcept == null)
+					else if (((ObCallInfo) obj).m_operation.Equals(ObCallInfo.OBCALL_CLOSE) && ((ObCallInfo) obj).m_rmtExcept == null)
 					{
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(ObCallInfo.OBCALL_CLOSE));
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(ObCallInfo.OBCALL_CLOSE));
 						
 						this.OutputStream.Flush();
 					}
-					else if (((ObCallInfo) object_Renamed).m_rmtExcept != null)
+					else if (((ObCallInfo) obj).m_rmtExcept != null)
 					{
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount("RMTEXCEPT"));
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("RMTEXCEPT"));
-						System.String toWrite = ((ObCallInfo) object_Renamed).m_rmtExcept.Message;
+						System.String toWrite = ((ObCallInfo) obj).m_rmtExcept.Message;
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(toWrite));
 						this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(toWrite));
 						this.OutputStream.Flush();
@@ -222,19 +222,19 @@ namespace ObRun.ObComms
 				}
 				// Parameters are written as an OUT_PARM tag followed by writeToJavaStream. No
 				// flush is done here after writing.
-				if (object_Renamed is ObFncParameter)
+				if (obj is ObFncParameter)
 				{
 					this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(OUT_PARM));
 					this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(OUT_PARM));
 					
-					((ObFncParameter) object_Renamed).writeToJavaStream(this.OutputStream, M_ObApp);
+					((ObFncParameter) obj).writeToJavaStream(this.OutputStream, M_ObApp);
 				}
-				if (object_Renamed is ObRun.ObMain.ObVariableGroupX)
+				if (obj is ObRun.ObMain.ObVariableGroupX)
 				{
 					this.OutputStream.Write(System.Text.Encoding.UTF8.GetByteCount(IN_PARM));
 					this.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(IN_PARM));
 					
-					((ObRun.ObMain.ObVariableGroupX) object_Renamed).writeVariablesToJava(this.OutputStream);
+					((ObRun.ObMain.ObVariableGroupX) obj).writeVariablesToJava(this.OutputStream);
 					this.OutputStream.Flush();
 				}
 			}

@@ -213,29 +213,29 @@ namespace ObRun.ObComms
 		/// This could either be a ObCallInfo or a ObFncParameter.
 		/// </summary>
 		/// <param name="object">ObCallInfo or ObFncParameter object</param>
-        override public void write(System.Object object_Renamed)
+        override public void write(System.Object obj)
 		{
 			try
 			{
 				// Everything is sent as a String in WINC- converted at the far end.
-				if (object_Renamed is ObCallInfo)
+				if (obj is ObCallInfo)
 				{
 					// A successful open is answered with a single zero byte.
-					if (((ObCallInfo)object_Renamed).m_operation.Equals(ObCallInfo.OBCALL_OPEN) && ((ObCallInfo)object_Renamed).m_rmtExcept == null)
+					if (((ObCallInfo)obj).m_operation.Equals(ObCallInfo.OBCALL_OPEN) && ((ObCallInfo)obj).m_rmtExcept == null)
 					{
 						OutputStream.WriteByte(0); //Send response to possible Janus 'Check DLCO'.
 						OutputStream.Flush();
 					}
 					// A successful close sends nothing back.
-					if (((ObCallInfo)object_Renamed).m_operation.Equals(ObCallInfo.OBCALL_CLOSE) && ((ObCallInfo)object_Renamed).m_rmtExcept == null)
+					if (((ObCallInfo)obj).m_operation.Equals(ObCallInfo.OBCALL_CLOSE) && ((ObCallInfo)obj).m_rmtExcept == null)
 					{
 						return; //No reply to DLCO.
 					}
 					// An error on any ObCallInfo is sent as its text in the client encoding, ended
 					// by a zero byte.
-					if (((ObCallInfo)object_Renamed).m_rmtExcept != null)
+					if (((ObCallInfo)obj).m_rmtExcept != null)
 					{
-						string msgStr = ((ObCallInfo)object_Renamed).m_rmtExcept.ToString();
+						string msgStr = ((ObCallInfo)obj).m_rmtExcept.ToString();
 						byte[] msgBuf = M_ClientEncoding.GetBytes(msgStr);
 						OutputStream.Write(msgBuf, 0, msgBuf.Length);
 						OutputStream.WriteByte(0);
@@ -243,9 +243,9 @@ namespace ObRun.ObComms
 						return;
 					}
 				}
-				else if (object_Renamed is ObFncParameter)
+				else if (obj is ObFncParameter)
 				{
-					((ObFncParameter)object_Renamed).writeToWINCStream(OutputStream, m_dataLength, M_ClientEncoding, M_ObApp);
+					((ObFncParameter)obj).writeToWINCStream(OutputStream, m_dataLength, M_ClientEncoding, M_ObApp);
 				}
 			}
 			catch (System.Exception e)

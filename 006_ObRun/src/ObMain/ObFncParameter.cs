@@ -350,13 +350,13 @@ namespace ObRun.ObMain
                 byte[] bytes = tempBytes.ToArray();
 				// The record is always exactly dataLength bytes: shorter content is zero-filled,
 				// and longer content makes the copy throw, which is passed to handleExceptionx.
-				byte[] fill_Renamed = new byte[dataLength];
-				int i_Renamed;
-				for (i_Renamed = 0; i_Renamed < bytes.Length; i_Renamed++)
-					fill_Renamed[i_Renamed] = bytes[i_Renamed];
-				for (i_Renamed = bytes.Length; i_Renamed < dataLength; i_Renamed++)
-					fill_Renamed[i_Renamed] = (byte) (0);
-				stream.Write(fill_Renamed, 0, dataLength);
+				byte[] fill = new byte[dataLength];
+				int index;
+				for (index = 0; index < bytes.Length; index++)
+					fill[index] = bytes[index];
+				for (index = bytes.Length; index < dataLength; index++)
+					fill[index] = (byte) (0);
+				stream.Write(fill, 0, dataLength);
                 stream.Flush();
 				
 				return ;

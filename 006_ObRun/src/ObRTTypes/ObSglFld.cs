@@ -357,30 +357,30 @@ namespace ObRun.ObRTTypes
 			return displayValue;
 		}
 		
-		public override void  assign(ObField field_Renamed)
+		public override void  assign(ObField field)
 		{
 			// A special state is copied only if this field's exist mask allows it; otherwise the
 			// value is assigned as a number.
-			if (field_Renamed.hasState() && (m_existMask & field_Renamed.FldState) > 0)
+			if (field.hasState() && (m_existMask & field.FldState) > 0)
 			{
-				if (field_Renamed.FldState == EMPTY)
+				if (field.FldState == EMPTY)
 				{
 					setEmpty();
 					FldState = EMPTY;
 				}
 				else
 				{
-					FldState = field_Renamed.FldState;
+					FldState = field.FldState;
 					Data = getSpecialFieldValue(FldState, null, null);
 				}
 			}
 			else
 			{
 				FldState = 0;
-				if (field_Renamed.FldType == ObSgl)
-					Value = ((ObSglFld) field_Renamed).Value;
+				if (field.FldType == ObSgl)
+					Value = ((ObSglFld) field).Value;
 				else
-					castFrom(field_Renamed);
+					castFrom(field);
 
                 // Truncation works in decimal to avoid float error: with 2 decimals, 3.14159
                 // becomes 314.159, then 314, then 3.14.
@@ -397,28 +397,28 @@ namespace ObRun.ObRTTypes
 			return ;
 		}
 		
-		public override void  round(ObField field_Renamed)
+		public override void  round(ObField field)
 		{
-			if (field_Renamed.hasState() && (m_existMask & field_Renamed.FldState) > 0)
+			if (field.hasState() && (m_existMask & field.FldState) > 0)
 			{
-				if (field_Renamed.FldState == EMPTY)
+				if (field.FldState == EMPTY)
 				{
 					setEmpty();
 					FldState = EMPTY;
 				}
 				else
 				{
-					FldState = field_Renamed.FldState;
+					FldState = field.FldState;
 					Data = getSpecialFieldValue(FldState, null, null);
 				}
 			}
 			else
 			{
 				FldState = 0;
-				if (field_Renamed.FldType == ObSgl)
-					Value = ((ObSglFld) field_Renamed).Value;
+				if (field.FldType == ObSgl)
+					Value = ((ObSglFld) field).Value;
 				else
-					castFrom(field_Renamed);
+					castFrom(field);
 
                 decimal dTemp = decimal.Parse(Value.ToString(),
                                               System.Globalization.NumberStyles.Any);
@@ -429,22 +429,22 @@ namespace ObRun.ObRTTypes
 			return ;
 		}
 		
-		public override void  castFrom(ObField field_Renamed)
+		public override void  castFrom(ObField field)
 		{
 			try
 			{
 				// Group 1 fields hold numeric data that converts directly; others go through
 				// toObSglFld, then text, then empty.
-				if (field_Renamed.FldGroup == 1)
-					Value = System.Convert.ToSingle(field_Renamed.Data);
+				if (field.FldGroup == 1)
+					Value = System.Convert.ToSingle(field.Data);
 				else
-					Value = field_Renamed.toObSglFld().Value;
+					Value = field.toObSglFld().Value;
 			}
 			catch
 			{
 				try
 				{
-					Value = System.Single.Parse(field_Renamed.toStringWithoutSeparators());
+					Value = System.Single.Parse(field.toStringWithoutSeparators());
 				}
 				catch
 				{

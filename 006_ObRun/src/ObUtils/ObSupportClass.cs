@@ -968,31 +968,31 @@ namespace ObRun.ObUtils
 		/// <returns></returns>
 		public static String[] parseParameters(String parameters) 
 		{
-			String[] params_Renamed = new String[2];
+			String[] parts = new String[2];
 			parameters = parameters.Trim();
 			if (parameters.StartsWith("\"")) 
 			{
 				// Without a closing quote, iDQ is -1, so element 0 is empty and the whole line
 				// becomes element 1.
 				int iDQ = parameters.IndexOf('\x0022', 1);
-				params_Renamed[0] = parameters.Substring(0, (iDQ + 1) - (0));
-				params_Renamed[1] = parameters.Substring(iDQ + 1).Trim();
+				parts[0] = parameters.Substring(0, (iDQ + 1) - (0));
+				parts[1] = parameters.Substring(iDQ + 1).Trim();
 			}
 			else 
 			{
 				int iSpace = parameters.IndexOf(' ');
 				if (iSpace > 0) 
 				{
-					params_Renamed[0] = parameters.Substring(0, (iSpace + 1) - (0));
-					params_Renamed[1] = parameters.Substring(iSpace + 1).Trim();
+					parts[0] = parameters.Substring(0, (iSpace + 1) - (0));
+					parts[1] = parameters.Substring(iSpace + 1).Trim();
 				}
 				else 
 				{
-					params_Renamed[0] = parameters;
-					params_Renamed[1] = "";
+					parts[0] = parameters;
+					parts[1] = "";
 				}
 			}
-			return params_Renamed;
+			return parts;
 		}
 		#endregion User Methods
 
