@@ -8,7 +8,7 @@ namespace TUTORIALWIN
 	[Serializable]
 	public sealed class AA3F_ObOut : ObVariableGroupX
 	{
-		protected AA3F_ObOut(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context) : base(in_Renamed, context)
+		protected AA3F_ObOut(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
 		{
 		}
 

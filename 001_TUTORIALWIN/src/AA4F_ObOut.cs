@@ -15,9 +15,9 @@ namespace TUTORIALWIN
         /// <summary>
         /// non-Blob constructor for deserialization.
         /// </summary>
-        /// <param name="in_Renamed">the SerializationInfo</param>
+        /// <param name="info">the SerializationInfo</param>
         /// <param name="context">the StreamingContext</param>
-        protected AA4F_ObOut(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context) : base(in_Renamed, context)
+        protected AA4F_ObOut(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
         {
         }
 

@@ -15,7 +15,7 @@ namespace TUTORIALWIN
     public sealed class AA5F_ObOut : ObVariableGroupX
     {
 
-        protected AA5F_ObOut(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context) : base(in_Renamed, context)
+        protected AA5F_ObOut(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
         {
         }
 

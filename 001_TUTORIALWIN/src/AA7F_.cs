@@ -427,7 +427,7 @@ namespace TUTORIALWIN
     public sealed class AA7F_ObIn : ObVariableGroupX
     {
 
-        protected AA7F_ObIn(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context) : base(in_Renamed, context)
+        protected AA7F_ObIn(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
         {
         }
 
@@ -511,7 +511,7 @@ namespace TUTORIALWIN
     public sealed class AA7F_ObOut : ObVariableGroupX
     {
 
-        protected AA7F_ObOut(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context) : base(in_Renamed, context)
+        protected AA7F_ObOut(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
         {
         }
 

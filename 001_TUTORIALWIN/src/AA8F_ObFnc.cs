@@ -171,7 +171,7 @@ namespace TUTORIALWIN {
 	/// </summary>
 	[Serializable()]
 	public sealed class AA8F_ObIn : ObVariableGroupX {
-		protected AA8F_ObIn(SerializationInfo in_Renamed,StreamingContext context) : base(in_Renamed,context) {		}
+		protected AA8F_ObIn(SerializationInfo info,StreamingContext context) : base(info,context) {		}
 		public AA8F_ObIn(ObFunction fnc) : base(VT_INPUT, fnc) {
 			addVariable("AA8F_DeleteKey",initvarAA8F_AA8F_DeleteKey());
 		}
@@ -189,7 +189,7 @@ namespace TUTORIALWIN {
 	}
 	[Serializable()]
 	public sealed class AA8F_ObOut : ObVariableGroupX {
-		protected AA8F_ObOut(SerializationInfo in_Renamed,StreamingContext context) : base(in_Renamed,context) {		}
+		protected AA8F_ObOut(SerializationInfo info,StreamingContext context) : base(info,context) {		}
 		public AA8F_ObOut(ObFunction fnc) : base(VT_OUTPUT, fnc) {		}
 		public AA8F_ObOut(ObApplication obapp) : base(obapp,VT_OUTPUT) {		}
 		public AA8F_ObOut() : base(VT_OUTPUT, (ObFunction)null) {		}

@@ -13,7 +13,7 @@ namespace TUTORIALWIN
 	public sealed class AA9F_ObIn : ObVariableGroupX
 	{
 		/*===============================================*/
-		protected AA9F_ObIn(SerializationInfo in_Renamed, StreamingContext context) : base(in_Renamed, context)
+		protected AA9F_ObIn(SerializationInfo info, StreamingContext context) : base(info, context)
         {
 		}
 		/*===============================================*/
@@ -58,7 +58,7 @@ namespace TUTORIALWIN
 	public sealed class AA9F_ObOut : ObVariableGroupX
 	{
 		/*===============================================*/
-		protected AA9F_ObOut(SerializationInfo in_Renamed, StreamingContext context) : base(in_Renamed, context)
+		protected AA9F_ObOut(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 		/*===============================================*/

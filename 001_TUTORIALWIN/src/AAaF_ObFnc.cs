@@ -209,7 +209,7 @@ namespace TUTORIALWIN {
 	}
 	[Serializable()]
 	public sealed class AAaF_ObIn : ObVariableGroupX {
-		protected AAaF_ObIn(SerializationInfo in_Renamed,StreamingContext context) : base(in_Renamed,context) {		}
+		protected AAaF_ObIn(SerializationInfo info,StreamingContext context) : base(info,context) {		}
 		public AAaF_ObIn(ObFunction fnc) : base(VT_INPUT, fnc) {			
 			addVariable("AAaF_UpdateData",initvarAAaF_AAaF_UpdateData());
 			addVariable("AAaF_UpdateKey",initvarAAaF_AAaF_UpdateKey());
@@ -236,7 +236,7 @@ namespace TUTORIALWIN {
 	}
 	[Serializable()]
 	public sealed class AAaF_ObOut : ObVariableGroupX {
-		protected AAaF_ObOut(SerializationInfo in_Renamed,StreamingContext context) : base(in_Renamed,context) {		}
+		protected AAaF_ObOut(SerializationInfo info,StreamingContext context) : base(info,context) {		}
 		public AAaF_ObOut(ObFunction fnc) : base(VT_OUTPUT, fnc) {		}
 		public AAaF_ObOut(ObApplication obapp) : base(obapp,VT_OUTPUT) {		}
 		public AAaF_ObOut() : base(VT_OUTPUT, (ObFunction)null) {		}

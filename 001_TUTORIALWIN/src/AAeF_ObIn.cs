@@ -13,8 +13,8 @@ namespace TUTORIALWIN
 	[Serializable()]
 	public sealed class AAeF_ObIn : ObVariableGroupX
 	{
-		protected AAeF_ObIn(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context)
-			: base (in_Renamed, context)
+		protected AAeF_ObIn(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base (info, context)
 		{
 		}
 		

@@ -12,8 +12,8 @@ namespace TUTORIALWIN
 	[Serializable()]
 	public sealed class AAeF_ObOut : ObVariableGroupX
 	{
-		protected AAeF_ObOut(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context)
-			: base (in_Renamed, context)
+		protected AAeF_ObOut(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base (info, context)
 		{
 		}
 		

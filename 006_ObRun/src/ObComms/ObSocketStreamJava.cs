@@ -119,33 +119,33 @@ namespace ObRun.ObComms
 				// is null.
 				if (command.Equals(IN_PARM))
 				{
-					ObRun.ObMain.ObVariableGroupX in_Renamed = ObFncParameter.getGroup(m_strFunction, true, M_ObApp);
-					if (in_Renamed == null)
+					ObRun.ObMain.ObVariableGroupX input = ObFncParameter.getGroup(m_strFunction, true, M_ObApp);
+					if (input == null)
 						return null;
-					ObRun.ObMain.ObVariableGroupX out_Renamed = ObFncParameter.getGroup(m_strFunction, false, M_ObApp);
-					if (out_Renamed == null)
+					ObRun.ObMain.ObVariableGroupX output = ObFncParameter.getGroup(m_strFunction, false, M_ObApp);
+					if (output == null)
 						return null;
 					
-					in_Renamed.readVariablesFromJava(this.InputStream);
-					return new ObFncParameter(null, in_Renamed, out_Renamed, m_strEnv);
+					input.readVariablesFromJava(this.InputStream);
+					return new ObFncParameter(null, input, output, m_strEnv);
 				}
 				
 				if (command.Equals(OUT_PARM))
 				{
 					// Function  name
 					System.String strFunctionName = readUtf8String();
-					ObRun.ObMain.ObVariableGroupX in_Renamed = ObFncParameter.getGroup(m_strFunction, true, M_ObApp);
-					if (in_Renamed == null)
+					ObRun.ObMain.ObVariableGroupX input = ObFncParameter.getGroup(m_strFunction, true, M_ObApp);
+					if (input == null)
 						return null;
-					ObRun.ObMain.ObVariableGroupX out_Renamed = ObFncParameter.getGroup(m_strFunction, false, M_ObApp);
-					if (out_Renamed == null)
+					ObRun.ObMain.ObVariableGroupX output = ObFncParameter.getGroup(m_strFunction, false, M_ObApp);
+					if (output == null)
 						return null;
 					
 					// Input variables are read before output variables, so the client must send
 					// them in that order.
-					in_Renamed.readVariablesFromJava(this.InputStream);
-					out_Renamed.readVariablesFromJava(this.InputStream);
-					ObFncParameter returnValue = new ObFncParameter(null, in_Renamed, out_Renamed, m_strEnv);
+					input.readVariablesFromJava(this.InputStream);
+					output.readVariablesFromJava(this.InputStream);
+					ObFncParameter returnValue = new ObFncParameter(null, input, output, m_strEnv);
 					returnValue.ReturningStatus = new ObCharFld(strFunctionName);
 					returnValue.m_functionCall = true;
 					return returnValue;

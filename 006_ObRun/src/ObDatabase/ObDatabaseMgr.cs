@@ -186,9 +186,9 @@ namespace ObRun.ObDatabase
             getView(function, true).update((System.String)sqlString[0], keyFields);
         }// end update
 
-        public void callStoredProcedurex(ObFunction function, ObVariableGroupX in_Renamed, ObVariableGroupX out_Renamed, System.String spname)
+        public void callStoredProcedurex(ObFunction function, ObVariableGroupX input, ObVariableGroupX output, System.String spname)
         {
-            getView(function, true).callStoredProcedure(spname, in_Renamed, out_Renamed, in_Renamed.countFields(), out_Renamed.countFields(), function);
+            getView(function, true).callStoredProcedure(spname, input, output, input.countFields(), output.countFields(), function);
         }// callStoredProcedurex
 
         public void rollbackx(ObFunction fnc)

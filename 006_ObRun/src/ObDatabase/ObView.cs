@@ -104,7 +104,7 @@ namespace ObRun.ObDatabase
 
 		internal abstract void callStoredProcedure(string spname, 
 			ObVariableGroupX input, ObVariableGroupX output, 
-			int in_Renamed, int out_Renamed, ObFunction function);
+			int inputCount, int outputCount, ObFunction function);
 
 		/** COMMOM ODBC CODE **/
 

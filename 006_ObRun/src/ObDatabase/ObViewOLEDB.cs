@@ -511,7 +511,7 @@ namespace ObRun.ObDatabase
         /// <summary>
         /// calls the stored procedure passed by the user.
         /// </summary>
-        internal override void callStoredProcedure(String spname, ObVariableGroupX input, ObVariableGroupX output, Int32 in_Renamed, Int32 out_Renamed, ObFunction function)
+        internal override void callStoredProcedure(String spname, ObVariableGroupX input, ObVariableGroupX output, Int32 inputCount, Int32 outputCount, ObFunction function)
         {
             // ReturnedStatus starts as OK and is replaced only if an error is flagged, so a
             // partial failure still ends as VIO_ERR.
@@ -525,7 +525,7 @@ namespace ObRun.ObDatabase
                 {
                     // The call text gets one ? for every input and output parameter together. For
                     // example, 2 inputs and 1 output give three markers.
-                    cs = (OleDbCommand)m_ObDatabaseConnection.createCallableStatement(this.createSPCallsql(spname,in_Renamed + out_Renamed));
+                    cs = (OleDbCommand)m_ObDatabaseConnection.createCallableStatement(this.createSPCallsql(spname,inputCount + outputCount));
                     if (cs != null)
                     {
                         //process input variables

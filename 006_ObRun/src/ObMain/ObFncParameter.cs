@@ -152,17 +152,17 @@ namespace ObRun.ObMain
 		/// <summary> Writes the object data to the specified SerializationInfo.</summary>
 		/// <param name="context">Contains information about the source and destination 
 		/// of the serialized stream.</param>
-		/// <param name="out_Renamed">Contains information that is needed to serialize or deserialize
+		/// <param name="info">Contains information that is needed to serialize or deserialize
 		/// an object.</param>
-		public void  GetObjectData(System.Runtime.Serialization.SerializationInfo out_Renamed, System.Runtime.Serialization.StreamingContext context)
+		public void  GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
 		{
-            ObRun.ObUtils.ObSupportClass.DefaultWriteObject(out_Renamed, context, this);
+            ObRun.ObUtils.ObSupportClass.DefaultWriteObject(info, context, this);
         }
 		
 		/// <summary> Constructor for Deserialization.</summary>
-		private ObFncParameter(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context)
+		private ObFncParameter(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
 		{
-            ObRun.ObUtils.ObSupportClass.DefaultReadObject(in_Renamed, context, this);
+            ObRun.ObUtils.ObSupportClass.DefaultReadObject(info, context, this);
         }
 
         /// <summary> Create an object group for specified group name.
@@ -171,9 +171,9 @@ namespace ObRun.ObMain
         /// <param name="in">Indicates whether it should be created for INPUT.
         /// If flase it will be created for OUPUT class.
         /// <param name="app">The calling Application context info.
-        public static ObVariableGroupX getGroup(String function, bool in_Renamed, ObApplication app)
+        public static ObVariableGroupX getGroup(String function, bool input, ObApplication app)
         {
-            System.Type cls = getGroupClassAsType(function, in_Renamed, app);
+            System.Type cls = getGroupClassAsType(function, input, app);
             if (cls == null)
                 return null;
             try
@@ -212,10 +212,10 @@ namespace ObRun.ObMain
         /// <param name="in">Indicates whether it should be created for INPUT.
         /// If flase it will be created for OUPUT class.
         /// <param name="app">The calling Application context info.
-        public static System.Type getGroupClassAsType(String function, bool in_Renamed, ObApplication app)
+        public static System.Type getGroupClassAsType(String function, bool input, ObApplication app)
         {
             System.String className;
-            if (in_Renamed)
+            if (input)
             {
                 // A name ending in "_ObFnc" has that text swapped for the suffix; Replace affects
                 // every occurrence, not only the ending.

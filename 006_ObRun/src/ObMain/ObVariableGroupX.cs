@@ -1009,13 +1009,13 @@ namespace ObRun.ObMain
 		{
 			m_children.Add(child);
 		}
-		virtual public void  GetObjectData(System.Runtime.Serialization.SerializationInfo out_Renamed, System.Runtime.Serialization.StreamingContext context)
+		virtual public void  GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
 		{
-			ObSupportClass.DefaultWriteObject(out_Renamed, context, this);
+			ObSupportClass.DefaultWriteObject(info, context, this);
 		}
-		protected ObVariableGroupX(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context)
+		protected ObVariableGroupX(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
 		{
-			ObSupportClass.DefaultReadObject(in_Renamed, context, this);
+			ObSupportClass.DefaultReadObject(info, context, this);
 		}
 		virtual public sbyte specialValueFromStream(sbyte[] c, int pos)
 		{

@@ -600,14 +600,14 @@ namespace ObRun.ObMain
         /// <summary>
         /// Serialization goes through the shared support helpers for both writing and reading.
         /// </summary>
-        public virtual void  GetObjectData(System.Runtime.Serialization.SerializationInfo out_Renamed, System.Runtime.Serialization.StreamingContext context)
+        public virtual void  GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            ObRun.ObUtils.ObSupportClass.DefaultWriteObject(out_Renamed, context, this);
+            ObRun.ObUtils.ObSupportClass.DefaultWriteObject(info, context, this);
         }
 
-        protected ObVariableX(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context)
+        protected ObVariableX(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            ObRun.ObUtils.ObSupportClass.DefaultReadObject(in_Renamed, context, this);
+            ObRun.ObUtils.ObSupportClass.DefaultReadObject(info, context, this);
         }
 
         public virtual ObVariableGroupX Owner

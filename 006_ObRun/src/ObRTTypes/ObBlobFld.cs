@@ -259,7 +259,7 @@ namespace ObRun.ObRTTypes
 			FldState = 0;
 			Value = (byte[]) m_defaultemptyVal;
 		}
-        public override bool isAS400StateDefault(string in_Renamed, int state)
+        public override bool isAS400StateDefault(string text, int state)
         {
             return false;
         }

@@ -635,7 +635,7 @@ namespace ObRun.ObRTTypes
 				Value = (System.String) m_defaultemptyVal;
 		}
 		
-		override public bool isAS400StateDefault(System.String in_Renamed, int state)
+		override public bool isAS400StateDefault(System.String text, int state)
 		{
 			sbyte[] b = new sbyte[DesignLength];
 			switch (state)
@@ -666,7 +666,7 @@ namespace ObRun.ObRTTypes
 				
 				// The state's default byte pattern is turned into text and compared with the
 				// input. A NORMAL state gives DesignLength zero bytes.
-				if (ObRun.ObUtils.ObSupportClass.ToString(b).Equals(in_Renamed))
+				if (ObRun.ObUtils.ObSupportClass.ToString(b).Equals(text))
 					return true;
 				else
 					return false;

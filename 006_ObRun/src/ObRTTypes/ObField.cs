@@ -192,14 +192,14 @@ namespace ObRun.ObRTTypes
         {
         }
 
-        public virtual void  GetObjectData(System.Runtime.Serialization.SerializationInfo out_Renamed, System.Runtime.Serialization.StreamingContext context)
+        public virtual void  GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            ObSupportClass.DefaultWriteObject(out_Renamed, context, this);
+            ObSupportClass.DefaultWriteObject(info, context, this);
         }
 
-        protected ObField(System.Runtime.Serialization.SerializationInfo in_Renamed, System.Runtime.Serialization.StreamingContext context)
+        protected ObField(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            ObSupportClass.DefaultReadObject(in_Renamed, context, this);
+            ObSupportClass.DefaultReadObject(info, context, this);
         }
 
 
@@ -757,7 +757,7 @@ namespace ObRun.ObRTTypes
         }
 
         //***** AS400 field value converters
-        public System.String getAS400State(System.String in_Renamed)
+        public System.String getAS400State(System.String text)
         {
             // FldState is reset before any test, so an input that matches no special state leaves
             // the field NORMAL and returns null.
@@ -767,7 +767,7 @@ namespace ObRun.ObRTTypes
             // an ambiguous input gets.
             if (hasSpecialValues(ObField.EMPTY) && !hasSpecialValuesWithLP(ObField.EMPTY))
             {
-                if (isAS400StateDefault(in_Renamed, ObField.EMPTY))
+                if (isAS400StateDefault(text, ObField.EMPTY))
                 {
                     this.setEmpty();
                     // setEmpty is abstract and has no known effect on FldState, so the state is
@@ -779,7 +779,7 @@ namespace ObRun.ObRTTypes
             }
             if (hasSpecialValues(ObField.HIVAL) && !hasSpecialValuesWithLP(ObField.HIVAL))
             {
-                if (isAS400StateDefault(in_Renamed, ObField.HIVAL))
+                if (isAS400StateDefault(text, ObField.HIVAL))
                 {
                     this.setHiVal();
                     return this.ToString();
@@ -787,7 +787,7 @@ namespace ObRun.ObRTTypes
             }
             if (hasSpecialValues(ObField.LOVAL) && !hasSpecialValuesWithLP(ObField.LOVAL))
             {
-                if (isAS400StateDefault(in_Renamed, ObField.LOVAL))
+                if (isAS400StateDefault(text, ObField.LOVAL))
                 {
                     this.setLoVal();
                     return this.ToString();
@@ -795,7 +795,7 @@ namespace ObRun.ObRTTypes
             }
             if (hasSpecialValues(ObField.NULL) && !hasSpecialValuesWithLP(ObField.NULL))
             {
-                if (isAS400StateDefault(in_Renamed, ObField.NULL))
+                if (isAS400StateDefault(text, ObField.NULL))
                 {
                     this.setNull();
                     return this.ToString();
@@ -803,28 +803,28 @@ namespace ObRun.ObRTTypes
             }
             return null;
         }
-        public virtual bool isAS400StateDefault(System.String in_Renamed, int state)
+        public virtual bool isAS400StateDefault(System.String text, int state)
         {
             // Builds the host bytes the state would produce and turns them into text the same way
             // as real input, so both sides of the compare share one format.
             sbyte[] x400 = getAS400ContentNumberDefault(DesignLength, state);
-            char[] out_Renamed;
+            char[] result;
             if (AS400DataType == AS400PACKED)
-                out_Renamed = new char[DesignLength / 2 + 1];
+                result = new char[DesignLength / 2 + 1];
             else
-                out_Renamed = new char[DesignLength];
+                result = new char[DesignLength];
             
-            for (int i = 0, j = 0; i < out_Renamed.Length; i++, j++)
+            for (int i = 0, j = 0; i < result.Length; i++, j++)
             {                
-                out_Renamed[i] = (char) x400[j];
+                result[i] = (char) x400[j];
             }
             if (AS400DataType == AS400PACKED)
             {
                 // Packed bytes are unpacked to zoned first, because the text conversion below only
                 // reads zoned data.
-                out_Renamed = ObSupportClass.convertPackedToZoned(out_Renamed, DesignLength, DesignDecimals);
+                result = ObSupportClass.convertPackedToZoned(result, DesignLength, DesignDecimals);
             }
-            if (ObSupportClass.convertZonedToAscii(out_Renamed, DesignLength, DesignDecimals).Equals(in_Renamed))
+            if (ObSupportClass.convertZonedToAscii(result, DesignLength, DesignDecimals).Equals(text))
                 return true;
             return false;
         }
@@ -833,10 +833,10 @@ namespace ObRun.ObRTTypes
         {
             // The buffer is two bytes longer than the design length, which leaves room for the
             // packed byte count (n/2+1) and a trailing zero after the binary images.
-            sbyte[] out_Renamed = new sbyte[length + 2];
+            sbyte[] result = new sbyte[length + 2];
             int i;
             for (i = 0; i < length + 1; i++)
-                out_Renamed[i] = 0x00;
+                result[i] = 0x00;
             switch (state)
             {
                 case ObField.EMPTY: 
@@ -850,12 +850,12 @@ namespace ObRun.ObRTTypes
                             if (length > 1)
                             {
                                 for (i = 0; i < length - 1; i++)
-                                    out_Renamed[i] = 0x00;
+                                    result[i] = 0x00;
                             }
-                            out_Renamed[length - 1] = (sbyte)0x0f; break;
+                            result[length - 1] = (sbyte)0x0f; break;
                         case ObField.AS400ZONED: 
                             for (i = 0; i < DesignLength; i++)
-                                out_Renamed[i] = (sbyte)ObField.Identity(0xf0); break; //0xf0
+                                result[i] = (sbyte)ObField.Identity(0xf0); break; //0xf0
                         case ObField.AS400BINARY: 
                             // A binary field takes 2 bytes up to 4 digits and 4 bytes above that.
                             length = 2;
@@ -863,7 +863,7 @@ namespace ObRun.ObRTTypes
 
                                 length = 4;
                             for (i = 0; i < length; i++)
-                                out_Renamed[i] = 0x00; break;
+                                result[i] = 0x00; break;
                     } 
                     break;
                 case ObField.HIVAL: 
@@ -874,28 +874,28 @@ namespace ObRun.ObRTTypes
                             if (length > 1)
                             {
                                 for (i = 0; i < length - 1; i++)
-                                    out_Renamed[i] = (sbyte)ObField.Identity(0x99);
+                                    result[i] = (sbyte)ObField.Identity(0x99);
                             }
-                            out_Renamed[length - 1] = (sbyte)ObField.Identity(0x9f); break;
+                            result[length - 1] = (sbyte)ObField.Identity(0x9f); break;
                         case ObField.AS400ZONED: 
                             for (i = 0; i < DesignLength; i++)
-                                out_Renamed[i] = (sbyte)ObField.Identity(0xf9); break; //0xf9
+                                result[i] = (sbyte)ObField.Identity(0xf9); break; //0xf9
                         case ObField.AS400BINARY: 
                             length = 2;
                             if (DesignLength > 4)
                             {
                                 length = 4;
-                                out_Renamed[0] = 0x3b;
-                                out_Renamed[1] = (sbyte)ObField.Identity(0x9a);
-                                out_Renamed[2] = (sbyte)ObField.Identity(0xc9);
-                                out_Renamed[3] = (sbyte)ObField.Identity(0xff);
-                                out_Renamed[4] = 0x00;
+                                result[0] = 0x3b;
+                                result[1] = (sbyte)ObField.Identity(0x9a);
+                                result[2] = (sbyte)ObField.Identity(0xc9);
+                                result[3] = (sbyte)ObField.Identity(0xff);
+                                result[4] = 0x00;
                             }
                             else
                             {
-                                out_Renamed[0] = 0x27;
-                                out_Renamed[1] = 0x0f;
-                                out_Renamed[2] = 0x00;
+                                result[0] = 0x27;
+                                result[1] = 0x0f;
+                                result[2] = 0x00;
                             }
                             break;
                     } 
@@ -908,9 +908,9 @@ namespace ObRun.ObRTTypes
                             if (length > 1)
                             {
                                 for (i = 0; i < length - 1; i++)
-                                    out_Renamed[i] = (sbyte)ObField.Identity(0x99);
+                                    result[i] = (sbyte)ObField.Identity(0x99);
                             }
-                            out_Renamed[length - 1] = (sbyte)ObField.Identity(0x9d); break;
+                            result[length - 1] = (sbyte)ObField.Identity(0x9d); break;
                         case ObField.AS400ZONED: 
                             // This branch counts with the method's length argument, not
                             // DesignLength. The last byte carries a different zone from the
@@ -918,25 +918,25 @@ namespace ObRun.ObRTTypes
                             if (length > 1)
                             {
                                 for (i = 0; i < length - 1; i++)
-                                    out_Renamed[i] = (sbyte)ObField.Identity(0xf9);
+                                    result[i] = (sbyte)ObField.Identity(0xf9);
                             }
-                            out_Renamed[length - 1] = (sbyte)ObField.Identity(0xd9); break; //0xd9
+                            result[length - 1] = (sbyte)ObField.Identity(0xd9); break; //0xd9
                         case ObField.AS400BINARY: 
                             length = 2;
                             if (DesignLength > 4)
                             {
                                 length = 4;
-                                out_Renamed[0] = (sbyte)ObField.Identity(0xc4);
-                                out_Renamed[1] = 0x65;
-                                out_Renamed[2] = 0x36;
-                                out_Renamed[3] = 0x01;
-                                out_Renamed[4] = 0x00;
+                                result[0] = (sbyte)ObField.Identity(0xc4);
+                                result[1] = 0x65;
+                                result[2] = 0x36;
+                                result[3] = 0x01;
+                                result[4] = 0x00;
                             }
                             else
                             {
-                                out_Renamed[0] = (sbyte)ObField.Identity(0xd8);
-                                out_Renamed[1] = (sbyte)ObField.Identity(0xf1);
-                                out_Renamed[2] = 0x00;
+                                result[0] = (sbyte)ObField.Identity(0xd8);
+                                result[1] = (sbyte)ObField.Identity(0xf1);
+                                result[2] = 0x00;
                             }
                             break;
                     } break;
@@ -944,7 +944,7 @@ namespace ObRun.ObRTTypes
                     break;
 
             }
-            return out_Renamed;
+            return result;
         }
 
         public bool isHiVal()

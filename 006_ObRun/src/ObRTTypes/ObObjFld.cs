@@ -187,7 +187,7 @@ namespace ObRun.ObRTTypes
 			Value = null;
 		}
 		
-		public override bool isAS400StateDefault(String in_Renamed, int state)
+		public override bool isAS400StateDefault(String text, int state)
 		{
 			return false;
 		}

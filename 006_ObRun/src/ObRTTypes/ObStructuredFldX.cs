@@ -524,15 +524,15 @@ namespace ObRun.ObRTTypes
 				fldArray[i].setEmpty();
 		}
 		
-		public virtual void  GetObjectData(SerializationInfo out_Renamed, StreamingContext context)
+		public virtual void  GetObjectData(SerializationInfo info, StreamingContext context)
 		{
-			ObRun.ObUtils.ObSupportClass.DefaultWriteObject(out_Renamed, context, this);
+			ObRun.ObUtils.ObSupportClass.DefaultWriteObject(info, context, this);
 		}
 		
 		// Deserialization constructor.
-		protected ObStructuredFldX(SerializationInfo in_Renamed, StreamingContext context)
+		protected ObStructuredFldX(SerializationInfo info, StreamingContext context)
 		{
-			ObRun.ObUtils.ObSupportClass.DefaultReadObject(in_Renamed, context, this);
+			ObRun.ObUtils.ObSupportClass.DefaultReadObject(info, context, this);
 			return ;
 		}
 		

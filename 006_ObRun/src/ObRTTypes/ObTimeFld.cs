@@ -185,18 +185,18 @@ namespace ObRun.ObRTTypes
 			TimeSpan loVal_t = TimeSpan.MinValue;
 			// One array is used for all four parses and is renewed before each one, because
 			// StringtoIntArray replaces it with an empty array when a parse fails.
-			int[] val_Renamed_Array = new int[3];
+			int[] cal = new int[3];
 
 			// lpMask decides which of the four strings are parsed. existMask is passed on to
 			// setSpecialVal unchanged.
 			if ((lpMask & ObField.EMPTY) > 0)
 			{
-				if (StringtoIntArray(emptyVal, ref val_Renamed_Array))
+				if (StringtoIntArray(emptyVal, ref cal))
 				{
 					try
 					{
 						// Hours past 23 are not rejected here; TimeSpan carries them into days.
-						emptyVal_t = new TimeSpan(val_Renamed_Array[0], val_Renamed_Array[1], val_Renamed_Array[2]);
+						emptyVal_t = new TimeSpan(cal[0], cal[1], cal[2]);
 					}
 					catch (System.ArgumentOutOfRangeException ex)
 					{
@@ -206,12 +206,12 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.NULL) > 0)
 			{
-				val_Renamed_Array = new int[3];
-				if (StringtoIntArray(nullVal, ref val_Renamed_Array))
+				cal = new int[3];
+				if (StringtoIntArray(nullVal, ref cal))
 				{
 					try
 					{
-						nullVal_t = new TimeSpan(val_Renamed_Array[0], val_Renamed_Array[1], val_Renamed_Array[2]);
+						nullVal_t = new TimeSpan(cal[0], cal[1], cal[2]);
 					}
 					catch (System.ArgumentOutOfRangeException ex)
 					{
@@ -221,12 +221,12 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.HIVAL) > 0)
 			{
-				val_Renamed_Array = new int[3];
-				if (StringtoIntArray(hiVal, ref val_Renamed_Array))
+				cal = new int[3];
+				if (StringtoIntArray(hiVal, ref cal))
 				{
 					try
 					{
-						hiVal_t = new TimeSpan(val_Renamed_Array[0], val_Renamed_Array[1], val_Renamed_Array[2]);
+						hiVal_t = new TimeSpan(cal[0], cal[1], cal[2]);
 					}
 					catch (System.ArgumentOutOfRangeException ex)
 					{
@@ -236,12 +236,12 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.LOVAL) > 0)
 			{
-				val_Renamed_Array = new int[3];
-				if (StringtoIntArray(loVal, ref val_Renamed_Array))
+				cal = new int[3];
+				if (StringtoIntArray(loVal, ref cal))
 				{
 					try
 					{
-						loVal_t = new TimeSpan(val_Renamed_Array[0], val_Renamed_Array[1], val_Renamed_Array[2]);
+						loVal_t = new TimeSpan(cal[0], cal[1], cal[2]);
 					}
 					catch (System.ArgumentOutOfRangeException ex)
 					{
@@ -606,7 +606,7 @@ namespace ObRun.ObRTTypes
 		}
 
 		/// <summary> check state with AS400 files default value for each state</summary>
-		public override bool isAS400StateDefault(System.String in_Renamed, int state)
+		public override bool isAS400StateDefault(System.String text, int state)
 		{
 			System.String chk = System.String.Empty;
 			switch (state)
@@ -635,7 +635,7 @@ namespace ObRun.ObRTTypes
 					//Normal AS400 character as field content. Treated as normal time format
 					break;
 				}
-			if (chk.Equals(in_Renamed))
+			if (chk.Equals(text))
 				return true;
 			else
 				return false;

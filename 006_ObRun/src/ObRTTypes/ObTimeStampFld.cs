@@ -939,7 +939,7 @@ namespace ObRun.ObRTTypes
                 Value = (System.DateTime)m_defaultemptyVal;
 		}
 		
-        public override bool isAS400StateDefault(string in_Renamed, int state)
+        public override bool isAS400StateDefault(string text, int state)
         {
             // Special, and any unknown state, compares against an empty string.
             string aux = string.Empty;
@@ -964,8 +964,8 @@ namespace ObRun.ObRTTypes
                     break;
             }
 
-            // Ordinal string comparison. A null in_Renamed gives false.
-            if (aux.Equals(in_Renamed))
+            // Ordinal string comparison. A null text gives false.
+            if (aux.Equals(text))
                 return true;
             else return false;
         }

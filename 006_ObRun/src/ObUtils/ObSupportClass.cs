@@ -274,17 +274,17 @@ namespace ObRun.ObUtils
 		/// this method is use to convert a string to a string of the given length by appending
 		/// blanks at the end of the string.
 		/// </summary>
-		/// <param name="in_Renamed">Input String</param>
+		/// <param name="text">Input String</param>
 		/// <param name="length">Length of the result</param>
 		/// <returns>Result</returns>
-		public static String createFixLengthString(String in_Renamed, int length)
+		public static String createFixLengthString(String text, int length)
 		{
-			if (in_Renamed == null)
+			if (text == null)
 			{
-				in_Renamed = "";
+				text = "";
 			}
-			StringBuilder buffer = new StringBuilder(in_Renamed);
-			for (int i = 0; i < length - in_Renamed.Length; i++)
+			StringBuilder buffer = new StringBuilder(text);
+			for (int i = 0; i < length - text.Length; i++)
 			{
 				buffer = buffer.Append(' ');
 			}
@@ -295,22 +295,22 @@ namespace ObRun.ObUtils
 		/// Pads by the number of encoded bytes, not chars, so characters that encode to several
 		/// bytes get fewer spaces. The string returned is still the text itself, not its bytes.
 		/// </summary>
-		public static String createFixLengthString(String in_Renamed, int length, ObEBCDICEncoding encoding)
+		public static String createFixLengthString(String text, int length, ObEBCDICEncoding encoding)
 		{
-			if (in_Renamed == null)
+			if (text == null)
 			{
-				in_Renamed = "";
+				text = "";
 			}
 			byte[] outValues;
 			try
 			{
-				outValues = encoding.GetBytes(in_Renamed);
+				outValues = encoding.GetBytes(text);
 			}
 			catch (System.IO.IOException)
 			{
-				outValues = ToByteArray(in_Renamed);
+				outValues = ToByteArray(text);
 			}
-			StringBuilder buffer = new StringBuilder(in_Renamed);
+			StringBuilder buffer = new StringBuilder(text);
 			for (int i = 0; i < length - outValues.Length; i++)
 			{
 				buffer = buffer.Append(' ');
@@ -321,30 +321,30 @@ namespace ObRun.ObUtils
 		/// <summary>
 		/// this method is to encode
 		/// </summary>
-		/// <param name="in_Renamed">Input String</param>
+		/// <param name="text">Input String</param>
 		/// <param name="encoding">Converted to this encoding</param>
-		public static sbyte[] encode(String in_Renamed, System.Text.Encoding encoding)
+		public static sbyte[] encode(String text, System.Text.Encoding encoding)
 		{
 			try
 			{
-				return ToSByteArray(encoding.GetBytes(in_Renamed));
+				return ToSByteArray(encoding.GetBytes(text));
 			}
 			catch (System.IO.IOException)
 			{
-				return ToSByteArray(in_Renamed);
+				return ToSByteArray(text);
 			}
 		}
 
-		public static String decode(sbyte[] in_Renamed, System.Text.Encoding encoding)
+		public static String decode(sbyte[] bytes, System.Text.Encoding encoding)
 		{
-			return decode(ToByteArray(in_Renamed), encoding);
+			return decode(ToByteArray(bytes), encoding);
 		}
 
-		public static String decode(byte[] in_Renamed, System.Text.Encoding encoding)
+		public static String decode(byte[] bytes, System.Text.Encoding encoding)
 		{
 			try
 			{
-				String result = encoding.GetString(in_Renamed);
+				String result = encoding.GetString(bytes);
 				// The result is cut at the first NUL only when that NUL is after index 0.
 				if (result.IndexOf('\x00') > 0)
 				{
@@ -354,12 +354,12 @@ namespace ObRun.ObUtils
 				{
 					// Takes at most as many chars as there are bytes, and no more than the decoded
 					// text holds.
-					return new String(result.ToCharArray(), 0, Math.Min(result.Length, in_Renamed.Length));
+					return new String(result.ToCharArray(), 0, Math.Min(result.Length, bytes.Length));
 				}
 			}
 			catch (System.Exception)
 			{
-				return new String(ToCharArray(in_Renamed));
+				return new String(ToCharArray(bytes));
 			}
 		}
 
