@@ -939,32 +939,32 @@ namespace ObRun.ObDatabase
                 }
                 switch (fld.FldType)
                 {
-                    case 1:
+                    case ObField.ObChar:
                         String s = Convert.ToString(dataReader[col - 1]);
                         ((ObCharFld)fld).Value = ObCharFld.getTrimSpacesValue(s);
                         break;
-                    case 2:
+                    case ObField.ObInt:
                         ((ObIntFld)fld).Value = Convert.ToInt32(dataReader[col - 1]);
                         break;
-                    case 3:
+                    case ObField.ObFixedDec:
                         ((ObFixedDecFld)fld).Value = Decimal.Round(Convert.ToDecimal(dataReader[col - 1]), ((ObFixedDecFld)fld).DesignDecimals);
                         break;
-                    case 4:
+                    case ObField.ObLong:
                         ((ObLongFld)fld).Value = Convert.ToInt64(dataReader[col - 1]);
                         break;
-                    case 5:
+                    case ObField.ObDbl:
                         ((ObDblFld)fld).Value = Convert.ToDouble(dataReader[col - 1]);
                         break;
-                    case 6:
+                    case ObField.ObLLong:
                         ((ObLLongFld)fld).Value = Convert.ToInt64(dataReader[col-1]);
                         break;
-                    case 7:
+                    case ObField.ObLongDbl:
                         ((ObLongDblFld)fld).Value = Convert.ToDouble(dataReader[col - 1]);
                         break;
-                    case 8:
+                    case ObField.ObDate:
                         ((ObDateFld)fld).Value = ((System.DateTime)dataReader.GetDateTime(col - 1));
                         break;
-                    case 9:
+                    case ObField.ObTime:
                         // Some providers return the time column as a datetime.
                         try
                         {
@@ -978,16 +978,16 @@ namespace ObRun.ObDatabase
                             ((ObTimeFld)fld).Value = new TimeSpan(ts.Hour, ts.Minute, ts.Second);
                         }
                         break;
-                    case 10:
+                    case ObField.ObTimeStamp:
                         ((ObTimeStampFld)fld).Value = ((System.DateTime)dataReader.GetDateTime(col - 1));
                         break;
-                    case 11:
+                    case ObField.ObSgl:
                         ((ObSglFld)fld).Value = Convert.ToSingle(dataReader[col - 1]);
                         break;
-                    case 12:
+                    case ObField.ObByte:
                         ((ObByteFld)fld).Value = Convert.ToSByte(dataReader[col - 1]);
                         break;
-                    case 14:
+                    case ObField.ObBlob:
                         // Determine length of the BLOB/BINARY block.
                         Int64 nsize = dataReader.GetBytes(col - 1, 0, null, 0, 0);
                         // get the BLOB/BINARY value.
@@ -1051,48 +1051,48 @@ namespace ObRun.ObDatabase
 
                 switch (fld.FldType)
                 {
-                    case 1:
+                    case ObField.ObChar:
                         String s = Convert.ToString(((OleDbCommand)cs).Parameters[param - 1].Value);
                         ((ObCharFld)fld).Value = ObCharFld.getTrimSpacesValue(s);
                         break;
-                    case 2:
+                    case ObField.ObInt:
                         ((ObIntFld)fld).Value = System.Convert.ToInt32(((OleDbCommand)cs).Parameters[param - 1].Value);
                         break;
-                    case 3:
+                    case ObField.ObFixedDec:
                         ((ObFixedDecFld)fld).Value = Decimal.Round(Convert.ToDecimal(((OleDbCommand)cs).Parameters[param - 1].Value), ((ObFixedDecFld)fld).DesignDecimals);
                         break;
-                    case 4:
+                    case ObField.ObLong:
                         ((ObLongFld)fld).Value = System.Convert.ToInt64(((OleDbCommand)cs).Parameters[param - 1].Value);
                         break;
-                    case 5:
+                    case ObField.ObDbl:
                         ((ObDblFld)fld).Value = System.Convert.ToDouble(((OleDbCommand)cs).Parameters[param - 1].Value);
                         break;
-                    case 6:
+                    case ObField.ObLLong:
                         ((ObLLongFld)fld).Value = System.Convert.ToInt64(((OleDbCommand)cs).Parameters[param - 1].Value);
                         break;
-                    case 7:
+                    case ObField.ObLongDbl:
                         ((ObLongDblFld)fld).Value = System.Convert.ToDouble(((OleDbCommand)cs).Parameters[param - 1].Value);
                         break;
-                    case 8:
+                    case ObField.ObDate:
                         ((ObDateFld)fld).Value = (System.DateTime)((OleDbCommand)cs).Parameters[param - 1].Value;
                         break;
-                    case 9:
+                    case ObField.ObTime:
                         Object tv = ((OleDbCommand)cs).Parameters[param - 1].Value;
                         if (tv is System.DateTime)
                             ((ObTimeFld)fld).Value = new TimeSpan(((System.DateTime)tv).Hour, ((System.DateTime)tv).Minute, ((System.DateTime)tv).Second);
                         else
                             ((ObTimeFld)fld).Value = (System.TimeSpan)tv;
                         break;
-                    case 10:
+                    case ObField.ObTimeStamp:
                         ((ObTimeStampFld)fld).Value = (System.DateTime)((OleDbCommand)cs).Parameters[param - 1].Value;
                         break;
-                    case 11:
+                    case ObField.ObSgl:
                         ((ObSglFld)fld).Value = Convert.ToSingle(((OleDbCommand)cs).Parameters[param - 1].Value);
                         break;
-                    case 12:
+                    case ObField.ObByte:
                         ((ObByteFld)fld).Value = Convert.ToSByte(((OleDbCommand)cs).Parameters[param - 1].Value);
                         break;
-                    case 14:
+                    case ObField.ObBlob:
                         ((ObBlobFld)fld).Value = (byte[])((OleDbCommand)cs).Parameters[param - 1].Value;
                         break;
                 }
@@ -1127,7 +1127,7 @@ namespace ObRun.ObDatabase
 
             switch (fld.FldType)
             {
-                case 1:
+                case ObField.ObChar:
                     // The OleDbType for character fields depends on whether the column is
                     // variable-length and whether it is Unicode in the database.
                     if (fld.VarCharInDB == true)
@@ -1145,41 +1145,41 @@ namespace ObRun.ObDatabase
                             parameter.OleDbType = OleDbType.Char;
                     }
                     break;
-                case 2:
+                case ObField.ObInt:
                     parameter.OleDbType = OleDbType.Integer;
                     break;
-                case 3:
+                case ObField.ObFixedDec:
                     parameter.OleDbType = OleDbType.Decimal;
                     break;
-                case 4:
+                case ObField.ObLong:
                     parameter.OleDbType = OleDbType.Integer;
                     break;
-                case 5:
+                case ObField.ObDbl:
                     parameter.OleDbType = OleDbType.Double;
                     break;
-                case 6:
+                case ObField.ObLLong:
                     parameter.OleDbType = OleDbType.BigInt;
                     break;
-                case 7:
+                case ObField.ObLongDbl:
                     parameter.OleDbType = OleDbType.Double;
                     break;
-                case 8:
+                case ObField.ObDate:
                     // Date, time and timestamp fields are all typed as DBTimeStamp.
                     parameter.OleDbType = OleDbType.DBTimeStamp;
                     break;
-                case 9:
+                case ObField.ObTime:
                     parameter.OleDbType = OleDbType.DBTimeStamp;
                     break;
-                case 10:
+                case ObField.ObTimeStamp:
                     parameter.OleDbType = OleDbType.DBTimeStamp;
                     break;
-                case 11:
+                case ObField.ObSgl:
                     parameter.OleDbType = OleDbType.Single;
                     break;
-                case 12:
+                case ObField.ObByte:
                     parameter.OleDbType = OleDbType.Integer;
                     break;
-                case 14:
+                case ObField.ObBlob:
                     parameter.OleDbType = OleDbType.LongVarBinary;
                     break;
             }

@@ -105,7 +105,7 @@ namespace ObRun.ObRTTypes
 			sbyte nulVal = 0;
 			sbyte highVal = 0;
 			sbyte lowVal = 0;
-			if ((lpMask & 4) > 0)
+			if ((lpMask & ObField.EMPTY) > 0)
 			{
 				try
 				{
@@ -120,7 +120,7 @@ namespace ObRun.ObRTTypes
                     }
 				}
 			}
-			if ((lpMask & 1) > 0)
+			if ((lpMask & ObField.NULL) > 0)
 			{
 				try
 				{
@@ -135,7 +135,7 @@ namespace ObRun.ObRTTypes
                     }
 				}
 			}
-			if ((lpMask & 8) > 0)
+			if ((lpMask & ObField.HIVAL) > 0)
 			{
 				try
 				{
@@ -150,7 +150,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & 2) > 0)
+			if ((lpMask & ObField.LOVAL) > 0)
 			{
 				try
 				{

@@ -213,7 +213,7 @@ namespace ObRun.ObRTTypes
     		fromInt(ar1);
     	}
 		protected override void initFld() {
-			FldType = 8;
+			FldType = ObField.ObDate;
         	FldGroup = 3;
 			CLength 		=11;
 			// Without an application, or with an unparsable environment setting, the default empty
@@ -269,7 +269,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-                if (value.FldType == 8)
+                if (value.FldType == ObField.ObDate)
                     Value = ((ObDateFld)value).Value;
                 else
                     Value = value.toObDateFld().Value;
@@ -320,7 +320,7 @@ namespace ObRun.ObRTTypes
 				else if (FldState != ObField.EMPTY || value.FldState != ObField.LOVAL)
 					return false;
 			}
-            if (value.FldType == 8)
+            if (value.FldType == ObField.ObDate)
                 return ObDateFld.getDateTicksfromDateTime(Value) == ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
 			    return ObDateFld.getDateTicksfromDateTime(Value) == ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
@@ -335,7 +335,7 @@ namespace ObRun.ObRTTypes
 				else if (FldState != ObField.EMPTY || value.FldState != ObField.LOVAL)
 					return true;
 			}
-            if (value.FldType == 8)
+            if (value.FldType == ObField.ObDate)
                 return ObDateFld.getDateTicksfromDateTime(Value) != ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
                 return ObDateFld.getDateTicksfromDateTime(Value) != ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
@@ -343,14 +343,14 @@ namespace ObRun.ObRTTypes
 		public override bool isGreaterThan(ObField value)
 		{
             // Ordering compares dates only and ignores any special state.
-            if (value.FldType == 8)
+            if (value.FldType == ObField.ObDate)
                 return ObDateFld.getDateTicksfromDateTime(this.Value) > ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
 			    return ObDateFld.getDateTicksfromDateTime(this.Value) > ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
 		}
 		public override bool isLessThan(ObField value)
 		{
-            if (value.FldType == 8)
+            if (value.FldType == ObField.ObDate)
                 return ObDateFld.getDateTicksfromDateTime(this.Value) < ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
 			    return ObDateFld.getDateTicksfromDateTime(this.Value) < ObDateFld.getDateTicksfromDateTime (value.toObDateFld().Value);
@@ -358,7 +358,7 @@ namespace ObRun.ObRTTypes
 
 		public override bool isGreaterThanOrEqual(ObField value)
 		{
-            if (value.FldType == 8)
+            if (value.FldType == ObField.ObDate)
                 return ObDateFld.getDateTicksfromDateTime(this.Value) >= ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
                 return ObDateFld.getDateTicksfromDateTime(this.Value) >= ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
@@ -366,7 +366,7 @@ namespace ObRun.ObRTTypes
 
 		public override bool isLessThanOrEqual(ObField value)
 		{
-            if (value.FldType == 8)
+            if (value.FldType == ObField.ObDate)
                 return ObDateFld.getDateTicksfromDateTime(this.Value) <= ObDateFld.getDateTicksfromDateTime(((ObDateFld)value).Value);
             else
                 return ObDateFld.getDateTicksfromDateTime(this.Value) <= ObDateFld.getDateTicksfromDateTime(value.toObDateFld().Value);
@@ -409,7 +409,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 FldState = 0;
-                if (field.FldType == 8)
+                if (field.FldType == ObField.ObDate)
                 {
                     Value = ((ObDateFld)field).Value;
                 }
@@ -422,15 +422,15 @@ namespace ObRun.ObRTTypes
         {
             switch (field.FldType)
             {
-                case 10:
+                case ObField.ObTimeStamp:
                     Value = ((ObTimeStampFld)field).Value;
                     break;
-                case 8:
+                case ObField.ObDate:
                     // Dates route back to assign, which can set a state; the following line then
                     // clears it, unlike a direct assign.
                     this.assign(field);
                     break;
-                case 9:
+                case ObField.ObTime:
                     // Copies the time field's ticks as a DateTime, so the result sits on the
                     // ticks' own date.
                     this.Value = new System.DateTime(((ObTimeFld)field).Value.Ticks);

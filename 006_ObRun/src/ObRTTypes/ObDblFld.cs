@@ -110,7 +110,7 @@ namespace ObRun.ObRTTypes
 			double dblNull = 0;
 			double dblHiVal = 0;
 			double dblLoVal = 0;
-			if ((lpMask & 4) > 0)
+			if ((lpMask & ObField.EMPTY) > 0)
 			{
 				try
 				{
@@ -127,7 +127,7 @@ namespace ObRun.ObRTTypes
                     }
 				}
 			}
-			if ((lpMask & 1) > 0)
+			if ((lpMask & ObField.NULL) > 0)
 			{
 				try
 				{
@@ -142,7 +142,7 @@ namespace ObRun.ObRTTypes
                     }
 				}
 			}
-			if ((lpMask & 8) > 0)
+			if ((lpMask & ObField.HIVAL) > 0)
 			{
 				try
 				{
@@ -157,7 +157,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & 2) > 0)
+			if ((lpMask & ObField.LOVAL) > 0)
 			{
 				try
 				{

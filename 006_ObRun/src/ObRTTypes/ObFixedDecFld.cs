@@ -268,7 +268,7 @@ namespace ObRun.ObRTTypes
             decimal l = 0;
             decimal h = 0;
             decimal lo = 0;
-            if ((lpMask & 4) > 0)
+            if ((lpMask & ObField.EMPTY) > 0)
             {
                 try
                 {
@@ -284,7 +284,7 @@ namespace ObRun.ObRTTypes
                 }
             }
 
-            if ((lpMask & 1) > 0)
+            if ((lpMask & ObField.NULL) > 0)
             {
                 try
                 {
@@ -300,7 +300,7 @@ namespace ObRun.ObRTTypes
                 }
             }
 
-            if ((lpMask & 8) > 0)
+            if ((lpMask & ObField.HIVAL) > 0)
             {
                 try
                 {
@@ -316,7 +316,7 @@ namespace ObRun.ObRTTypes
                 }
             }
 
-            if ((lpMask & 2) > 0)
+            if ((lpMask & ObField.LOVAL) > 0)
             {
                 try
                 {
@@ -344,7 +344,7 @@ namespace ObRun.ObRTTypes
         protected override void initFld()
         {
             // FldType 3 is the value the (ObFixedDecFld) casts in this class test for.
-            FldType = 3;
+            FldType = ObField.ObFixedDec;
             FldGroup = 1;
             m_defaultemptyVal = 0.0M;
             DataType = m_defaultemptyVal.GetType();
@@ -392,7 +392,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 ObFixedDecFld mbFld1 = null;
-                if (value.FldType == 3)
+                if (value.FldType == ObField.ObFixedDec)
                     mbFld1 = (ObFixedDecFld)value;
                 else
                     mbFld1 = value.toObFixedDecFld();
@@ -409,7 +409,7 @@ namespace ObRun.ObRTTypes
         public override ObField add(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -420,7 +420,7 @@ namespace ObRun.ObRTTypes
         public override ObField subtract(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -435,7 +435,7 @@ namespace ObRun.ObRTTypes
         public ObField dividex(ObField value, int length, int declength)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -481,7 +481,7 @@ namespace ObRun.ObRTTypes
             decimal v2 = (decimal)0;
             decimal v3;
             decimal v4;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -506,7 +506,7 @@ namespace ObRun.ObRTTypes
         public override ObField multiply(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -530,7 +530,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 ObFixedDecFld mbFld1 = null;
-                if (value.FldType == 3)
+                if (value.FldType == ObField.ObFixedDec)
                     mbFld1 = (ObFixedDecFld)value;
                 else
                     mbFld1 = value.toObFixedDecFld();
@@ -552,7 +552,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 ObFixedDecFld mbFld1 = null;
-                if (value.FldType == 3)
+                if (value.FldType == ObField.ObFixedDec)
                     mbFld1 = (ObFixedDecFld)value;
                 else
                     mbFld1 = value.toObFixedDecFld();
@@ -566,7 +566,7 @@ namespace ObRun.ObRTTypes
         public override bool isGreaterThan(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -576,7 +576,7 @@ namespace ObRun.ObRTTypes
         public override bool isLessThan(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -586,7 +586,7 @@ namespace ObRun.ObRTTypes
         public override bool isGreaterThanOrEqual(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -596,7 +596,7 @@ namespace ObRun.ObRTTypes
         public override bool isLessThanOrEqual(ObField value)
         {
             ObFixedDecFld mbFld1 = null;
-            if (value.FldType == 3)
+            if (value.FldType == ObField.ObFixedDec)
                 mbFld1 = (ObFixedDecFld)value;
             else
                 mbFld1 = value.toObFixedDecFld();
@@ -637,7 +637,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 FldState = 0;
-                if (field.FldType == 3)
+                if (field.FldType == ObField.ObFixedDec)
                 {
                     ObFixedDecFld bfld1 = (ObFixedDecFld)field;
                     // A value of the same type is truncated, not rounded, to this field's
@@ -747,7 +747,7 @@ namespace ObRun.ObRTTypes
             {
                 FldState = 0;
                 ObFixedDecFld bfld1;
-                if (field.FldType == 3)
+                if (field.FldType == ObField.ObFixedDec)
                 {
                     bfld1 = (ObFixedDecFld)field;
                     Value = decimal.Parse(bfld1.Value.ToString(), System.Globalization.NumberStyles.Any);

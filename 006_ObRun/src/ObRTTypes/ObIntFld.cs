@@ -168,7 +168,7 @@ namespace ObRun.ObRTTypes
             int l = 0;
             int h = 0;
             int lo = 0;
-            if ((lpMask & 4) > 0)
+            if ((lpMask & ObField.EMPTY) > 0)
             {
                 try
                 {
@@ -184,7 +184,7 @@ namespace ObRun.ObRTTypes
                 }
             }
 
-            if ((lpMask & 1) > 0)
+            if ((lpMask & ObField.NULL) > 0)
             {
                 try
                 {
@@ -200,7 +200,7 @@ namespace ObRun.ObRTTypes
                 }
             }
 
-            if ((lpMask & 8) > 0)
+            if ((lpMask & ObField.HIVAL) > 0)
             {
                 try
                 {
@@ -216,7 +216,7 @@ namespace ObRun.ObRTTypes
                 }
             }
 
-            if ((lpMask & 2) > 0)
+            if ((lpMask & ObField.LOVAL) > 0)
             {
                 try
                 {
@@ -247,7 +247,7 @@ namespace ObRun.ObRTTypes
         {
             // FldType 2 is the value the (ObIntFld) casts in this class test for. FldGroup 1,
             // shared with ObFixedDecFld, lets castFrom read Data as a number.
-            FldType = 2;
+            FldType = ObField.ObInt;
             FldGroup = 1;
             CLength = 7;
             m_defaultemptyVal = 0;
@@ -284,7 +284,7 @@ namespace ObRun.ObRTTypes
             {
                 ObIntFld mbFld1 = null;
 
-                if (value.FldType == 2)
+                if (value.FldType == ObField.ObInt)
                     mbFld1 = (ObIntFld)value;
                 else
                     mbFld1 = value.toObIntFld();
@@ -310,7 +310,7 @@ namespace ObRun.ObRTTypes
         /// </summary>
         public override ObField modulus(ObField value)
         {
-            if (value.FldType == 2)
+            if (value.FldType == ObField.ObInt)
                 return new ObIntFld(Value % ((ObIntFld)value).Value);
             else
                 return new ObIntFld(Value % value.toObIntFld().Value);
@@ -359,7 +359,7 @@ namespace ObRun.ObRTTypes
                 return false;
             }
 
-            else if (value.FldType == 2)
+            else if (value.FldType == ObField.ObInt)
                 return (((ObIntFld)value).Value == Value);
             else
                 return (value.toObIntFld().Value == Value);
@@ -375,7 +375,7 @@ namespace ObRun.ObRTTypes
                     return true;
                 return false;
             }
-            else if (value.FldType == 2)
+            else if (value.FldType == ObField.ObInt)
                 return (((ObIntFld)value).Value != Value);
             else
                 return (value.toObIntFld().Value != Value);
@@ -386,7 +386,7 @@ namespace ObRun.ObRTTypes
         /// </summary>
         public override bool isGreaterThan(ObField value)
         {
-            if (value.FldType == 2)
+            if (value.FldType == ObField.ObInt)
                 return (Value > ((ObIntFld)value).Value);
             else
                 return (Value > value.toObIntFld().Value);
@@ -394,7 +394,7 @@ namespace ObRun.ObRTTypes
 
         public override bool isLessThan(ObField value)
         {
-            if (value.FldType == 2)
+            if (value.FldType == ObField.ObInt)
                 return (Value < ((ObIntFld)value).Value);
             else
                 return (Value < value.toObIntFld().Value);
@@ -402,7 +402,7 @@ namespace ObRun.ObRTTypes
 
         public override bool isGreaterThanOrEqual(ObField value)
         {
-            if (value.FldType == 2)
+            if (value.FldType == ObField.ObInt)
                 return (Value >= ((ObIntFld)value).Value);
             else
                 return (Value >= value.toObIntFld().Value);
@@ -410,7 +410,7 @@ namespace ObRun.ObRTTypes
 
         public override bool isLessThanOrEqual(ObField value)
         {
-            if (value.FldType == 2)
+            if (value.FldType == ObField.ObInt)
                 return (Value <= ((ObIntFld)value).Value);
             else
                 return (Value <= value.toObIntFld().Value);
@@ -445,7 +445,7 @@ namespace ObRun.ObRTTypes
             else
             {
                 FldState = 0;
-                if (field.FldType != 2)
+                if (field.FldType != ObField.ObInt)
                     castFrom(field);
                 else
                     Value = ((ObIntFld)field).Value;

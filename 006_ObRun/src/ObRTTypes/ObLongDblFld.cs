@@ -170,7 +170,7 @@ namespace ObRun.ObRTTypes
             this.CorrelatedName = correlName;
             // Each bit of lpMask enables one special value: 1 null, 2 low, 4 empty, 8 high. A
             // value whose bit is clear stays 0.
-            if ((lpMask & 4) > 0)
+            if ((lpMask & ObField.EMPTY) > 0)
 			{
 				try
 				{
@@ -187,7 +187,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & 1) > 0)
+			if ((lpMask & ObField.NULL) > 0)
 			{
 				try
 				{
@@ -202,7 +202,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & 8) > 0)
+			if ((lpMask & ObField.HIVAL) > 0)
 			{
 				try
 				{
@@ -217,7 +217,7 @@ namespace ObRun.ObRTTypes
 					}
 				}
 			}
-			if ((lpMask & 2) > 0)
+			if ((lpMask & ObField.LOVAL) > 0)
 			{
 				try
 				{

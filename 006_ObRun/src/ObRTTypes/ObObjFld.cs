@@ -76,7 +76,7 @@ namespace ObRun.ObRTTypes
 		
 		protected override void  initFld()
 		{
-			FldType = 13;
+			FldType = ObField.ObObj;
 			FldGroup = 4;
 			CLength = 0;
 			m_defaultemptyVal = null;
