@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Data;
 using ObRun.ObMain;
 using ObRun.ObUtils;
+using ObRun.ObEnvironment;
 namespace ObRun.ObComms
 {
     /// <summary>  Used for doing calls to other systems
@@ -240,7 +241,7 @@ namespace ObRun.ObComms
             m_app = app;
             if (SystemName == null || SystemName.Length == 0)
             {
-                M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NoSystem"), location);
+                M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_NoSystem"), location);
             }
         }
 

@@ -5,6 +5,7 @@ using System.Data;
 using ObRun.ObMain;
 using ObRun.ObUtils;
 using ObRun.ObRTTypes;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObComms
 {
@@ -70,7 +71,7 @@ namespace ObRun.ObComms
 
             if (!Allocated)
             {
-                M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_NotStartRemote"));
+                M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_NotStartRemote"));
                 return false;
             }
 

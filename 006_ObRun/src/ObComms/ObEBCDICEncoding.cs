@@ -1,6 +1,7 @@
 using System;
 using ObRun.ObUtils;
 using ObRun.ObMain;
+using ObRun.ObEnvironment;
 namespace ObRun.ObComms
 {
 	public class ObEBCDICEncoding
@@ -47,7 +48,7 @@ namespace ObRun.ObComms
 												encoding
 											};
 
-							m_obconversationAS400.M_ObApp.logx(0, m_obconversationAS400.M_ObApp.getResourceString2("MSG_GXTFileNotFound"), param);
+							m_obconversationAS400.M_ObApp.logx(ObLog.ERROR, m_obconversationAS400.M_ObApp.getResourceString2("MSG_GXTFileNotFound"), param);
 					}
 				}
 				catch
@@ -66,7 +67,7 @@ namespace ObRun.ObComms
 						Object[] param = {
 											encoding
 										};
-						m_obconversationAS400.M_ObApp.logx(1, m_obconversationAS400.M_ObApp.getResourceString2("MSG_UseDefaultEBCDICEncoding"), param);
+						m_obconversationAS400.M_ObApp.logx(ObLog.WARNING, m_obconversationAS400.M_ObApp.getResourceString2("MSG_UseDefaultEBCDICEncoding"), param);
 					}
 					m_encoding = ObSocketStreamAS400.Cp037;
 				}

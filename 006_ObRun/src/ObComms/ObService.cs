@@ -274,12 +274,12 @@ namespace ObRun.ObComms
 			// Check if service is running fine
 			if(obService.isListnerStarted()==false)
 			{
-				obService.log(0, obService.getResourceString("MSG_ServiceNotRunning"));
+				obService.log(ObLog.ERROR, obService.getResourceString("MSG_ServiceNotRunning"));
 				obService.stopListening();
 			}
 			else
 			{
-				obService.log(2, obService.getResourceString("MSG_DispatcherStarted"));
+				obService.log(ObLog.INFO, obService.getResourceString("MSG_DispatcherStarted"));
 				Console.Out.WriteLine(obService.getResourceString("MSG_DispatcherStarted"));
 
 				// Listener is OK, so keep it running in Thread.Sleep

@@ -5,6 +5,7 @@ using System.Net.Sockets;
 
 using System.Threading;
 using System.Security.Cryptography.X509Certificates;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObComms
 {
@@ -206,7 +207,7 @@ namespace ObRun.ObComms
                         if (this is ObSocketService)
 						{
                             String message = String.Format(((ObSocketService)this).getResourceString("MSG_ListenerCouldNotBeStarted"), new System.Object[] { e.Message });
-                            ((ObSocketService)this).log(0, message);
+                            ((ObSocketService)this).log(ObLog.ERROR, message);
 						}
 						System.Console.Out.WriteLine(e.Message);
 						m_keepWaiting = false;
@@ -245,7 +246,7 @@ namespace ObRun.ObComms
                     {
                         WriteStackTrace(e);
 
-                        if (this is ObSocketService) ((ObSocketService)this).log(0, ((ObSocketService)this).getResourceString("MSG_ServiceNotRunning"));
+                        if (this is ObSocketService) ((ObSocketService)this).log(ObLog.ERROR, ((ObSocketService)this).getResourceString("MSG_ServiceNotRunning"));
                     }
                     m_keepWaiting = false;
 				}

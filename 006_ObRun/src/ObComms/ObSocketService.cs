@@ -332,7 +332,7 @@ namespace ObRun.ObComms
 			}
 			catch (System.Exception pe)
 			{
-				log(0, pe.Message);
+				log(ObLog.ERROR, pe.Message);
 				return "";
 			}
 		}
@@ -365,8 +365,8 @@ namespace ObRun.ObComms
 			
 			if (m_logFile != null)
 			{
-				m_logFile.log(0, e.Message);
-				m_logFile.log(0, e.StackTrace);
+				m_logFile.log(ObLog.ERROR, e.Message);
+				m_logFile.log(ObLog.ERROR, e.StackTrace);
 			}
 		}
 		

@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Net.Security;
+using ObRun.ObEnvironment;
 namespace ObRun.ObComms
 {
 	public abstract class ObSocketStream
@@ -47,7 +48,7 @@ namespace ObRun.ObComms
 			}
 			catch (System.Exception e)
 			{
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_CheckDispatcher"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_CheckDispatcher"));
 				M_ObApp.WriteStackTracex(e);
 				return false;
 			}

@@ -165,7 +165,7 @@ namespace ObRun.ObComms
 								}
 							}
 							m_errString = m_encoding.GetString(errAS400ByteArray).Trim();
-							M_ObApp.logx(0, m_errString);
+							M_ObApp.logx(ObLog.ERROR, m_errString);
 							m_errString = null;
 							m_byteArray = new byte[0];
 							return m_byteArray;
@@ -181,7 +181,7 @@ namespace ObRun.ObComms
 						}
 						if (m_errString != null || m_dataReadThread == null)
 						{
-							M_ObApp.logx(0, m_errString);
+							M_ObApp.logx(ObLog.ERROR, m_errString);
 							m_errString = null;
 							m_byteArray = new byte[0];
 							return m_byteArray;
@@ -331,13 +331,13 @@ namespace ObRun.ObComms
 				}
 				catch (System.ObjectDisposedException err)
 				{
-					M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_StreamCorruption"));
+					M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_StreamCorruption"));
 					M_ObApp.handleExceptionx(err);
 				}
 				catch (System.IO.IOException err)
 				{
 					
-					M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_IOExceptionRead"));
+					M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_IOExceptionRead"));
 					M_ObApp.handleExceptionx(err);
 				}
 				catch (System.Exception err)

@@ -4,6 +4,7 @@ using System.Security.Authentication;
 using System.Net.Sockets;
 using System.IO;
 using ObRun.ObUtils;
+using ObRun.ObEnvironment;
 namespace ObRun.ObComms
 {
 	public abstract class ObSocketStreamBuffered : ObSocketStream
@@ -131,7 +132,7 @@ namespace ObRun.ObComms
             }
             catch (IOException e)
             {
-                M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_ConnectFailed"));
+                M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_ConnectFailed"));
                 M_ObApp.WriteStackTracex(e);
                 return false;
             }

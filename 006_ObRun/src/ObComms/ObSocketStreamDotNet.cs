@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using ObRun.ObMain;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObComms
 {
@@ -73,13 +74,13 @@ namespace ObRun.ObComms
 			}
 			catch (IOException f)
 			{
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_StreamCorruption"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_StreamCorruption"));
 				M_ObApp.WriteStackTracex(f);
 				return null;
 			}
 			catch (System.Runtime.Serialization.SerializationException g)
 			{
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_InvalidClass"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_InvalidClass"));
 				M_ObApp.WriteStackTracex(g);
 				return null;
 			}

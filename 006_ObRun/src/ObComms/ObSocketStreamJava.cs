@@ -1,6 +1,7 @@
 using System;
 using ObRun.ObMain;
 using ObRun.ObRTTypes;
+using ObRun.ObEnvironment;
 namespace ObRun.ObComms
 {
 	/// <summary>Socket stream that exchanges length-prefixed UTF-8 messages
@@ -154,13 +155,13 @@ namespace ObRun.ObComms
 			}
 			catch (System.ObjectDisposedException ode)
 			{
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_StreamCorruption"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_StreamCorruption"));
 				M_ObApp.WriteStackTracex(ode);
 				return null;
 			}
 			catch (System.IO.IOException e1)
 			{
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_IOExceptionRead"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_IOExceptionRead"));
 				M_ObApp.WriteStackTracex(e1);
 				return null;
 			}
@@ -242,7 +243,7 @@ namespace ObRun.ObComms
 			{
 				// Write errors are logged and swallowed, so the caller is not told that the
 				// message was lost.
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_IOExceptionWrite"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_IOExceptionWrite"));
 				M_ObApp.WriteStackTracex(e);
 			}
 		}

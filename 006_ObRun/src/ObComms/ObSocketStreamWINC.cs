@@ -3,6 +3,7 @@ using System.IO;
 using System.Net.Sockets;
 using ObRun.ObUtils;
 using ObRun.ObMain;
+using ObRun.ObEnvironment;
 namespace ObRun.ObComms
 {
 	/// <summary>
@@ -150,13 +151,13 @@ namespace ObRun.ObComms
 			{
 				// An ObjectDisposedException means the stream was closed under the reader, so it
 				// is logged as corruption. All failures return null.
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_StreamCorruption"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_StreamCorruption"));
 				M_ObApp.handleExceptionx(e);
 				return null;
 			}
 			catch (System.IO.IOException e)
 			{
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_IOExceptionRead"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_IOExceptionRead"));
 				M_ObApp.handleExceptionx(e);
 				return null;
 			}
@@ -250,7 +251,7 @@ namespace ObRun.ObComms
 			}
 			catch (System.Exception e)
 			{
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_IOExceptionWrite"));
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_IOExceptionWrite"));
 				M_ObApp.handleExceptionx(e);
 			}
 		}

@@ -6,6 +6,7 @@ using ObRun.ObDatabase;
 using ObRun.ObUtils;
 using ObRun.ObMain;
 using Plex.Common.Configuration;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObDatabase
 {
@@ -74,7 +75,7 @@ namespace ObRun.ObDatabase
 				if (conn != null)
 					conn.Dispose();
 				handleSQLException(oe);
-				M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_OLEConnectionFailed"), new System.Object[] { m_dataSource });
+				M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_OLEConnectionFailed"), new System.Object[] { m_dataSource });
 				M_ObApp.WriteStackTracex(oe);
 				return null;
 			}

@@ -4,6 +4,7 @@ using System.Data.Common;
 using ObRun.ObRTTypes;
 using ObRun.ObMain;
 using ObRun.ObComms;
+using ObRun.ObEnvironment;
 
 
 namespace ObRun.ObDatabase
@@ -327,7 +328,7 @@ namespace ObRun.ObDatabase
             {
                 if (create)
                 {
-                    M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_NoDBConnect"), getKey(function));
+                    M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_NoDBConnect"), getKey(function));
                 }
             }
 

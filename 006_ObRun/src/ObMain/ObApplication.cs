@@ -177,7 +177,7 @@ namespace ObRun.ObMain {
                     }
                     catch
                     {
-                        obapp.logx(0, obapp.getResourceString2("MSG_AttemptingAssemblyLoadFailed"), new object[] { assemblyList.Trim() });
+                        obapp.logx(ObLog.ERROR, obapp.getResourceString2("MSG_AttemptingAssemblyLoadFailed"), new object[] { assemblyList.Trim() });
                     }
                 }
                 else
@@ -209,7 +209,7 @@ namespace ObRun.ObMain {
                         {
                             // A failed entry is logged and skipped, and the remaining entries
                             // still load.
-                            obapp.logx(0, obapp.getResourceString2("MSG_AttemptingAssemblyLoadFailed"), new object[] { s });
+                            obapp.logx(ObLog.ERROR, obapp.getResourceString2("MSG_AttemptingAssemblyLoadFailed"), new object[] { s });
 
                         }
                     }
@@ -260,7 +260,7 @@ namespace ObRun.ObMain {
             //if we are here, means the class is not found
 
             if (log && clazz == null)
-                obapp.logx(0, obapp.getResourceString2("MSG_CheckCP"), new object[] { className });
+                obapp.logx(ObLog.ERROR, obapp.getResourceString2("MSG_CheckCP"), new object[] { className });
 
             return clazz;
         }
@@ -550,13 +550,13 @@ namespace ObRun.ObMain {
         {
 
             // The overloads without a severity log at severity 1.
-            logx(1, error, messageType);
+            logx(ObLog.WARNING, error, messageType);
         }
 
         public void logx(string error, object[] msgArgs, int messageType)
         {
             // String.Format throws FormatException if the placeholders do not match msgArgs.
-            logx(1, String.Format(error, msgArgs), messageType);
+            logx(ObLog.WARNING, String.Format(error, msgArgs), messageType);
         }
 
         public void logx(int severity, String error)
@@ -617,8 +617,8 @@ namespace ObRun.ObMain {
             {
                 // Logs at severity 0. The message and the stack trace are written as two separate
                 // entries.
-                anApp.logx(0, throwable.Message);
-                anApp.logx(0, throwable.StackTrace);
+                anApp.logx(ObLog.ERROR, throwable.Message);
+                anApp.logx(ObLog.ERROR, throwable.StackTrace);
             }
             else {
                 Console.Out.WriteLine(throwable.Message);
@@ -888,7 +888,7 @@ namespace ObRun.ObMain {
                         // This log call routes through findApp back to this instance, whose logger
                         // is not usable yet, so the message is written only if another logger
                         // exists.
-                        log(1, string.Format(ObApplication.getResourceString("MSG_NoOpenLog"), this.GetType().Name));
+                        log(ObLog.WARNING, string.Format(ObApplication.getResourceString("MSG_NoOpenLog"), this.GetType().Name));
                         m_oblog = null;
                     }
                 }
@@ -949,8 +949,8 @@ namespace ObRun.ObMain {
             // output.
             if (m_oblog != null)
             {
-                m_oblog.log(0, e.Message);
-                m_oblog.log(0, e.StackTrace);
+                m_oblog.log(ObLog.ERROR, e.Message);
+                m_oblog.log(ObLog.ERROR, e.StackTrace);
             }
         }
 

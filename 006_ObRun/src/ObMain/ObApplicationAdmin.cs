@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using ObRun.ObComms;
 using ObRun.ObUtils;
+using ObRun.ObEnvironment;
 namespace ObRun.ObMain
 {
 	
@@ -87,7 +88,7 @@ namespace ObRun.ObMain
                     // On a failed allocation the registration is removed; on an exception it is
                     // left in place.
                     M_ObCallMgr.removeRemoteConversation("");
-                    logx(0, getResourceString2("MSG_ConnectFailed"));
+                    logx(ObLog.ERROR, getResourceString2("MSG_ConnectFailed"));
                     return null;
                 }
             }
@@ -113,7 +114,7 @@ namespace ObRun.ObMain
                 if (!rconv.allocate())
                 {
                     M_ObCallMgr.removeRemoteConversation("");
-                    logx(0, getResourceString2("MSG_ConnectFailed"));
+                    logx(ObLog.ERROR, getResourceString2("MSG_ConnectFailed"));
                     // -1 means the connection could not be made; other values come from the remote
                     // conversation.
                     return -1;

@@ -3,6 +3,7 @@ using ObRun.ObComms;
 using ObRun.ObUtils;
 using ObRun.ObRTTypes;
 using ObRun.ObMain;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObMain
 {
@@ -208,7 +209,7 @@ namespace ObRun.ObMain
                     // call builds a new one.
                     M_ObCallMgr.removeRemoteConversation(m_logicalLocation);
                     m_fncParam.CallStatus = false;
-                    M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_ConnectFailed"));
+                    M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_ConnectFailed"));
                     return;
                 }
             }
@@ -271,7 +272,7 @@ namespace ObRun.ObMain
                 {
                     M_ObCallMgr.removeRemoteConversation(m_logicalLocation);
                     m_fncParam.CallStatus = false;
-                    M_ObApp.logx(0, M_ObApp.getResourceString2("MSG_ConnectFailed"));
+                    M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_ConnectFailed"));
                     return;
                 }
             }

@@ -107,7 +107,7 @@ namespace ObRun.ObMain
 			{
 
 				fncParam.CallStatus = false;
-				m_app.logx(4, m_app.getResourceString2("MSG_UnsupportedCallType"),
+				m_app.logx(ObLog.TRACE, m_app.getResourceString2("MSG_UnsupportedCallType"),
 					new object[] { strFunction, strLanguage });
 			}
 		}
@@ -204,7 +204,7 @@ namespace ObRun.ObMain
 			// LastIndexOf return -1 and Remove throw.
 			functionName = functionName.Remove(functionName.LastIndexOf(_ObFnc));
 
-			m_app.logx(4, m_app.getResourceString2("MSG_ClientCall"), new object[] { functionName });
+			m_app.logx(ObLog.TRACE, m_app.getResourceString2("MSG_ClientCall"), new object[] { functionName });
 
 			this.obCallFunction(fncParam,
 				(string)(drx[ObVariableGroupX.STR_FunctionName]),
@@ -269,7 +269,7 @@ namespace ObRun.ObMain
 			if (call == null)
 			{
 				fnc_parm.CallStatus = false;
-				m_app.logx(4, m_app.getResourceString2("MSG_UnsupportedCallType"),
+				m_app.logx(ObLog.TRACE, m_app.getResourceString2("MSG_UnsupportedCallType"),
 					new object[] { strFunction, strLanguage });
 				return null;
 			}

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Collections;
 using ObRun.ObMain;
 using ObRun.ObRTTypes;
+using ObRun.ObEnvironment;
 namespace ObRun.ObMain
 {
 	/// <summary>This is the ObFunction class.</summary>
@@ -688,7 +689,7 @@ namespace ObRun.ObMain
 			{
 				if (log)
 				{
-					obcallmgr.M_ObApp.logx(0, obcallmgr.M_ObApp.getResourceString2("MSG_NoInstanceAccErr"), new System.Object[]{className});
+					obcallmgr.M_ObApp.logx(ObLog.ERROR, obcallmgr.M_ObApp.getResourceString2("MSG_NoInstanceAccErr"), new System.Object[]{className});
 					obcallmgr.M_ObApp.handleExceptionx(e);
 				}
 			}
@@ -696,7 +697,7 @@ namespace ObRun.ObMain
 			{
 				if (log)
 				{
-					obcallmgr.M_ObApp.logx(0, obcallmgr.M_ObApp.getResourceString2("MSG_NoInstance"), new System.Object[]{className});
+					obcallmgr.M_ObApp.logx(ObLog.ERROR, obcallmgr.M_ObApp.getResourceString2("MSG_NoInstance"), new System.Object[]{className});
 					obcallmgr.M_ObApp.handleExceptionx(e);
 				}
 			}
@@ -789,7 +790,7 @@ namespace ObRun.ObMain
 				}
 				catch (System.Exception)
 				{
-					M_ObApp.logx(1, System.String.Format(M_ObApp.getResourceString2("MSG_ResourceKeyNotFound"), new System.Object[]{key, this.ShortImplName + ".resource"}));
+					M_ObApp.logx(ObLog.WARNING, System.String.Format(M_ObApp.getResourceString2("MSG_ResourceKeyNotFound"), new System.Object[]{key, this.ShortImplName + ".resource"}));
 				}
 			}
 			return returnString;

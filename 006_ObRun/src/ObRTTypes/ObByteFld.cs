@@ -1,6 +1,7 @@
 using System;
 using ObRun.ObMain;
 using System.Runtime.Serialization;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObRTTypes
 {
@@ -115,7 +116,7 @@ namespace ObRun.ObRTTypes
 				{
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "byte" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "byte" });
                         M_ObApp.WriteStackTracex(e);
                     }
 				}
@@ -130,7 +131,7 @@ namespace ObRun.ObRTTypes
 				{
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "byte" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "byte" });
                         M_ObApp.WriteStackTracex(e);
                     }
 				}
@@ -145,7 +146,7 @@ namespace ObRun.ObRTTypes
 				{
 					if (M_ObApp != null)
 					{
-						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "byte" });
+						M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "byte" });
 						M_ObApp.WriteStackTracex(e);
 					}
 				}
@@ -160,7 +161,7 @@ namespace ObRun.ObRTTypes
 				{
 					if (M_ObApp != null)
 					{
-						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "byte" });
+						M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "byte" });
 						M_ObApp.WriteStackTracex(e);
 					}
 				}

@@ -2,6 +2,7 @@ using System;
 using ObRun.ObMain;
 using ObRun.ObUtils;
 using System.Runtime.Serialization;
+using ObRun.ObEnvironment;
 namespace ObRun.ObRTTypes 
 {
 	/// <summary>
@@ -122,7 +123,7 @@ namespace ObRun.ObRTTypes
 				{
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "double" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "double" });
                         M_ObApp.WriteStackTracex(e);
                     }
 				}
@@ -137,7 +138,7 @@ namespace ObRun.ObRTTypes
 				{
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "double" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "double" });
                         M_ObApp.WriteStackTracex(e);
                     }
 				}
@@ -152,7 +153,7 @@ namespace ObRun.ObRTTypes
 				{
 					if (M_ObApp != null)
 					{
-						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "double" });
+						M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "double" });
 						M_ObApp.WriteStackTracex(e);
 					}
 				}
@@ -167,7 +168,7 @@ namespace ObRun.ObRTTypes
 				{
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "double" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "double" });
                         M_ObApp.WriteStackTracex(e);
                     }
 				}

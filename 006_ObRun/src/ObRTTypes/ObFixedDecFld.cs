@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Runtime.Serialization;
 using ObRun.ObMain;
 using ObRun.ObUtils;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObRTTypes
 {
@@ -278,7 +279,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "fixed decimal");
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "fixed decimal");
                         M_ObApp.WriteStackTracex(exc);
                     }
                 }
@@ -294,7 +295,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "fixed decimal");
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_NullValueFor"), "fixed decimal");
                         M_ObApp.WriteStackTracex(exc);
                     }
                 }
@@ -310,7 +311,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "fixed decimal");
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_HighValueFor"), "fixed decimal");
                         M_ObApp.WriteStackTracex(exc);
                     }
                 }
@@ -326,7 +327,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "fixed decimal");
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_LowValueFor"), "fixed decimal");
                         M_ObApp.WriteStackTracex(exc);
                     }
                 }

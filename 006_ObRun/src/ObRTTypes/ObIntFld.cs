@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Runtime.Serialization;
 using ObRun.ObMain;
 using ObRun.ObUtils;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObRTTypes
 {
@@ -178,7 +179,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "integer");
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "integer");
                         M_ObApp.WriteStackTracex(exc);
                     }
                 }
@@ -194,7 +195,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "integer");
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_NullValueFor"), "integer");
                         M_ObApp.WriteStackTracex(exc);
                     }
                 }
@@ -210,7 +211,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "integer");
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_HighValueFor"), "integer");
                         M_ObApp.WriteStackTracex(exc);
                     }
                 }
@@ -226,7 +227,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "integer");
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_LowValueFor"), "integer");
                         M_ObApp.WriteStackTracex(exc);
                     }
                 }

@@ -2,6 +2,7 @@ namespace ObRun.ObRTTypes
 {
 	using System;
 	using ObRun.ObMain;
+	using ObRun.ObEnvironment;
 
 	/// <summary> Long Double Field Class.</summary>
 	[Serializable]
@@ -182,7 +183,7 @@ namespace ObRun.ObRTTypes
 				{
 					if (M_ObApp != null)
 					{
-						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "long double");
+						M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_EmptyValueFor"), "long double");
 						M_ObApp.WriteStackTracex(e);
 					}
 				}
@@ -197,7 +198,7 @@ namespace ObRun.ObRTTypes
 				{
 					if (M_ObApp != null)
 					{
-						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), "long double");
+						M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_NullValueFor"), "long double");
 						M_ObApp.WriteStackTracex(e);
 					}
 				}
@@ -212,7 +213,7 @@ namespace ObRun.ObRTTypes
 				{
 					if (M_ObApp != null)
 					{
-						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), "long double");
+						M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_HighValueFor"), "long double");
 						M_ObApp.WriteStackTracex(e);
 					}
 				}
@@ -227,7 +228,7 @@ namespace ObRun.ObRTTypes
 				{
 					if (M_ObApp != null)
 					{
-						M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), "long double");
+						M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_LowValueFor"), "long double");
 						M_ObApp.WriteStackTracex(e);
 					}
 				}

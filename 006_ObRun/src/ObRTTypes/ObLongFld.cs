@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using ObRun.ObMain;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObRTTypes
 {
@@ -236,7 +237,7 @@ namespace ObRun.ObRTTypes
                     // falls back to 0, so construction carries on.
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "long" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_EmptyValueFor"), new object[] { "long" });
                         M_ObApp.WriteStackTracex(e);
                     }
                 }
@@ -251,7 +252,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "long" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_NullValueFor"), new object[] { "long" });
                         M_ObApp.WriteStackTracex(e);
                     }
                 }
@@ -266,7 +267,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "long" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_HighValueFor"), new object[] { "long" });
                         M_ObApp.WriteStackTracex(e);
                     }
                 }
@@ -281,7 +282,7 @@ namespace ObRun.ObRTTypes
                 {
                     if (M_ObApp != null)
                     {
-                        M_ObApp.logx(1, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "long" });
+                        M_ObApp.logx(ObLog.WARNING, M_ObApp.getResourceString2("MSG_LowValueFor"), new object[] { "long" });
                         M_ObApp.WriteStackTracex(e);
                     }
                 }

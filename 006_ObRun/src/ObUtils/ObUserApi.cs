@@ -2,6 +2,7 @@ using System;
 using ObRun.ObMain;
 using System.Diagnostics;
 using System.Data;
+using ObRun.ObEnvironment;
 
 namespace ObRun.ObUtils
 {
@@ -65,7 +66,7 @@ namespace ObRun.ObUtils
                 // Failures always return false, but are written to the log only when showTrace is
                 // set.
                 if (showTrace) {
-                    ObApplication.log(0, "Error executing " + exeName);
+                    ObApplication.log(ObLog.ERROR, "Error executing " + exeName);
                     ObApplication.WriteStackTrace(e);
                 }
                 return false;
