@@ -216,7 +216,7 @@ namespace ObRun.ObComms
 					{
 						// Something happened here (presumably exception), write it to the logfile
 						M_ObApp.logx(ObLog.ERROR, m_socket.m_errString);
-						if (m_socket.m_errString.Length > 7 && (System.String.CompareOrdinal(m_socket.m_errString.Substring(0, (7) - (0)), CPF22E4) == 0 || System.String.CompareOrdinal(m_socket.m_errString.Substring(0, (7) - (0)), CPD2356) == 0))
+						if (m_socket.m_errString.Length > 7 && (System.String.CompareOrdinal(m_socket.m_errString.Substring(0, 7), CPF22E4) == 0 || System.String.CompareOrdinal(m_socket.m_errString.Substring(0, 7), CPD2356) == 0))
 						{
 							// CPF22E4 password has expired   CPD2356 password is changing
 							int btmp = 2;
@@ -231,7 +231,7 @@ namespace ObRun.ObComms
 								allocate(); // recursive !?!
 							}
 						}
-						else if (m_socket.m_errString.Length > 7 && (System.String.CompareOrdinal(m_socket.m_errString.Substring(0, (7) - (0)), CPF22E2) == 0 || System.String.CompareOrdinal(m_socket.m_errString.Substring(0, (7) - (0)), CPF2204) == 0))
+						else if (m_socket.m_errString.Length > 7 && (System.String.CompareOrdinal(m_socket.m_errString.Substring(0, 7), CPF22E2) == 0 || System.String.CompareOrdinal(m_socket.m_errString.Substring(0, 7), CPF2204) == 0))
 						{
 							// Userid not found, CPF2204 Requested resource not allocated or requester not authorized to allocate the resource
 							Allocated = false;
@@ -479,7 +479,7 @@ namespace ObRun.ObComms
 						System.String ip = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName()).AddressList[0].ToString();
 						int slashPos = ip.IndexOf('/');
 						if (slashPos >= 0)
-							ip = ip.Substring(0, (slashPos) - (0));
+							ip = ip.Substring(0, slashPos);
 						encryptExtraInfo(ip);
 					}
 					catch (System.Exception e)
@@ -641,13 +641,13 @@ namespace ObRun.ObComms
 			
 			for (int i = 0; i < m_encryptText.Length; i++)
 			{
-				m_encryptText[i] = (sbyte) (System.Convert.ToInt32(m_password.Substring(ptr, (2) - (0)), 16));
+				m_encryptText[i] = (sbyte) (System.Convert.ToInt32(m_password.Substring(ptr, 2), 16));
 				ptr += 2;
 			} // end for
 
 			for (int i = 0; i < m_offsets.Length; i++)
 			{
-				m_offsets[i] = (byte) (System.Convert.ToInt32(m_password.Substring(ptr, (2) - (0)), 16));
+				m_offsets[i] = (byte) (System.Convert.ToInt32(m_password.Substring(ptr, 2), 16));
 				ptr += 2;
 			} // end for
 		}
@@ -739,7 +739,7 @@ namespace ObRun.ObComms
 						System.String ipAddress = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName()).AddressList[0].ToString();
 						int slashPos = ipAddress.IndexOf('/');
 						if (slashPos >= 0)
-							ipAddress = ipAddress.Substring(0, (slashPos) - (0));
+							ipAddress = ipAddress.Substring(0, slashPos);
 						System.Text.StringBuilder ipBuffer = new System.Text.StringBuilder();
 						for (int i = 0; i < ipAddress.Length; i++)
 						{

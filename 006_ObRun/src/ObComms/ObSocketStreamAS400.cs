@@ -111,7 +111,7 @@ namespace ObRun.ObComms
 			}
 			else
 			{
-				m_jobDescriptionLibrary = ObSupportClass.createFixLengthString(jobDescription.Substring(0, (jobDescription.IndexOf('/')) - (0)), 10).ToUpper();
+				m_jobDescriptionLibrary = ObSupportClass.createFixLengthString(jobDescription.Substring(0, jobDescription.IndexOf('/')), 10).ToUpper();
 				m_jobDescription = ObSupportClass.createFixLengthString(jobDescription.Substring(jobDescription.IndexOf('/') + 1), 10).ToUpper();
 			}
 		}
@@ -308,7 +308,7 @@ namespace ObRun.ObComms
 							if (InputStream == null)
 								InputStream = new BufferedStream(M_TcpClient.GetStream());
 							
-							m_as400Call.m_program = ((ObCallInfo) obj).m_functionName.Substring(0, (((ObCallInfo) obj).m_functionName.IndexOf(_ObFnc)) - (0)).ToUpper();
+							m_as400Call.m_program = ((ObCallInfo) obj).m_functionName.Substring(0, ((ObCallInfo) obj).m_functionName.IndexOf(_ObFnc)).ToUpper();
 							m_as400Call.m_paramLen = (int) ioLength;
 							m_as400Call.m_inputLen = (int) inputLength;
 							if (OutputStream != null)

@@ -718,7 +718,7 @@ namespace ObRun.ObMain
 							{
 								k--;
 							}
-							str = str.Substring(0, (k) - (0));
+							str = str.Substring(0, k);
 	
 							fld.fromString(str);
 						}

@@ -554,7 +554,7 @@ namespace ObRun.ObRTTypes
 			// Nothing happens when CLength is zero or less. Otherwise the value is cut to CLength
 			// - 1 characters.
 			if (Value.Length > CLength - 1 && CLength > 0)
-				Value = Value.Substring(0, (CLength - 1) - (0));
+				Value = Value.Substring(0, CLength - 1);
 		}
 		
 		public System.String getTrimSpacesValue()

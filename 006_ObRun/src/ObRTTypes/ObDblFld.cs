@@ -339,7 +339,7 @@ namespace ObRun.ObRTTypes
 				index = strValue.IndexOf(NumDecimalSeparator);
 				if (index != -1)
 				{
-					strValue = strValue.Substring(0, (index) - (0));
+					strValue = strValue.Substring(0, index);
 				}
 			}
 			if (strValue.Length > CLength - 1 && CLength > 0)

@@ -427,7 +427,7 @@ namespace ObRun.ObRTTypes
 			if(DesignDecimals == 0){
 				int index = strValue.IndexOf(NumDecimalSeparator);
 				if(index != -1){
-					strValue = strValue.Substring(0, (index) - (0));
+					strValue = strValue.Substring(0, index);
 				}
 			}
 			

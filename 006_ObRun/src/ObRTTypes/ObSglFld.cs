@@ -345,7 +345,7 @@ namespace ObRun.ObRTTypes
 				int index = displayValue.IndexOf(NumDecimalSeparator);
 				if (index != - 1)
 				{
-					displayValue = displayValue.Substring(0, (index) - (0));
+					displayValue = displayValue.Substring(0, index);
 				}
 			}
 			

@@ -483,7 +483,7 @@ namespace ObRun.ObRTTypes
 			System.String str = Value.ToString();
 			// This relies on that fixed layout: "07:05:09" becomes "070509". A value of a day or
 			// more has a "d." prefix and would be cut at the wrong places.
-			return str.Substring(0, (2) - (0)) + str.Substring(3, (5) - (3)) + str.Substring(6, (8) - (6));
+			return str.Substring(0, 2) + str.Substring(3, 2) + str.Substring(6, 2);
 		}
 
 		public override void  assign(ObField field)
@@ -752,9 +752,9 @@ namespace ObRun.ObRTTypes
 			{
 				// The first pass reads HH:MM:SS by position and never checks the separators, so
 				// any one-character separator is accepted.
-				cal[0] = System.Int32.Parse(strValue.Substring(0, (2) - (0)));
-				cal[1] = System.Int32.Parse(strValue.Substring(3, (5) - (3)));
-				cal[2] = System.Int32.Parse(strValue.Substring(6, (8) - (6)));
+				cal[0] = System.Int32.Parse(strValue.Substring(0, 2));
+				cal[1] = System.Int32.Parse(strValue.Substring(3, 2));
+				cal[2] = System.Int32.Parse(strValue.Substring(6, 2));
 				val = true;
 			}
 			catch (System.Exception e1)
@@ -763,9 +763,9 @@ namespace ObRun.ObRTTypes
 				{
 					// The second pass reads HHMMSS, e.g. "143005" becomes 14, 30, 5. A string
 					// shorter than six characters, or a null one, fails both passes.
-					cal[0] = System.Int32.Parse(strValue.Substring(0, (2) - (0)));
-					cal[1] = System.Int32.Parse(strValue.Substring(2, (4) - (2)));
-					cal[2] = System.Int32.Parse(strValue.Substring(4, (6) - (4)));
+					cal[0] = System.Int32.Parse(strValue.Substring(0, 2));
+					cal[1] = System.Int32.Parse(strValue.Substring(2, 2));
+					cal[2] = System.Int32.Parse(strValue.Substring(4, 2));
 					val = true;
 				}
 				catch (System.Exception e2)

@@ -348,7 +348,7 @@ namespace ObRun.ObUtils
 				// The result is cut at the first NUL only when that NUL is after index 0.
 				if (result.IndexOf('\x00') > 0)
 				{
-					return result.Substring(0, (result.IndexOf('\x00')) - (0));
+					return result.Substring(0, result.IndexOf('\x00'));
 				}
 				else
 				{
@@ -700,23 +700,23 @@ namespace ObRun.ObUtils
 			bool isNegativExponent = false;
 			if (dot == - 1)
 			{
-				integ = number.Substring(0, (pos) - (0));
+				integ = number.Substring(0, pos);
 				frac = EMPTY;
 			}
 			else
 			{
-				integ = number.Substring(0, (dot) - (0));
+				integ = number.Substring(0, dot);
 				frac = number.Substring(dot + 1, pos - (dot + 1));
 			}
 			if (integ.IndexOf(MINUS) != - 1)
 			{
 				isNegativ = true;
-				integ = integ.Substring(1, ((integ.Length) - (1)) - (0));
+				integ = integ.Substring(1, integ.Length - 1);
 			}
 			if (exp.IndexOf(MINUS) != - 1)
 			{
 				isNegativExponent = true;
-				exp = exp.Substring(1, ((exp.Length) - (1)) - (0));
+				exp = exp.Substring(1, exp.Length - 1);
 			}
 			if (isNegativExponent)
 			{
@@ -724,7 +724,7 @@ namespace ObRun.ObUtils
 					zeros *= - 1;
 				if (zeros < integ.Length)
 				{
-					ret = integ.Substring(0, (integ.Length - zeros) - (0)) + DOT + integ.Substring((integ.Length) - zeros, (integ.Length) - ((integ.Length) - zeros)) + frac;
+					ret = integ.Substring(0, integ.Length - zeros) + DOT + integ.Substring((integ.Length) - zeros, (integ.Length) - ((integ.Length) - zeros)) + frac;
 				}
 				else
 				{
@@ -740,7 +740,7 @@ namespace ObRun.ObUtils
 			{
 				if (zeros < frac.Length)
 				{
-					ret = integ + frac.Substring(0, (zeros) - (0)) + DOT + frac.Substring(zeros, (frac.Length) - (zeros));
+					ret = integ + frac.Substring(0, zeros) + DOT + frac.Substring(zeros, (frac.Length) - (zeros));
 				}
 				else
 				{
@@ -776,7 +776,7 @@ namespace ObRun.ObUtils
 				}
 				return number;
 			}
-			integ = number.Substring(0, (dotPos) - (0));
+			integ = number.Substring(0, dotPos);
 			frac = number.Substring(dotPos + 1);
 			if (designDecimals <= 0)
 			{
@@ -975,7 +975,7 @@ namespace ObRun.ObUtils
 				// Without a closing quote, iDQ is -1, so element 0 is empty and the whole line
 				// becomes element 1.
 				int iDQ = parameters.IndexOf('\x0022', 1);
-				parts[0] = parameters.Substring(0, (iDQ + 1) - (0));
+				parts[0] = parameters.Substring(0, iDQ + 1);
 				parts[1] = parameters.Substring(iDQ + 1).Trim();
 			}
 			else 
@@ -983,7 +983,7 @@ namespace ObRun.ObUtils
 				int iSpace = parameters.IndexOf(' ');
 				if (iSpace > 0) 
 				{
-					parts[0] = parameters.Substring(0, (iSpace + 1) - (0));
+					parts[0] = parameters.Substring(0, iSpace + 1);
 					parts[1] = parameters.Substring(iSpace + 1).Trim();
 				}
 				else 
