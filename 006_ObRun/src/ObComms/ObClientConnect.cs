@@ -706,7 +706,6 @@ namespace ObRun.ObComms
 		    m_observice = service ;
 		    m_tcpclient = socket;
             m_ipendpoint = ipendpoint;
-		    IPEndPoint rip = (System.Net.IPEndPoint)socket.Client.RemoteEndPoint;
 		    m_clientAddress = ((System.Net.IPEndPoint)socket.Client.RemoteEndPoint).Address.ToString() ;
             try
             {

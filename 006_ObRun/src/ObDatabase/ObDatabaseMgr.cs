@@ -408,9 +408,9 @@ namespace ObRun.ObDatabase
             else
             {
                 if (index1 < 0)
-                    result = sqlString.Substring(0, (System.Int32)(index2)) + ObDatabaseMgr_WHERE_ + whereString + " " + sqlString.Substring((System.Int32)index2, (System.Int32)(length - index2));
+                    result = sqlString.Substring(0, index2) + ObDatabaseMgr_WHERE_ + whereString + " " + sqlString.Substring(index2, length - index2);
                 else
-                    result = sqlString.Substring(0, (System.Int32)(index2)) + ObDatabaseMgr_AND_ + whereString + " " + sqlString.Substring((System.Int32)index2, (System.Int32)(length - index2));
+                    result = sqlString.Substring(0, index2) + ObDatabaseMgr_AND_ + whereString + " " + sqlString.Substring(index2, length - index2);
             }
 
             return result;
