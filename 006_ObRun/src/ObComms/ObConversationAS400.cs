@@ -158,7 +158,7 @@ namespace ObRun.ObComms
 					
 					// If the extra encryption is validateded then make the socket connection on the AS400.
 					// Otherwise, force a connection not allowed message.
-					if (validateExtraEncrytpion() == false)
+					if (validateExtraEncryption() == false)
 					{
 						M_ObApp.logx(ObLog.ERROR, M_ObApp.getResourceString2("MSG_SavedPasswordNotForYou")); //NOT LOCALIZABLE
 						m_forceLoginDialog = true;
@@ -695,7 +695,7 @@ namespace ObRun.ObComms
 		/// This is the opposite operation to Password::validateEncryption in IAOBR.
 		/// </p>
 		/// </summary>
-		private bool validateExtraEncrytpion()
+		private bool validateExtraEncryption()
 		{
 			bool gotValid = false;
 			

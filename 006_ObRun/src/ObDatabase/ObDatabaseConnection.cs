@@ -25,7 +25,7 @@ namespace ObRun.ObDatabase
         /// </summary>
         protected System.Collections.ArrayList m_sqlexeptions = new System.Collections.ArrayList(3);
         private bool m_AutoCommit = true;
-        protected internal bool m_cash_statement = false;
+        protected internal bool m_cache_statement = false;
         private System.Data.IsolationLevel m_isolationlevel = System.Data.IsolationLevel.Unspecified;
 
         abstract public bool Connected { get;}

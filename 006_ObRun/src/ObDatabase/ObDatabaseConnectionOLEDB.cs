@@ -95,7 +95,7 @@ namespace ObRun.ObDatabase
 
 		override public System.Data.Common.DbCommand createStatement(System.String sql, ObView view)
 		{
-			if(m_cash_statement)
+			if(m_cache_statement)
 			{
 				// The cache key is the function name joined with the SQL text, so the same SQL is
 				// cached separately for each function.
@@ -125,7 +125,7 @@ namespace ObRun.ObDatabase
 				M_ObApp.WriteStackTracex(oe);
 				return null;
 			}
-			if(m_cash_statement && stmt != null)
+			if(m_cache_statement && stmt != null)
 			{
 				// Add throws on a duplicate key; a null command, from having no connection, is not
 				// cached.

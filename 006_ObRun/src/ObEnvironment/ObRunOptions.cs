@@ -181,10 +181,10 @@ namespace ObRun.ObEnvironment
 				ConfigurationSectionGroup csgEnvironments = csgDispatcher.SectionGroups[ObRunOptions_Environments];
 				// A missing dispatcher or Environments group throws; a missing environment group
 				// falls back to the default.
-				ConfigurationSectionGroup csgEnviroment = csgEnvironments.SectionGroups[XmlConvert.EncodeName(key)];
+				ConfigurationSectionGroup csgEnvironment = csgEnvironments.SectionGroups[XmlConvert.EncodeName(key)];
 
-				if (csgEnviroment != null)
-					environmentSettings = (EnvironmentSettings)csgEnviroment.Sections[XmlConvert.EncodeName(key)]; 
+				if (csgEnvironment != null)
+					environmentSettings = (EnvironmentSettings)csgEnvironment.Sections[XmlConvert.EncodeName(key)]; 
 			}
 			
 			if (!_loaded || environmentSettings == null)
