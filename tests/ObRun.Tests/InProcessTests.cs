@@ -10,7 +10,7 @@ namespace ObRun.Tests
 {
     /// <summary>
     /// The TUTORIALWIN functions called in process through ObUserApi (and ObApplicationService)
-    /// against the database the shipped schema makes (001_TUTORIALWIN/db). Each test makes and
+    /// against the database the shipped schema makes (TUTORIALWIN/db). Each test makes and
     /// removes its own rows, with keys that start with "IP".
     /// </summary>
     [Collection("InProcess")]

@@ -1,7 +1,7 @@
 #!/bin/sh
 # Makes the local PostgreSQL database that TUTORIALWIN.udl names: starts cluster 15/main if it is
 # down, creates role plex (password plex) and database tutorialwin when missing, then loads
-# schema.sql. Safe to run again. Run as root: sh 001_TUTORIALWIN/db/setup-postgres.sh
+# schema.sql. Safe to run again. Run as root: sh TUTORIALWIN/db/setup-postgres.sh
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
 command -v pg_ctlcluster >/dev/null || { apt-get update && apt-get install -y postgresql; }
