@@ -129,7 +129,7 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		public override void  fromString(System.String strValue)
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 		}
 		
 		/// <summary>
@@ -138,7 +138,7 @@ namespace ObRun.ObRTTypes
 		public override void  set_Renamed(ObField value)
 		{
 			Data = value.Data;
-			FldState = 0;
+			FldState = ObField.NORMAL;
 		}
 		
 		/// <summary>
@@ -223,14 +223,14 @@ namespace ObRun.ObRTTypes
 		/// </summary>
 		public override void  assign(ObField field)
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			Data = field.Data;
 		}
 		
 		public override void  castFrom(ObField field)
 		{
 			Data = field.Data;
-			FldState = 0;
+			FldState = ObField.NORMAL;
 		}
 
 
@@ -248,7 +248,7 @@ namespace ObRun.ObRTTypes
 		{
             if (FldState == 4)
                 return true;
-            else if (FldState != 0)
+            else if (FldState != ObField.NORMAL)
                 return false;
             else
                 return Value == null;
@@ -256,7 +256,7 @@ namespace ObRun.ObRTTypes
 		
 		public override void  setEmpty()
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			Value = (byte[]) m_defaultemptyVal;
 		}
         public override bool isAS400StateDefault(string text, int state)

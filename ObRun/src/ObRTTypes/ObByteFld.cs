@@ -182,7 +182,7 @@ namespace ObRun.ObRTTypes
 
 		public override void  fromString(System.String strValue)
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			try
 			{
 				// NumberStyles.Any accepts signs, separators and spaces. Failure or overflow gives
@@ -208,7 +208,7 @@ namespace ObRun.ObRTTypes
 					Value = ((ObByteFld) (value)).Value;
 				else
 					Value = value.toObByteFld().Value;
-				FldState = 0;
+				FldState = ObField.NORMAL;
 			}
 		}
 
@@ -353,7 +353,7 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                FldState = 0;
+                FldState = ObField.NORMAL;
                 if (field.FldType == ObField.ObByte)
                     Value = (sbyte)((ObByteFld)field).Value;
                 else
@@ -385,12 +385,12 @@ namespace ObRun.ObRTTypes
                     setEmpty();
                 }
             }
-            FldState = 0;
+            FldState = ObField.NORMAL;
         }
         
 		protected internal override void setReadState()
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (!hasSpecialValues())
 				return;
 			if (hasSpecialValues(EMPTY) && (sbyte) getSpecialVal(EMPTY) == Value)
@@ -412,7 +412,7 @@ namespace ObRun.ObRTTypes
 				return true;
 			else 
 			{
-				if (FldState != 0)
+				if (FldState != ObField.NORMAL)
 					return false;
 				else if (hasSpecialValues() && hasSpecialValues(EMPTY)) return (Value == (sbyte) getSpecialVal(EMPTY));
 				else return Value == (sbyte) m_defaultemptyVal;
@@ -421,7 +421,7 @@ namespace ObRun.ObRTTypes
     
 		public override void setEmpty()
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (hasSpecialValues() && hasSpecialValues(EMPTY))
 				Value = (sbyte) getSpecialVal(EMPTY);
 			else

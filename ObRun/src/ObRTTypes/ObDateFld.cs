@@ -236,7 +236,7 @@ namespace ObRun.ObRTTypes
 		public override void  fromString(string strValue){
 			// State is cleared first so a parsed value that matches no special value reads as
 			// ordinary data.
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (strValue == null || strValue.Length == 0){
 				setEmpty();
 			}else if (strValue.ToUpper().Equals(ObDateFld__NOW)) {
@@ -273,7 +273,7 @@ namespace ObRun.ObRTTypes
                     Value = ((ObDateFld)value).Value;
                 else
                     Value = value.toObDateFld().Value;
-				FldState = 0;
+				FldState = ObField.NORMAL;
 			}
 		}
 		
@@ -408,7 +408,7 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                FldState = 0;
+                FldState = ObField.NORMAL;
                 if (field.FldType == ObField.ObDate)
                 {
                     Value = ((ObDateFld)field).Value;
@@ -439,11 +439,11 @@ namespace ObRun.ObRTTypes
                     this.fromString(field.ToString());
                     break;
             }
-            FldState = 0;
+            FldState = ObField.NORMAL;
         }
 
 		protected internal override void setReadState() {
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (!hasSpecialValues()) return;
             // Checks run in the order empty, high, low, null; when two special values are equal,
             // the earlier one wins.
@@ -464,7 +464,7 @@ namespace ObRun.ObRTTypes
 		public override bool isEmpty() {
             if (FldState == ObField.EMPTY)
 				return true;
-			else if (FldState != 0) return false;
+			else if (FldState != ObField.NORMAL) return false;
             else if (hasSpecialValues() && hasSpecialValues(ObField.EMPTY))
                 return ((DateTime)getSpecialVal(ObField.EMPTY)) == Value;
             else
@@ -472,7 +472,7 @@ namespace ObRun.ObRTTypes
 		}
         public override void setEmpty()
         {
-            FldState = 0;
+            FldState = ObField.NORMAL;
             if (hasSpecialValues() && hasSpecialValues(ObField.EMPTY))
                 Value = (DateTime)getSpecialVal(ObField.EMPTY);
             else
@@ -601,7 +601,7 @@ namespace ObRun.ObRTTypes
             }
         }
 		public void fromInt(int[] cal) {
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			// 0/0/0 is treated as empty instead of an invalid date.
 			if (cal[0] == 0 && cal[1] == 0 && cal[2] == 0) {
 				setEmpty();

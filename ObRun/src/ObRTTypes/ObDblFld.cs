@@ -191,7 +191,7 @@ namespace ObRun.ObRTTypes
 
 		public override void  fromString(System.String strValue)
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			try
 			{
 				// Unparsable text becomes 0. setReadState then maps the value onto a special state
@@ -217,7 +217,7 @@ namespace ObRun.ObRTTypes
 					Value = ((ObDblFld) (value)).Value;
 				else 
 					Value = value.toObDblFld().Value;
-				FldState = 0;
+				FldState = ObField.NORMAL;
 			}
 		}
 
@@ -366,7 +366,7 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                FldState = 0;
+                FldState = ObField.NORMAL;
                 if (field.FldType == ObField.ObDbl)
                     Value = ((ObDblFld)field).Value;
                 else
@@ -402,7 +402,7 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                FldState = 0;
+                FldState = ObField.NORMAL;
                 if (field.FldType == ObField.ObDbl)
                     Value = ((ObDblFld)field).Value;
                 else
@@ -435,7 +435,7 @@ namespace ObRun.ObRTTypes
                     setEmpty();
                 }
             }
-            FldState = 0;
+            FldState = ObField.NORMAL;
         }
         
 		public override bool isEmpty()
@@ -444,7 +444,7 @@ namespace ObRun.ObRTTypes
 				return true;
 			else 
 			{
-				if (FldState != 0)
+				if (FldState != ObField.NORMAL)
 					return false;
 				else if (hasSpecialValues() && hasSpecialValues(EMPTY)) return (Value == (double) getSpecialVal(EMPTY));
 				else return Value == (double) m_defaultemptyVal;
@@ -453,7 +453,7 @@ namespace ObRun.ObRTTypes
 
 		protected internal override void setReadState()
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (!hasSpecialValues())
 				return;
 			// The checks run in the order empty, high, low, null. If two special values are equal,
@@ -473,7 +473,7 @@ namespace ObRun.ObRTTypes
     
 		public override void setEmpty()
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (hasSpecialValues() && hasSpecialValues(EMPTY))
 				Value = (double) getSpecialVal(EMPTY);
 			else

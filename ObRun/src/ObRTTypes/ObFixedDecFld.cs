@@ -357,7 +357,7 @@ namespace ObRun.ObRTTypes
              // uses the invariant culture.
              strValue = strValue.Replace(NumDecimalSeparator, ".");  // it should always be . not the culture decimal separator
        
-            FldState = 0;
+            FldState = ObField.NORMAL;
             // Only an upper-case "E" takes this path. If the conversion fails, Value keeps its
             // previous content and setReadState is not run, so the state stays 0.
             int a = strValue.IndexOf(ObFixedDecFld_E);
@@ -398,7 +398,7 @@ namespace ObRun.ObRTTypes
                 else
                     mbFld1 = value.toObFixedDecFld();
                 Value = mbFld1.Value;
-                FldState = 0;
+                FldState = ObField.NORMAL;
             }
         }
 
@@ -637,7 +637,7 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                FldState = 0;
+                FldState = ObField.NORMAL;
                 if (field.FldType == ObField.ObFixedDec)
                 {
                     ObFixedDecFld bfld1 = (ObFixedDecFld)field;
@@ -721,7 +721,7 @@ namespace ObRun.ObRTTypes
                     Value = decimal.Round(Value, DesignDecimals);
                 }
             }
-            FldState = 0;
+            FldState = ObField.NORMAL;
         }
 
         /// <summary>
@@ -746,7 +746,7 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                FldState = 0;
+                FldState = ObField.NORMAL;
                 ObFixedDecFld bfld1;
                 if (field.FldType == ObField.ObFixedDec)
                 {
@@ -763,7 +763,7 @@ namespace ObRun.ObRTTypes
         {
             if (FldState == 4)
                 return true;
-            else if (FldState != 0)
+            else if (FldState != ObField.NORMAL)
                 return false;
 
             else if (hasSpecialValues() && hasSpecialValues(4))
@@ -779,7 +779,7 @@ namespace ObRun.ObRTTypes
         {
             // When several special values are equal, the order decides: empty wins, then high,
             // then low, then null.
-            FldState = 0;
+            FldState = ObField.NORMAL;
             if (!hasSpecialValues())
                 return;
             if (hasSpecialValues(4) && (decimal)getSpecialVal(4) == Value)
@@ -797,7 +797,7 @@ namespace ObRun.ObRTTypes
         }
         public override void setEmpty()
         {
-            FldState = 0;
+            FldState = ObField.NORMAL;
             if (hasSpecialValues() && hasSpecialValues(4))
                 Value = (decimal)getSpecialVal(4);
             else

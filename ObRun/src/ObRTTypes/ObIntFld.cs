@@ -261,7 +261,7 @@ namespace ObRun.ObRTTypes
             // and parentheses. A nonzero fraction such as "12.5", a number out of range, or null
             // text all give 0. setReadState then maps a value that equals a special value onto
             // that state.
-            FldState = 0;
+            FldState = ObField.NORMAL;
             try
             {
                 Value = System.Int32.Parse(strValue, NumberStyles.Any);
@@ -290,7 +290,7 @@ namespace ObRun.ObRTTypes
                 else
                     mbFld1 = value.toObIntFld();
                 Value = mbFld1.Value;
-                FldState = 0;
+                FldState = ObField.NORMAL;
             }
         }
 
@@ -445,7 +445,7 @@ namespace ObRun.ObRTTypes
             }
             else
             {
-                FldState = 0;
+                FldState = ObField.NORMAL;
                 if (field.FldType != ObField.ObInt)
                     castFrom(field);
                 else
@@ -481,7 +481,7 @@ namespace ObRun.ObRTTypes
                     setEmpty();
                 }
             }
-            FldState = 0;
+            FldState = ObField.NORMAL;
         }
 
         /// <summary>
@@ -492,7 +492,7 @@ namespace ObRun.ObRTTypes
         {
             if (FldState == 4)
                 return true;
-            else if (FldState != 0)
+            else if (FldState != ObField.NORMAL)
                 return false;
 
             else if (hasSpecialValues() && hasSpecialValues(4))
@@ -506,7 +506,7 @@ namespace ObRun.ObRTTypes
         // 
         internal protected override void setReadState()
         {
-            FldState = 0;
+            FldState = ObField.NORMAL;
             if (!hasSpecialValues())
                 return;
             if (hasSpecialValues(4) && (int)getSpecialVal(4) == Value)
@@ -525,7 +525,7 @@ namespace ObRun.ObRTTypes
 
         public override void setEmpty()
         {
-            FldState = 0;
+            FldState = ObField.NORMAL;
             if (hasSpecialValues() && hasSpecialValues(4))
                 Value = (int)getSpecialVal(4);
             else

@@ -84,14 +84,14 @@ namespace ObRun.ObRTTypes
 		
 		public  override void  fromString(String strValue)
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			Value = strValue;
 		}
 		
 		public override void  set_Renamed(ObField value)
 		{
 			Value = value.Data;
-			FldState = 0;
+			FldState = ObField.NORMAL;
 		}
 		public override ObField modulus(ObField value)
 		{
@@ -157,14 +157,14 @@ namespace ObRun.ObRTTypes
 		
 		public override void  assign(ObField field)
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			Value = field.Data;
 		}
 		
 		public override void  castFrom(ObField field)
 		{
 			Value = field.Data;
-			FldState = 0;
+			FldState = ObField.NORMAL;
 		}
 		
 		protected internal override void  setReadState()
@@ -175,7 +175,7 @@ namespace ObRun.ObRTTypes
 		{
 			if (FldState == 4)
 				return true;
-			if (FldState != 0)
+			if (FldState != ObField.NORMAL)
 				return false;
 			
 			return Value == null;
@@ -183,7 +183,7 @@ namespace ObRun.ObRTTypes
 		
 		public override void  setEmpty()
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			Value = null;
 		}
 		

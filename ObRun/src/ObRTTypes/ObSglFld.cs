@@ -178,7 +178,7 @@ namespace ObRun.ObRTTypes
 		
 		public override void  fromString(System.String strValue)
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			try
 			{
 				Value = System.Single.Parse(strValue);
@@ -206,7 +206,7 @@ namespace ObRun.ObRTTypes
 				else
 					tempCast = value.toObSglFld();
 				Value = tempCast.Value;
-				FldState = 0;
+				FldState = ObField.NORMAL;
 			}
 		}
 		
@@ -376,7 +376,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				FldState = 0;
+				FldState = ObField.NORMAL;
 				if (field.FldType == ObSgl)
 					Value = ((ObSglFld) field).Value;
 				else
@@ -414,7 +414,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				FldState = 0;
+				FldState = ObField.NORMAL;
 				if (field.FldType == ObSgl)
 					Value = ((ObSglFld) field).Value;
 				else
@@ -451,7 +451,7 @@ namespace ObRun.ObRTTypes
 					setEmpty();
 				}
 			}
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			return ;
 		}
 		
@@ -459,7 +459,7 @@ namespace ObRun.ObRTTypes
 		{
 			if (FldState == EMPTY)
 				return true;
-			else if (FldState != 0)
+			else if (FldState != ObField.NORMAL)
 				return false;
 			else if (hasSpecialValues() && hasSpecialValues(EMPTY))
 				return Value == (float) getSpecialVal(EMPTY);
@@ -469,7 +469,7 @@ namespace ObRun.ObRTTypes
 		
 		override protected internal void  setReadState()
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (!hasSpecialValues())
 				return ;
 			
@@ -490,7 +490,7 @@ namespace ObRun.ObRTTypes
 		
 		public override void  setEmpty()
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (hasSpecialValues() && hasSpecialValues(EMPTY))
 				Value = (float) getSpecialVal(EMPTY);
 			else

@@ -312,7 +312,7 @@ namespace ObRun.ObRTTypes
 			* 1) HH:MM:SS
 			* 2) HHMMSS
 			*/
-			FldState = 0; //set normal state
+			FldState = ObField.NORMAL; //set normal state
 			if (strValue == null || strValue.Length == 0)
 			{
 				setEmpty();
@@ -362,7 +362,7 @@ namespace ObRun.ObRTTypes
 				{
 					Value = value.toObTimeFld().Value;
 				}
-				FldState = 0;
+				FldState = ObField.NORMAL;
 			}
 		}
 
@@ -511,7 +511,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				FldState = 0;
+				FldState = ObField.NORMAL;
 				if (field.FldType == ObTime)
 				{
 					Value = ((ObTimeFld) field).Value;
@@ -563,14 +563,14 @@ namespace ObRun.ObRTTypes
 			}
 			// This clears the state after every cast, even when assign had just copied a special
 			// state.
-			FldState = 0;
+			FldState = ObField.NORMAL;
 		}
 
 		public override bool isEmpty()
 		{
 			if (FldState == ObField.EMPTY)
 				return true;
-			else if (FldState != 0)
+			else if (FldState != ObField.NORMAL)
 				return false;
             else if (hasSpecialValues() && hasSpecialValues(EMPTY))
                 return (TimeSpan)getSpecialVal(EMPTY) == Value;
@@ -579,7 +579,7 @@ namespace ObRun.ObRTTypes
         }
 
         protected internal override void setReadState() {
-            FldState = 0;
+            FldState = ObField.NORMAL;
             if (!hasSpecialValues())
                 return;
             // The order decides which state wins when special values coincide: EMPTY, then HIVAL,
@@ -598,7 +598,7 @@ namespace ObRun.ObRTTypes
 
 		public override void  setEmpty()
 		{
-            FldState = 0;
+            FldState = ObField.NORMAL;
 			if (hasSpecialValues() && hasSpecialValues(EMPTY))
 				Value = (TimeSpan) getSpecialVal(EMPTY);
 			else 
@@ -781,7 +781,7 @@ namespace ObRun.ObRTTypes
 
 		public void fromInt(System.Int32[] cal)
 		{
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			// 00:00:00 always maps to the empty value, even when the configured empty value is
 			// something else.
 			if (cal[0] == 0 && cal[1] == 0 && cal[2] == 0)

@@ -440,7 +440,7 @@ namespace ObRun.ObRTTypes
 		{
 			// Clears the state first, so a parsed value is never mixed with an earlier special
 			// state.
-			FldState = 0;
+			FldState = ObField.NORMAL;
 			if (strValue == null || strValue.Length == 0)
 			{
 				setEmpty();
@@ -474,7 +474,7 @@ namespace ObRun.ObRTTypes
 		}
         public void fromTimeString(string strValue)
         {
-            FldState = 0;
+            FldState = ObField.NORMAL;
 			if (strValue == null || strValue.Length == 0)
 			{
 				setEmpty();
@@ -519,7 +519,7 @@ namespace ObRun.ObRTTypes
         {
             // An all-zero array, including milliseconds, counts as empty rather than as an invalid
             // date.
-            FldState = 0;
+            FldState = ObField.NORMAL;
 
             if (cal[0] == 0 && cal[1] == 0 && cal[2] == 0 &&
                 cal[3] == 0 && cal[4] == 0 && cal[5] == 0 && cal[6] == 0)
@@ -824,7 +824,7 @@ namespace ObRun.ObRTTypes
 			}
 			else
 			{
-				FldState = 0;
+				FldState = ObField.NORMAL;
 				
 				if (field.FldType == ObTimeStamp)
 				{
@@ -874,7 +874,7 @@ namespace ObRun.ObRTTypes
 					break;
 				}
 			}
-			FldState = 0;
+			FldState = ObField.NORMAL;
 		}
 		
 		/// <summary>
@@ -891,7 +891,7 @@ namespace ObRun.ObRTTypes
 			// otherwise with the default empty value.
 			if (FldState == EMPTY)
 				return true;
-			else if (FldState != 0)
+			else if (FldState != ObField.NORMAL)
 				return false;
             else if (hasSpecialValues() && hasSpecialValues(EMPTY))
                 return (System.DateTime)getSpecialVal(EMPTY) == Value;
@@ -906,7 +906,7 @@ namespace ObRun.ObRTTypes
         {
             // The checks run in the order empty, high, low, null. When two special values share a
             // date, the earlier one sets the state.
-            FldState = 0;
+            FldState = ObField.NORMAL;
 
             if (!hasSpecialValues())
                 return;
@@ -932,7 +932,7 @@ namespace ObRun.ObRTTypes
 		public override void setEmpty()
 		{
             // Leaves FldState at 0; callers that need the EMPTY state set it after this call.
-            FldState = 0;
+            FldState = ObField.NORMAL;
             if (hasSpecialValues() && hasSpecialValues(EMPTY))
                 Value = (System.DateTime)getSpecialVal(EMPTY);
             else
