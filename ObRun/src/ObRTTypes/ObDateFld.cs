@@ -164,7 +164,6 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			if ((lpMask & ObField.NULL) > 0) {
-				cal = new int[3];
 				if (StringtoIntArray(nullVal,ref cal)){
 					try {
 						suspectNullVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -174,7 +173,6 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			if ((lpMask & ObField.HIVAL) >0) {
-				cal = new int[3];
 				if (StringtoIntArray(hiVal,ref cal)){
 					try {
 						suspectHiVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -184,7 +182,6 @@ namespace ObRun.ObRTTypes
 				}
 			}
 			if ((lpMask & ObField.LOVAL) >0) {
-				cal = new int[3];
 				if (StringtoIntArray(loVal,ref cal)){
 					try {
 						suspectLoVal = new DateTime(cal[0],cal[1],cal[2]);
@@ -593,9 +590,8 @@ namespace ObRun.ObRTTypes
                 }
                 catch
                 {
-                    // On failure cal is replaced with an empty array, so the caller must not read
-                    // it after a false return.
-                    cal = new int[] { };
+                    // On failure cal may hold part of a parse, so the caller must not read it after
+                    // a false return.
                     return false;
                 }
             }

@@ -183,8 +183,7 @@ namespace ObRun.ObRTTypes
 			TimeSpan nullVal_t = TimeSpan.MinValue;
 			TimeSpan hiVal_t = TimeSpan.MinValue;
 			TimeSpan loVal_t = TimeSpan.MinValue;
-			// One array is used for all four parses and is renewed before each one, because
-			// StringtoIntArray replaces it with an empty array when a parse fails.
+			// One array is used for all four parses; each successful parse fills all of it.
 			int[] cal = new int[3];
 
 			// lpMask decides which of the four strings are parsed. existMask is passed on to
@@ -206,7 +205,6 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.NULL) > 0)
 			{
-				cal = new int[3];
 				if (StringtoIntArray(nullVal, ref cal))
 				{
 					try
@@ -221,7 +219,6 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.HIVAL) > 0)
 			{
-				cal = new int[3];
 				if (StringtoIntArray(hiVal, ref cal))
 				{
 					try
@@ -236,7 +233,6 @@ namespace ObRun.ObRTTypes
 			}
 			if ((lpMask & ObField.LOVAL) > 0)
 			{
-				cal = new int[3];
 				if (StringtoIntArray(loVal, ref cal))
 				{
 					try
@@ -770,9 +766,8 @@ namespace ObRun.ObRTTypes
 				}
 				catch (System.Exception e2)
 				{
-					// This replaces only the caller's array. Callers have to check the return
-					// value and must not read the array after a failure.
-					cal = new int[0];
+					// The array may hold part of a parse. Callers have to check the return value
+					// and must not read the array after a failure.
 					val = false;
 				}
 			}

@@ -273,8 +273,8 @@ namespace ObRun.ObRTTypes
 			System.DateTime hiValDT = System.DateTime.MinValue;
 			System.DateTime loValDT = System.DateTime.MinValue;
 			
-			// One calendar buffer is used by all four parses and is renewed before each one,
-			// because StringtoIntArray may replace it with an empty array when a parse fails.
+			// One calendar buffer is shared by all four parses; each successful parse fills all of
+			// it.
 			int[] calendar = new int[7];
 
 			// constructor is for assigning special values as specified by the XDF value block 
@@ -297,7 +297,6 @@ namespace ObRun.ObRTTypes
 
 			if (((int)lpMask & (int)NULL) > 0)
 			{
-				calendar = new int[7];
 				if (ObTimeStampFld.StringtoIntArray(nullVal, ref calendar))
 				{
 					try
@@ -315,7 +314,6 @@ namespace ObRun.ObRTTypes
 			{
 				// if function returns true (with re-assigned calendar obj) attempt to
 				// create it, otherwise continue with no special value
-				calendar = new int[7];
 				if (ObTimeStampFld.StringtoIntArray(hiVal, ref calendar))
 				{
 					try 
@@ -333,7 +331,6 @@ namespace ObRun.ObRTTypes
 			{
 				// if function returns true (with re-assigned calendar obj) attempt to
 				// create it, otherwise continue with no special value
-				calendar = new int[7];
 				if (ObTimeStampFld.StringtoIntArray(loVal, ref calendar))
 				{
 					try
@@ -1143,9 +1140,8 @@ namespace ObRun.ObRTTypes
                 }
                 catch
                 {
-                    // When both layouts fail, cal is replaced by an empty array and false is
-                    // returned. Callers must not index cal after a false result.
-                    cal = new int[0] { };
+                    // When both layouts fail, false is returned and cal may hold part of a parse.
+                    // Callers must not read cal after a false result.
                     return false;
                 }
             }
