@@ -1130,7 +1130,7 @@ namespace ObRun.ObRTTypes
                     if (strValue.Length > 14)
                     {
                         cal[6] = Int32.Parse(strValue.Substring(14));
-                        if (cal[6] > 999)
+                        while (cal[6] > 999)
                         {
                             cal[6] = cal[6] / 1000;
                         }
