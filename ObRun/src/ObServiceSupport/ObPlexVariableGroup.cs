@@ -97,10 +97,9 @@ namespace ObRun.ObServiceSupport
                 
                 // Tables with more than one row, or tables for an array member, are read as
                 // arrays. An unknown table name with more than one row throws here.
-                FieldInfo targetField = this.GetType().GetField(tableName);
-                if (dt.Rows.Count > 1 || (targetField != null && targetField.FieldType.IsArray)) // array
+                FieldInfo fieldToHandle = this.GetType().GetField(tableName);
+                if (dt.Rows.Count > 1 || (fieldToHandle != null && fieldToHandle.FieldType.IsArray)) // array
                 {
-                    FieldInfo fieldToHandle = this.GetType().GetField(tableName);
                     Type fieldType = fieldToHandle.FieldType.GetElementType();
                     Array a = Array.CreateInstance(fieldType, dt.Rows.Count);
                     int arrayIndex = 0;
@@ -124,8 +123,6 @@ namespace ObRun.ObServiceSupport
                 }
                 else //single, must be class object, simple or complex
                 {
-                    FieldInfo fieldToHandle = this.GetType().GetField(tableName);
-
                     if (fieldToHandle != null)
                     {
                         object fieldToHandle_as_object = fieldToHandle.GetValue(this);
