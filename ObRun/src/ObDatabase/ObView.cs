@@ -425,17 +425,17 @@ namespace ObRun.ObDatabase
 				{
 					fld = resultfields[i];
 					// A null entry in ObFields is skipped.
-					if (fld != null)
-						fld.setEmpty();
-					if (fld != null)
-						//[4.28.05] ignore derived fields
-						if (!fld.isDerived())
-						{
-							// The reader column advances only for non-derived fields, so derived
-							// fields take no column in the result set.
-							fromDataReader (m_DataReader, col, fld);
-							col ++;
-						}
+					if (fld == null)
+						continue;
+					fld.setEmpty();
+					//[4.28.05] ignore derived fields
+					if (!fld.isDerived())
+					{
+						// The reader column advances only for non-derived fields, so derived
+						// fields take no column in the result set.
+						fromDataReader (m_DataReader, col, fld);
+						col ++;
+					}
 				}
 				catch (Exception Exp)
 				{
