@@ -973,20 +973,7 @@ namespace ObRun.ObUtils
 		/// </summary>
 		internal static bool checkByteArray(byte[] check, byte val, int len) 
 		{
-		bool ret = false;
-		int i= 0;
-
-			foreach (byte by in check) 
-			{
-				if (i >= len) break;
-    			if (by != val) 
-    			{
-    			  ret = true;
-    			  break;
-    			}
-				i++;
-  			}
- 			return ret;
+			return checkByteRange(check, val, 0, len);
 		}
 
 		/// <summary>
