@@ -23,13 +23,8 @@ namespace BlobWCFServiceService {
                    Console.WriteLine(ex.Message);
                    Console.ReadLine();
                 }
-                catch (CommunicationException ex) {
-                   host.Abort();
-                   Console.WriteLine(ex.Message);
-                   Console.ReadLine();
-                }
                 // Mono reports a port in use as a SocketException, not as a CommunicationException.
-                catch (System.Net.Sockets.SocketException ex) {
+                catch (Exception ex) when (ex is CommunicationException || ex is System.Net.Sockets.SocketException) {
                    host.Abort();
                    Console.WriteLine(ex.Message);
                    Console.ReadLine();
