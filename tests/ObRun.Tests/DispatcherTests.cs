@@ -128,10 +128,18 @@ namespace ObRun.Tests
                 Assert.Equal(blob, (byte[])r.Tables["OutAA5F_FetchedData"].Rows[0]["AAcA"]);
                 Assert.Equal("dp1.txt", r.Tables["OutAA5F_FetchedData"].Rows[0]["AAbA"].ToString().Trim());
                 Call("AA8F", "InAA8F_DeleteKey", "AAgA", "DP1");
+                // An object of a class that no call carries is refused before it is made.
+                using (TcpClient c = new TcpClient("127.0.0.1", d.Port))
+                {
+                    Open(c);
+                    new BinaryFormatter().Serialize(c.GetStream(), new System.Collections.Generic.List<string> { "DP1" });
+                    Assert.Equal(0, c.GetStream().Read(new byte[1], 0, 1));
+                }
 
                 // The dispatcher's own log has the calls, made for the client 127.0.0.1.
                 string log = string.Join("\n", Array.ConvertAll(Status(d.Port).Tables["Logs"].Select(), x => x[0].ToString()));
                 Assert.Contains("Calling the function TUTORIALWIN.AA9F_ObFnc. Client=127.0.0.1", log);
+                Assert.Contains("The stream holds an object of an unexpected class.", log);
             }
         }
 

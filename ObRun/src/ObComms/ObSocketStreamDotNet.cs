@@ -10,7 +10,7 @@ namespace ObRun.ObComms
 
 	public sealed class ObSocketStreamDotNet : ObSocketStreamBuffered
 	{
-		private System.Runtime.Serialization.Formatters.Binary.BinaryFormatter m_formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+		private System.Runtime.Serialization.Formatters.Binary.BinaryFormatter m_formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter() { Binder = new ObCallBinder() };
 		private String m_strFunction;
 
 		public ObSocketStreamDotNet(String address, int port, ObRun.ObMain.ObApplication obapp)
@@ -20,6 +20,30 @@ namespace ObRun.ObComms
 
 		public ObSocketStreamDotNet()
 		{
+		}
+
+		/// <summary> Binds only the types that calls, their replies and the admin status carry: the
+		/// runtime's own, values and their arrays, and the collections and DataSet that hold them.
+		/// Any other type read from the stream is refused with a SerializationException.
+		/// </summary>
+		private sealed class ObCallBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			private static readonly String[] m_systemTypes = {"System.String", "System.Decimal", "System.DateTime",
+				"System.TimeSpan", "System.DBNull", "System.Version", "System.Collections.ArrayList",
+				"System.Collections.Hashtable", "System.UnitySerializationHolder",
+				"System.Runtime.Serialization.SafeSerializationManager", "System.Data.DataSet"};
+
+			public override Type BindToType(String assemblyName, String typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				Type element = type;
+				while (element != null && element.IsArray)
+					element = element.GetElementType();
+				if (element == null || !(element.Assembly == typeof(ObCallBinder).Assembly || element.IsPrimitive
+					|| Array.IndexOf(m_systemTypes, element.FullName) >= 0))
+					throw new System.Runtime.Serialization.SerializationException(typeName);
+				return type;
+			}
 		}
 
 		// Overrides base class function
