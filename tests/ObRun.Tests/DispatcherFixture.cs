@@ -7,7 +7,7 @@ using System.Net.Sockets;
 namespace ObRun.Tests
 {
     /// <summary>
-    /// A dispatcher started as the README starts it (mono Plex.ObRun.dll [PATH=.] port YES|NO) in its own
+    /// A dispatcher started as the README starts it (mono Plex.ObRun.dll [PATH=.] [port YES|NO]) in its own
     /// process. With other settings (the RuntimeSettings attributes) or without the functions it runs
     /// from a copy of the test folder and is given PATH=; in the test folder itself it is not.
     /// </summary>
@@ -23,7 +23,8 @@ namespace ObRun.Tests
         public Dispatcher(string secure = "NO", int port = 0, string settings = null, bool functions = true, string env = null)
         {
             Environment.CurrentDirectory = Folder;
-            Port = port != 0 ? port : FreePort();
+            // No security flag: started with no arguments at all, on the default port.
+            Port = secure == null ? ObRun.ObComms.ObSocketListen.DEFAULTPORT : port != 0 ? port : FreePort();
             Dir = Folder;
             if (settings != null || !functions)
             {
@@ -35,7 +36,7 @@ namespace ObRun.Tests
                 string config = File.ReadAllText(Path.Combine(Folder, "Plex.ObRun.dll.config"));
                 File.WriteAllText(Path.Combine(Dir, "Plex.ObRun.dll.config"), config.Replace(Shipped, settings ?? Shipped));
             }
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "Plex.ObRun.dll " + (Dir != Folder ? "PATH=. " : "") + Port + " " + secure);
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "Plex.ObRun.dll " + (Dir != Folder ? "PATH=. " : "") + (secure == null ? "" : Port + " " + secure));
             psi.WorkingDirectory = Dir;
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;

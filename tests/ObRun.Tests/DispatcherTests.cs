@@ -114,6 +114,16 @@ namespace ObRun.Tests
         }
 
         [Fact]
+        public void StartsWithoutArgumentsOnTheDefaultPort()
+        {
+            using (Dispatcher d = new Dispatcher(null))
+            {
+                Assert.Equal("The dispatcher has started.", d.Output);
+                Assert.Equal(d.Port, Status(d.Port).Tables["Listeners"].Rows[0]["PortNumber"]);
+            }
+        }
+
+        [Fact]
         public void RemoteDotNetCallRunsInDispatcher()
         {
             using (Dispatcher d = new Dispatcher("NO", LocationPort()))

@@ -217,9 +217,7 @@ namespace ObRun.ObComms
 		{
 			int startArg = 0;
 			string path = null;
-			// Reads args[0] before the length check below, so starting with no arguments throws
-			// here.
-			string firstArg = args[0].ToUpper();
+			string firstArg = args.Length > 0 ? args[0].ToUpper() : "";
 			// Prefix test is on the uppercased copy, but the path is taken from the original
 			// argument, keeping its case.
 			if(firstArg.Length >= 5 && string.CompareOrdinal(firstArg.Substring(0,5), "PATH=") == 0)
@@ -248,8 +246,8 @@ namespace ObRun.ObComms
 				port = ObSocketListen.DEFAULTPORT;
 
 			bool secure = false;
-			// The security flag is required; a missing argument at startArg throws.
-			string arg = args[startArg].ToUpper();
+			// Without a security flag the dispatcher starts unsecured.
+			string arg = args.Length > startArg ? args[startArg].ToUpper() : "";
 
 			if(arg.Equals("YES"))
 			{
