@@ -212,6 +212,10 @@ namespace ObRun.Tests
         {
             Sql("CREATE OR REPLACE PROCEDURE ip_fetch(k CHAR(10), INOUT g CHAR(10), INOUT b CHAR(25), INOUT c BYTEA) " +
                 "LANGUAGE sql AS $$ SELECT aaga, aaba, aaca FROM aa1t WHERE aaga = k $$");
+            // AAaF's input fields are dual, so they are INOUT as well.
+            Sql("CREATE OR REPLACE PROCEDURE ip_update(INOUT b CHAR(25), INOUT c BYTEA, INOUT k CHAR(10), INOUT g CHAR(10), " +
+                "INOUT n CHAR(25), INOUT o BYTEA) LANGUAGE sql AS $$ UPDATE aa1t SET aaba = b, aaca = c WHERE aaga = k; " +
+                "SELECT b, c, k, aaga, aaba, aaca FROM aa1t WHERE aaga = k $$");
             try
             {
                 Insert("IP10", "ten.bin", new byte[] { 10, 11 });
@@ -225,10 +229,20 @@ namespace ObRun.Tests
                     ObVariableX row = output.getVariable("AA5F_FetchedData");
                     Assert.Equal("ten.bin", row.getAsObCharFldField("AAbA").Value.Trim());
                     Assert.Equal(new byte[] { 10, 11 }, row.getAsObBlobFldField("AAcA").Value);
+
+                    // An input group of two variables (AAaF: UpdateData, then UpdateKey) binds the
+                    // fields of both, in order.
+                    input = new TUTORIALWIN.AAaF_ObIn(app);
+                    input.getVariable("AAaF_UpdateData").getAsObCharFldField("AAbA").Value = "twelve.bin";
+                    input.getVariable("AAaF_UpdateData").getAsObBlobFldField("AAcA").Value = new byte[] { 12 };
+                    input.getVariable("AAaF_UpdateKey").getAsObCharFldField("AAgA").Value = "IP10";
+                    app.M_ObCallMgr.obCallFunctionx(fnc, input, output, "ip_update_ObFnc", "Database", "", "");
+                    Assert.Equal("twelve.bin", row.getAsObCharFldField("AAbA").Value.Trim());
+                    Assert.Equal(new byte[] { 12 }, row.getAsObBlobFldField("AAcA").Value);
                 }
                 finally { app.clearReferences(); }
             }
-            finally { Sql("DROP PROCEDURE IF EXISTS ip_fetch"); }
+            finally { Sql("DROP PROCEDURE IF EXISTS ip_fetch"); Sql("DROP PROCEDURE IF EXISTS ip_update"); }
         }
 
         [Fact]

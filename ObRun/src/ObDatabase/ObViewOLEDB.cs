@@ -533,12 +533,13 @@ namespace ObRun.ObDatabase
                         Boolean dualvariablePresent = false;
                         Int32 in_Arr_Length = input.countVariables(false);
                         Int32 i = 0;
-                        // Each pass overwrites f, so after the loop f holds only the fields for
-                        // the highest variable index.
+                        // The fields of every input variable, in order, bind one after another.
+                        ArrayList fields = new ArrayList();
                         for (; i <= in_Arr_Length - 1; i++)
                         {
-                            f = input.getObFieldsFromVar(i);
+                            fields.AddRange(input.getObFieldsFromVar(i));
                         }
+                        f = (ObField[])fields.ToArray(typeof(ObField));
                         //the binding starts from 1
                         Int32 count = 1;
                         Int32 len = 0;
@@ -570,14 +571,15 @@ namespace ObRun.ObDatabase
                         }
                         //process output params
                         ObField[] fd = null;
-                        // As with the inputs, fd ends as the fields for the highest output
-                        // variable index.
+                        // As with the inputs, fd holds the fields of every output variable.
                         Int32 out_Arr_Length = output.countVariables(false);
                         i = 0;
+                        fields.Clear();
                         for (; i <= out_Arr_Length - 1; i++)
                         {
-                            fd = output.getObFieldsFromVar(i);
+                            fields.AddRange(output.getObFieldsFromVar(i));
                         }
+                        fd = (ObField[])fields.ToArray(typeof(ObField));
                         //set the counter to 1 again
                         Int32 in_Bound = count - 1;
                         count = 1;
