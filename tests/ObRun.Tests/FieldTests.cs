@@ -62,5 +62,12 @@ namespace ObRun.Tests
             date.setEmpty();
             Assert.True(date.isEmpty());
         }
+
+        [Fact]
+        public void FieldsWithoutDataGiveTextAndDatabaseValues()
+        {
+            Assert.Equal("", new ObBlobFld("").ToString());
+            Assert.Equal(new DateTime(1970, 1, 1), new ObTimeFld().DataForOLEDB);
+        }
     }
 }

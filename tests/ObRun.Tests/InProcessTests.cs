@@ -205,6 +205,9 @@ namespace ObRun.Tests
             Assert.Equal("", r[0].Trim());
             r = ObUserApi.callFunction("TUTORIALWIN.AA4F", "Default", new[] { "IPnone" }, "Default", false);
             Assert.Equal("INF", r[0].Trim());
+            // A blob comes back as Base64 text.
+            r = ObUserApi.callFunction("TUTORIALWIN.AA5F", "Default", new[] { "IP9" }, "Default", false);
+            Assert.Equal("CQ==", r[r.Length - 1]);
         }
 
         [Fact]

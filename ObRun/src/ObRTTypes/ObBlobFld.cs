@@ -212,9 +212,12 @@ namespace ObRun.ObRTTypes
 			return false;
 		}
 		
+		/// <summary>
+		/// The bytes as Base64 text; a field with no data gives an empty string.
+		/// </summary>
 		public override System.String ToString()
 		{
-            return Value.ToString();
+            return Value == null ? "" : Convert.ToBase64String(Value);
 		}
 		
 		/// <summary>

@@ -35,8 +35,10 @@ namespace ObRun.ObRTTypes
 			get
 			{
 				// Only the hour, minute and second survive; days and milliseconds are dropped,
-				// e.g. 1.02:03:04.500 is sent as 1970-01-01 02:03:04.
-				return new DateTime(1970, 1, 1, Value.Hours, Value.Minutes, Value.Seconds, 0);
+				// e.g. 1.02:03:04.500 is sent as 1970-01-01 02:03:04. TimeSpan.MinValue, the empty
+				// value when no empty time is set, is sent as midnight.
+				TimeSpan time = Value == TimeSpan.MinValue ? TimeSpan.Zero : Value;
+				return new DateTime(1970, 1, 1, time.Hours, time.Minutes, time.Seconds, 0);
 			}
 		}
 		///<summary> This field gets the representative null, low, or high string for
